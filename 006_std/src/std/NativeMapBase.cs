@@ -1,0 +1,19 @@
+using Microsoft.VisualC;
+using System.Runtime.CompilerServices;
+
+namespace std
+{
+	/// <summary>
+	/// Empty native base; assignment copies nothing.
+	/// </summary>
+	[MiscellaneousBits(64)]
+	[NativeCppClass]
+	[DebugInfoInPDB]
+	internal struct NativeMapBase
+	{
+		[SpecialName]
+		public unsafe static void AssignFrom(NativeMapBase* pmnh, NativeMapBase* _Right)
+		{
+		}
+	}
+}

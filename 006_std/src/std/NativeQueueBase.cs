@@ -1,0 +1,19 @@
+using Microsoft.VisualC;
+using System.Runtime.CompilerServices;
+
+namespace std
+{
+	/// <summary>
+	/// Empty native base; assignment copies nothing.
+	/// </summary>
+	[NativeCppClass]
+	[MiscellaneousBits(64)]
+	[DebugInfoInPDB]
+	internal struct NativeQueueBase
+	{
+		[SpecialName]
+		public unsafe static void AssignFrom(NativeQueueBase* pmnh, NativeQueueBase* _Right)
+		{
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using Autodesk.AutoCAD;
+
+namespace Autodesk.AutoCAD.Customization
+{
+    public class ScriptFileNameEditor:System.Windows.Forms.Design.FileNameEditor
+    {
+        /// <summary>
+        /// Static, so shared by every editor instance: only the first dialog in the process gets
+        /// the menu file's folder as its start directory.
+        /// </summary>
+        static private bool initDialog = true;
+
+        protected override void InitializeDialog(OpenFileDialog openFileDialog)
+        {
+            openFileDialog.Filter = "SCR(*.scr)|*.SCR";
+            openFileDialog.Title = LocalResources.GetString("DLG_Get_Script_File_Title"); 
+
+            if (initDialog)
+            {
+                Interop.AcadPreferences acPref = (Interop.AcadPreferences)Autodesk.AutoCAD.ApplicationServices.Application.Preferences;
+                string strCfgFile = acPref.Files.MenuFile;
+
+                if (!Util.IsEmpty(strCfgFile) && strCfgFile != ".")
+                {
+                    string strCfgDir = strCfgFile;
+
+                    // For "C:\\cfg\\acad.cuix" the directory becomes "C:\\cfg"; with no backslash,
+                    // or one only at index 0, the whole string is used as the directory.
+                    int lastIndex = strCfgFile.LastIndexOf("\\");
+                    if (lastIndex > 0)
+                    {
+                        strCfgDir = strCfgFile.Remove(lastIndex);
+                    }
+                    openFileDialog.InitialDirectory = strCfgDir;
+                }
+
+                // Cleared even when no directory was set, so later dialogs keep whatever folder
+                // the dialog itself remembers.
+                initDialog = false;
+            }
+
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Autodesk.Gis.StylePreview;
+using Autodesk.Spatial.Studio.Fdo;
+
+namespace Autodesk.Spatial.Studio.UI.StyleEditor
+{
+	/// <summary>
+	/// Empty implementation; satisfies IStylePreviewContext without carrying any preview data.
+	/// </summary>
+	public class MapStylePreviewContext : IStylePreviewContext
+	{
+		public MapStylePreviewContext()
+		{
+		}
+	}
+}

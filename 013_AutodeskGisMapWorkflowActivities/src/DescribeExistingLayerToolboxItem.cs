@@ -1,0 +1,35 @@
+using System;
+using System.Text;
+using Autodesk.Gis.Utils.Workflow.ComponentModel.Design;
+using Autodesk.Gis.Map.Workflow.ComponentModel;
+using System.ComponentModel;
+using Autodesk.Gis.Utils.Workflow.Activities.Integration;
+using System.Workflow.ComponentModel;
+using Autodesk.Gis.Utils.Workflow.Activities.Integration.Serializers;
+using System.Workflow.ComponentModel.Design;
+using System.Runtime.Serialization;
+using Autodesk.Gis.Map.Workflow.Resource;
+
+namespace Autodesk.Gis.Map.Workflow.Activities
+{
+    /// <summary>
+    /// Toolbox entry for the existing-layer step; it only adds a localized display name on top of
+    /// ActivityToolboxItem.
+    /// </summary>
+    public class DescribeExistingLayerToolboxItem : ActivityToolboxItem
+    {
+        public DescribeExistingLayerToolboxItem(Type type)
+            : base(type)
+        {
+            DisplayName = LocalizedStrings.GetString("DescribeExistingLayer");
+        }
+        /// <summary>
+        /// Deserialization constructor; the base restores the saved state, and the name is not
+        /// looked up in resources again.
+        /// </summary>
+        public DescribeExistingLayerToolboxItem(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Text;
+using Autodesk.Gis.Utils.Workflow.ComponentModel.Design;
+using Autodesk.Gis.Map.Workflow.ComponentModel;
+using System.ComponentModel;
+using Autodesk.Gis.Utils.Workflow.Activities.Integration;
+using System.Workflow.ComponentModel;
+using Autodesk.Gis.Utils.Workflow.Activities.Integration.Serializers;
+using System.Workflow.ComponentModel.Design;
+using System.Runtime.Serialization;
+using Autodesk.Gis.Map.Workflow.Resource;
+
+namespace Autodesk.Gis.Map.Workflow.Activities
+{
+    /// <summary>
+    /// Toolbox entry that gives the feature-class step a localized display name; everything else is
+    /// inherited from ActivityToolboxItem.
+    /// </summary>
+    public class DescribeFeatureClassesToolboxItem : ActivityToolboxItem
+    {
+        public DescribeFeatureClassesToolboxItem(Type type)
+            : base(type)
+        {
+            DisplayName = LocalizedStrings.GetString("DescribeFeatureClasses");
+        }
+        /// <summary>
+        /// Deserialization constructor; the base restores the stored state, including the display
+        /// name, without a new resource lookup.
+        /// </summary>
+        public DescribeFeatureClassesToolboxItem(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}
