@@ -1,5 +1,4 @@
 using Autodesk.Gis.StylePreview;
-using Autodesk.Spatial.Studio.Fdo;
 
 namespace Autodesk.Spatial.Studio.UI.StyleEditor
 {

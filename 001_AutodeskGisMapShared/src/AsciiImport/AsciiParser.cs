@@ -253,13 +253,13 @@ namespace Autodesk.Gis.Map.Shared.AsciiImport
 				{
 					MethodInfo method = methods[methIdx];
 					string name = method.Name;
-					// Takes the last two-parameter TryParse found; its parameters are assumed to
-					// be (string, out T).
+					// Takes the two-parameter TryParse whose first parameter is a string, the
+					// (string, out T) form.
 					if (name == "TryParse")
 					{
 						ParameterInfo[] argv = method.GetParameters();
 						//Should be a method name TryParse with two arguments
-						if (argv.GetLength(0) == 2)
+						if (argv.GetLength(0) == 2 && argv[0].ParameterType == typeof(string))
 						{
 							parse = method;
 						}

@@ -65,9 +65,8 @@ namespace Autodesk.Gis.Map.Shared.AsciiImport
 			get
 			{
 				ArrayList list = new ArrayList();
-				// Sized by the number of properties, so each column index must be below
-				// indexProps.Length.
-				ColumnDescriptor[] temp = new ColumnDescriptor[indexProps.Length];
+				// Indexed by column number, so sized by the number of columns.
+				ColumnDescriptor[] temp = new ColumnDescriptor[expectedTypes.Length];
 				for (int i = 0; i < indexProps.Length; i++)
 				{
 					if (indexProps[i] != -1)

@@ -1,12 +1,10 @@
 using Autodesk.Gis.Map.AsciiImport.UI;
 using Autodesk.Gis.Map.AsciiImport.Utils;
 using Autodesk.Gis.Map.Platform;
-using Autodesk.Gis.Map.Utilities;
 using MapApplication = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Windows;
-using Autodesk.Gis.Map.Collections;
 
 
 namespace Autodesk.Gis.Map.AsciiImport.UI

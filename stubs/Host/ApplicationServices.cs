@@ -1,0 +1,110 @@
+// Stand-in for the CAD host's application services (Autodesk.AutoCAD.ApplicationServices): the
+// application object, its one open document and the user profile, which is kept in memory.
+using System;
+using System.Collections.Generic;
+using Autodesk.AutoCAD.EditorInput;
+
+namespace Autodesk.AutoCAD.ApplicationServices.Core
+{
+    public static class Application
+    {
+        public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
+    }
+}
+
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+    public static class Application
+    {
+        public static DocumentCollection DocumentManager
+        {
+            get { return Core.Application.DocumentManager; }
+        }
+
+        public static UserConfigurationManager UserConfigurationManager { get; } = new UserConfigurationManager();
+    }
+
+    public sealed class DocumentCollection
+    {
+        internal DocumentCollection()
+        {
+        }
+
+        public Document MdiActiveDocument { get; internal set; } = new Document(null);
+    }
+
+    public sealed class Document
+    {
+        internal Document(string name)
+        {
+            Name = name ?? "Drawing1.dwg";
+        }
+
+        public string Name { get; }
+
+        public Editor Editor { get; } = new Editor();
+    }
+
+    public sealed class UserConfigurationManager
+    {
+        private readonly ConfigurationSection currentProfile = new ConfigurationSection();
+
+        internal UserConfigurationManager()
+        {
+        }
+
+        public IConfigurationSection OpenCurrentProfile()
+        {
+            return currentProfile;
+        }
+    }
+
+    public interface IConfigurationSection
+    {
+        bool ContainsSubsection(string name);
+        IConfigurationSection CreateSubsection(string name);
+        IConfigurationSection OpenSubsection(string name);
+        object ReadProperty(string name, object defaultValue);
+        void WriteProperty(string name, object value);
+        void Close();
+    }
+
+    internal sealed class ConfigurationSection : IConfigurationSection
+    {
+        private readonly Dictionary<string, ConfigurationSection> subsections = new Dictionary<string, ConfigurationSection>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, object> properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        public bool ContainsSubsection(string name)
+        {
+            return subsections.ContainsKey(name);
+        }
+
+        public IConfigurationSection CreateSubsection(string name)
+        {
+            if (ContainsSubsection(name))
+                throw new InvalidOperationException("The subsection " + name + " already exists.");
+            return subsections[name] = new ConfigurationSection();
+        }
+
+        public IConfigurationSection OpenSubsection(string name)
+        {
+            ConfigurationSection section;
+            return subsections.TryGetValue(name, out section) ? section : null;
+        }
+
+        public object ReadProperty(string name, object defaultValue)
+        {
+            object value;
+            return properties.TryGetValue(name, out value) ? value : defaultValue;
+        }
+
+        public void WriteProperty(string name, object value)
+        {
+            properties[name] = value;
+        }
+
+        public void Close()
+        {
+        }
+    }
+}

@@ -1,0 +1,189 @@
+// Stand-in for the CAD host program's start: opens one document, loads every assembly in its
+// folder, initializes each extension application, collects the [CommandMethod] commands and runs
+// the command line. Commands run on the WinForms UI thread; without a display they run on the
+// main thread.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Autodesk.AutoCAD.Runtime;
+
+namespace Host
+{
+    public static class HostStart
+    {
+        private static readonly Dictionary<string, MethodInfo> commands = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<Type, object> commandObjects = new Dictionary<Type, object>();
+        private static readonly List<IExtensionApplication> extensions = new List<IExtensionApplication>();
+        private static readonly HashSet<Assembly> loaded = new HashSet<Assembly>();
+
+        public static TextReader Input { get; set; } = Console.In;
+        public static TextWriter Output { get; set; } = Console.Out;
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            Control ui = CreateUiThreadInvoker();
+            string folder = Path.GetDirectoryName(typeof(HostStart).Assembly.Location);
+            foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
+            {
+                try
+                {
+                    LoadAssembly(Assembly.LoadFrom(file));
+                }
+                catch (System.Exception e)
+                {
+                    Output.WriteLine("Cannot load " + Path.GetFileName(file) + ": " + e.Message);
+                }
+            }
+            if (ui == null)
+            {
+                CommandLine(name => RunCommand(name));
+                Terminate();
+                return 0;
+            }
+            Thread reader = new Thread(() =>
+            {
+                CommandLine(name => ui.Invoke((Action)(() => RunCommand(name))));
+                ui.Invoke((Action)(() => { Terminate(); Application.ExitThread(); }));
+            });
+            reader.IsBackground = true;
+            reader.Start();
+            Application.Run();
+            return 0;
+        }
+
+        private static Control CreateUiThreadInvoker()
+        {
+            try
+            {
+                Control control = new Control();
+                control.CreateControl();
+                return control.Handle != IntPtr.Zero ? control : null;
+            }
+            catch (System.Exception)
+            {
+                return null;
+            }
+        }
+
+        private static void CommandLine(Action<string> run)
+        {
+            while (true)
+            {
+                Output.Write("Command: ");
+                string line = Input.ReadLine();
+                if (string.IsNullOrWhiteSpace(line))
+                    return;
+                run(line.Trim());
+            }
+        }
+
+        /// <summary>Registers the commands of an assembly and initializes its extension applications.</summary>
+        public static void LoadAssembly(Assembly assembly)
+        {
+            if (!loaded.Add(assembly))
+                return;
+            Type[] types;
+            try
+            {
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+            foreach (Type type in types)
+            {
+                MethodInfo[] methods;
+                try
+                {
+                    methods = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                }
+                catch (System.Exception)
+                {
+                    continue;
+                }
+                foreach (MethodInfo method in methods)
+                {
+                    foreach (CommandMethodAttribute command in SafeAttributes(method))
+                        commands[command.GlobalName] = method;
+                }
+            }
+            foreach (Type type in types.Where(t => !t.IsAbstract && typeof(IExtensionApplication).IsAssignableFrom(t)))
+            {
+                try
+                {
+                    IExtensionApplication extension = (IExtensionApplication)Activator.CreateInstance(type);
+                    extensions.Add(extension);
+                    extension.Initialize();
+                }
+                catch (System.Exception e)
+                {
+                    Output.WriteLine("Cannot initialize " + type.FullName + ": " + Message(e));
+                }
+            }
+        }
+
+        private static IEnumerable<CommandMethodAttribute> SafeAttributes(MethodInfo method)
+        {
+            try
+            {
+                return method.GetCustomAttributes(typeof(CommandMethodAttribute), false).Cast<CommandMethodAttribute>().ToArray();
+            }
+            catch (System.Exception)
+            {
+                return new CommandMethodAttribute[0];
+            }
+        }
+
+        /// <summary>Runs one command by its global name; false when no such command exists.</summary>
+        public static bool RunCommand(string name)
+        {
+            MethodInfo method;
+            if (!commands.TryGetValue(name, out method))
+            {
+                Output.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".");
+                return false;
+            }
+            try
+            {
+                object target = null;
+                if (!method.IsStatic && !commandObjects.TryGetValue(method.DeclaringType, out target))
+                    commandObjects[method.DeclaringType] = target = Activator.CreateInstance(method.DeclaringType, true);
+                method.Invoke(target, null);
+            }
+            catch (System.Exception e)
+            {
+                Output.WriteLine("Error in " + name + ": " + Message(e));
+            }
+            return true;
+        }
+
+        private static string Message(System.Exception e)
+        {
+            while (e is TargetInvocationException && e.InnerException != null)
+                e = e.InnerException;
+            return e.GetType().Name + ": " + e.Message;
+        }
+
+        private static void Terminate()
+        {
+            foreach (IExtensionApplication extension in extensions)
+            {
+                try
+                {
+                    extension.Terminate();
+                }
+                catch (System.Exception e)
+                {
+                    Output.WriteLine("Cannot terminate " + extension.GetType().FullName + ": " + Message(e));
+                }
+            }
+            extensions.Clear();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the host GIS platform's map of the current drawing (Autodesk.Gis.Map.Platform.AcMapMap).
+namespace Autodesk.Gis.Map.Platform
+{
+    public class AcMapMap
+    {
+        private static readonly AcMapMap current = new AcMapMap();
+
+        private AcMapMap()
+        {
+        }
+
+        public static AcMapMap GetCurrentMap()
+        {
+            return current;
+        }
+    }
+}
