@@ -9,6 +9,8 @@ namespace Examples
         private static readonly Dictionary<string, Func<string[], int>> examples = new Dictionary<string, Func<string[], int>>
         {
             { "ascii", AsciiExample.Run },
+            { "login", LoginExample.Run },
+            { "odbc-point", OdbcPointExample.Run },
         };
 
         [STAThread]

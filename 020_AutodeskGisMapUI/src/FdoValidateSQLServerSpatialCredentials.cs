@@ -211,8 +211,8 @@ namespace Autodesk.Gis.Map.UI
 
                         // Login fails by definition of being unable to either open or have the datasource
                         // in the pending state.
-                        if ((ConnectionState.Open == connectionState) ||
-                            (ConnectionState.Pending == connectionState))
+                        if ((ConnectionState.ConnectionState_Open == connectionState) ||
+                            (ConnectionState.ConnectionState_Pending == connectionState))
                         {
                             // Only a connection that was created here is stored; a caller-supplied
                             // one is already held in _Connection.

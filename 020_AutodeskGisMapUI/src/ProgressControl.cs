@@ -23,6 +23,18 @@ namespace Autodesk.Gis.Map.UI
         private SetShowCancelDelegate m_SetShowCancelDelegate = null;
         private Boolean currentlyAnimating = false;
 
+        public ProgressControl(string title, string message, int delaySeconds, Boolean showCancel)
+        {
+            InitializeComponent();
+            // Repaints come from the animation's frame changes, and the paint handler is what
+            // closes the window after End, so the image must be animated.
+            animatedImage = (Bitmap)new ComponentResourceManager(typeof(ProgressControl)).GetObject("animatedImage");
+            this.Text = title;
+            this.progressMessage.Text = message;
+            this.btnCancel.Visible = showCancel;
+            m_delaySeconds = delaySeconds;
+        }
+
         public void ProgressThreadFunction()
         {
             //Progress Thread
@@ -191,10 +203,7 @@ namespace Autodesk.Gis.Map.UI
                         break;
                     
                     TimeSpan pastTime = now.Subtract(startTime);
-                    // TimeSpan.Seconds is only the seconds part and wraps back to 0 each minute,
-                    // so a delay of 60 or more seconds never ends this way and only End stops the
-                    // wait. For example, 75 elapsed seconds gives Seconds of 15.
-                    if (pastTime.Seconds >= m_delaySeconds)
+                    if (pastTime.TotalSeconds >= m_delaySeconds)
                         break;
 
                 } while (true);
