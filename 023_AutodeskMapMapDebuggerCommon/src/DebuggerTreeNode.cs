@@ -13,7 +13,8 @@ namespace Autodesk.Map.MapDebugger.Common
         public enum TreeNodeType
         {
             TreeNodeTypePropertyGrid,
-            TreeNodeTypeCustom
+            TreeNodeTypeCustom,
+            NewOnly
         }
 
         private TreeNodeType _typeDisplay;
@@ -36,7 +37,7 @@ namespace Autodesk.Map.MapDebugger.Common
 
             ToolStripItem tsItemCur = new ToolStripButton();
             tsItemCur.Text = "Refresh";
-            tsItemCur.Image = Resource.ReportDefect.ToBitmap();
+            tsItemCur.Image = Resource.Refresh.ToBitmap();
             _tsItem.Items.Add(tsItemCur);
 
             tsItemCur = new ToolStripButton();

@@ -205,7 +205,7 @@ namespace Autodesk.Map.MapDebugger.Common
 
             if (textLength < (start + length))
             {
-                length = textLength - 1 - start;
+                length = textLength - start;
             }
 
             // The caret is moved to the end of the selection before the selection is set.
