@@ -11,6 +11,8 @@ namespace Examples
             { "ascii", AsciiExample.Run },
             { "login", LoginExample.Run },
             { "odbc-point", OdbcPointExample.Run },
+            { "cui", CuiExample.Run },
+            { "ribbon", RibbonExample.Run },
         };
 
         [STAThread]

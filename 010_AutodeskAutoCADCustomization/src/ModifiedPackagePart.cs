@@ -51,7 +51,7 @@ namespace Autodesk.AutoCAD.Customization
             this.screenMenu_checkbox.Checked = menuGroup.IsModified(MenuGroup.ItemsCollection.Screen);
             this.tabletMenu_checkbox.Checked = menuGroup.IsModified(MenuGroup.ItemsCollection.Tablet);
             this.override_checkbox.Checked = menuGroup.IsModified(MenuGroup.ItemsCollection.Aliases);
-            this.toobar_checkbox.Checked = menuGroup.IsModified(MenuGroup.ItemsCollection.Toolbar);
+            this.toobar_checkbox.Checked |= menuGroup.IsModified(MenuGroup.ItemsCollection.Toolbar);
             this.qat_checkbox.Checked = menuGroup.IsModified(MenuGroup.ItemsCollection.Workspace);
             this.lspFiles_checkbox.Checked = menuGroup.IsModified(MenuGroup.ItemsCollection.LispFiles);
         }

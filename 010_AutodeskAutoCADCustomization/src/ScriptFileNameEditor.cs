@@ -30,8 +30,9 @@ namespace Autodesk.AutoCAD.Customization
                     string strCfgDir = strCfgFile;
 
                     // For "C:\\cfg\\acad.cuix" the directory becomes "C:\\cfg"; with no backslash,
-                    // or one only at index 0, the whole string is used as the directory.
-                    int lastIndex = strCfgFile.LastIndexOf("\\");
+                    // or one only at index 0, the whole string is used as the directory. The separator is
+                    // the platform's, so the same split works where paths use "/".
+                    int lastIndex = strCfgFile.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     if (lastIndex > 0)
                     {
                         strCfgDir = strCfgFile.Remove(lastIndex);

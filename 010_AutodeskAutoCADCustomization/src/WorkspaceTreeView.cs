@@ -5,7 +5,6 @@ using Autodesk.AutoCAD.Customization;
 using Autodesk.AutoCAD.Windows;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.Interop;
-using Autodesk.AutoCAD.Interop.Common;
 
 
 namespace Autodesk.AutoCAD.Customization

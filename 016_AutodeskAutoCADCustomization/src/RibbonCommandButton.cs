@@ -47,26 +47,27 @@ namespace Autodesk.AutoCAD.Customization
          { 
             if(ButtonStyle != value)
             {
+               RibbonButtonStyle oldStyle = mButtonStyle;
                mButtonStyle = value;
                UpdateRevision();
-               // With a resolved macro, switching style raises ImageUpdated with the image for the
-               // new size as both old and new, so listeners redraw.
+               // With a resolved macro, switching style raises ImageUpdated with the images for
+               // the old and the new size, so listeners redraw.
                if(MenuMacroReference != null)
                {
-                  string oldImage;
-                  if (value == RibbonButtonStyle.LargeWithVerticalText ||
-                     value == RibbonButtonStyle.LargeWithHorizontalText)
-                  {
-                     oldImage = MenuMacroReference.macro.LargeImage;
-                  }
-                  else
-                  {
-                     oldImage = MenuMacroReference.macro.SmallImage;
-                  }
-                  FireImageUpdated(oldImage, oldImage);
+                  FireImageUpdated(ImageForStyle(oldStyle), ImageForStyle(value));
                }
             }
          }
+      }
+
+      private string ImageForStyle(RibbonButtonStyle style)
+      {
+         if (style == RibbonButtonStyle.LargeWithVerticalText ||
+            style == RibbonButtonStyle.LargeWithHorizontalText)
+         {
+            return MenuMacroReference.macro.LargeImage;
+         }
+         return MenuMacroReference.macro.SmallImage;
       }
 
       private void FireImageUpdated(string oldImage, string newImage)

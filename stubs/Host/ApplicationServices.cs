@@ -2,6 +2,7 @@
 // application object, its one open document and the user profile, which is kept in memory.
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using Autodesk.AutoCAD.EditorInput;
 
 namespace Autodesk.AutoCAD.ApplicationServices.Core
@@ -22,6 +23,18 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         public static UserConfigurationManager UserConfigurationManager { get; } = new UserConfigurationManager();
+
+        public static Autodesk.AutoCAD.Windows.Window MainWindow { get; } = new Autodesk.AutoCAD.Windows.Window();
+
+        /// <summary>The host's preferences (Interop.AcadPreferences).</summary>
+        public static object Preferences { get; } = new Autodesk.AutoCAD.Interop.AcadPreferences();
+
+        /// <summary>Shows a form modal to the host window with the given handle.</summary>
+        public static DialogResult ShowModalDialog(IntPtr owner, Form formToShow)
+        {
+            Control ownerControl = Control.FromHandle(owner);
+            return ownerControl != null ? formToShow.ShowDialog(ownerControl) : formToShow.ShowDialog();
+        }
     }
 
     public sealed class DocumentCollection

@@ -20,13 +20,15 @@ namespace Host
         private static readonly List<IExtensionApplication> extensions = new List<IExtensionApplication>();
         private static readonly HashSet<Assembly> loaded = new HashSet<Assembly>();
 
+        internal static Control MainControl { get; private set; }
+
         public static TextReader Input { get; set; } = Console.In;
         public static TextWriter Output { get; set; } = Console.Out;
 
         [STAThread]
         public static int Main(string[] args)
         {
-            Control ui = CreateUiThreadInvoker();
+            Control ui = MainControl = CreateUiThreadInvoker();
             string folder = Path.GetDirectoryName(typeof(HostStart).Assembly.Location);
             foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
             {

@@ -1,10 +1,23 @@
-// Stand-in for the CAD host's palette window (Autodesk.AutoCAD.Windows.PaletteSet): a modeless
-// WinForms window with one tab per added control; closing it hides it.
+// Stand-in for the CAD host's windows (Autodesk.AutoCAD.Windows): the main window and the palette
+// window (PaletteSet), a modeless WinForms window with one tab per added control; closing it hides it.
 using System;
 using System.Windows.Forms;
 
 namespace Autodesk.AutoCAD.Windows
 {
+    /// <summary>The host's main window: the start's hidden UI window, if there is a display.</summary>
+    public class Window
+    {
+        internal Window()
+        {
+        }
+
+        public IntPtr Handle
+        {
+            get { return Host.HostStart.MainControl != null ? Host.HostStart.MainControl.Handle : IntPtr.Zero; }
+        }
+    }
+
     public class PaletteSet
     {
         private readonly Form window = new Form();
