@@ -49,7 +49,7 @@ namespace Examples
                     using (Form form = new Form { Text = "Script file" })
                     {
                         form.Controls.Add(new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = setting });
-                        form.ShowDialog();
+                        Program.ShowWithCloseButton(form);
                     }
                     Console.WriteLine("Script file: " + setting.ScriptFile);
                     return 0;

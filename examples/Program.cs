@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 
 namespace Examples
 {
@@ -13,6 +14,8 @@ namespace Examples
             { "odbc-point", OdbcPointExample.Run },
             { "cui", CuiExample.Run },
             { "ribbon", RibbonExample.Run },
+            { "landxml-cs", LandXmlExample.Run },
+            { "survey-point", SurveyPointExample.Run },
         };
 
         [STAThread]
@@ -25,6 +28,15 @@ namespace Examples
                 return 2;
             }
             return example(args.Skip(1).ToArray());
+        }
+
+        /// <summary>Shows a window of the examples with a Close button at its bottom.</summary>
+        internal static void ShowWithCloseButton(Form form)
+        {
+            Button close = new Button { Text = "Close", Dock = DockStyle.Bottom, DialogResult = DialogResult.Cancel };
+            form.Controls.Add(close);
+            form.CancelButton = close;
+            form.ShowDialog();
         }
     }
 }

@@ -220,8 +220,9 @@ namespace Autodesk.Gis.Map.Survey.UI
             {
                 cboCoordSys.SelectedIndex = -1; //clear the selection so the typed text is used.
                 cboCoordSys.Text = vals[0];
-                // Index 0 becomes the combo text and index 1 the description.
-                lblDescription.Text = LocalizedStrings.GetString("lblDescriptionTxtCS") + vals[1];
+                // Index 0 becomes the combo text and index 1, when the picker gives one, the
+                // description.
+                lblDescription.Text = LocalizedStrings.GetString("lblDescriptionTxtCS") + (vals.Length > 1 ? vals[1] : "");
                 btnOk.Enabled = cboCoordSys.Text.Length != 0;
             }
         }
@@ -243,6 +244,8 @@ namespace Autodesk.Gis.Map.Survey.UI
             }
             ProgressIndicator pd = new ProgressIndicator();
             pd.Start(LocalizedStrings.GetString("SetupCoordSysTitle"), LocalizedStrings.GetString("SetupCoordSysMessage"), 0);
+            // Cleared first, so a WKT from an earlier OK never survives a failed look-up.
+            coordSysWkt = null;
             try
             {
                 // Exceptions are swallowed here. An unsupported system is detected by the empty

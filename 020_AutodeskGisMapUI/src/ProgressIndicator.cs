@@ -132,6 +132,15 @@ namespace Autodesk.Gis.Map.UI
         }
 
         /// <summary>
+        /// Start the progress dialog centred on the primary screen
+        /// </summary>
+        public void Start(string title, string message, int delaySeconds)
+        {
+            Rectangle screen = Screen.PrimaryScreen.WorkingArea;
+            Start(title, message, delaySeconds, new Point(screen.Left + screen.Width / 2, screen.Top + screen.Height / 2));
+        }
+
+        /// <summary>
         /// Start the progress dialog
         /// </summary>
         /// <param name="title">Title name for the progress dialog</param>

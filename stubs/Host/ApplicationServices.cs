@@ -29,6 +29,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>The host's preferences (Interop.AcadPreferences).</summary>
         public static object Preferences { get; } = new Autodesk.AutoCAD.Interop.AcadPreferences();
 
+        /// <summary>Help is not shown here: the file and topic are printed.</summary>
+        public static void InvokeHelp(string helpFile, string helpTopic)
+        {
+            Host.HostStart.Output.WriteLine("Help: " + helpFile + " " + helpTopic);
+        }
+
         /// <summary>Shows a form modal to the host window with the given handle.</summary>
         public static DialogResult ShowModalDialog(IntPtr owner, Form formToShow)
         {

@@ -13,5 +13,13 @@ namespace Autodesk.Gis.Map.Platform
         {
             return current;
         }
+
+        /// <summary>The map's coordinate system as WKT; empty while the drawing has none.</summary>
+        public string GetMapSRS()
+        {
+            return mapSrs;
+        }
+
+        internal string mapSrs = "";
     }
 }

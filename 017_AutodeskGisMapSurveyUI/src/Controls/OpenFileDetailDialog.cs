@@ -1,5 +1,4 @@
 using Autodesk.Gis.Map.Survey.UI.NativeMethods;
-using Autodesk.Gis.Map.Survey.UI.Controls.CommonFileDialog;
 
 namespace Autodesk.Gis.Map.Survey.UI.Controls
 {

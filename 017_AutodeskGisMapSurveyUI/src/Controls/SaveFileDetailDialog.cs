@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.ComponentModel.Design;
 using Autodesk.Gis.Map.Survey.UI.NativeMethods;
 using System.ComponentModel;
-using Autodesk.Gis.Map.Survey.UI.Controls.CommonFileDialog;
 
 
 namespace Autodesk.Gis.Map.Survey.UI.Controls

@@ -3,11 +3,8 @@ namespace Autodesk.Gis.Map.Survey.UI.Utils
     using System;
     using System.ComponentModel;
     using System.Drawing.Design;
-    using Autodesk.Gis.Map.ObjectData;
-    using Autodesk.Gis.Map.UIUtils.ExDoubleInput;
     using Autodesk.Gis.Map.Survey.UI.Utils.Internals;
     using Autodesk.Gis.Map.Survey.UI.Resources;
-    using Autodesk.Gis.Map.Survey.UI.Resources.Internals;
     using Autodesk.Gis.Map.Survey.Resources;
 
     /// <summary>
@@ -849,7 +846,6 @@ namespace Autodesk.Gis.Map.Survey.UI.Utils.Internals
 {
     using System;
     using System.ComponentModel;
-    using Autodesk.Gis.Map.ObjectData;
     using Autodesk.Gis.Map.Survey.Resources;
 
     /// <summary>

@@ -1,0 +1,247 @@
+// Stand-in for the host's survey engine data (Autodesk.Gis.Map.Survey): plain in-memory records
+// with the members the survey property sheets and import/export classes name. A member that was
+// never set, or was set to null, is null (IsNull); Save has no store to write to.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Autodesk.Gis.Map.Survey
+{
+    public abstract class SurveyRecord
+    {
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        protected T Get<T>([CallerMemberName] string name = null)
+        {
+            object value;
+            return values.TryGetValue(name, out value) ? (T)value : default(T);
+        }
+
+        protected void Set(object value, [CallerMemberName] string name = null)
+        {
+            if (value == null)
+                values.Remove(name);
+            else
+                values[name] = value;
+        }
+
+        public bool IsNull(string name)
+        {
+            return !values.ContainsKey(name);
+        }
+
+        public void SetNull(string name)
+        {
+            values.Remove(name);
+        }
+
+        public void Save()
+        {
+        }
+    }
+
+
+    /// <summary>The application that created a project.</summary>
+    public class SurveyApplication : SurveyRecord
+    {
+        public string VersionInfo { get { return Get<string>(); } set { Set(value); } }
+        public DateTime TimeStamp { get { return Get<DateTime>(); } set { Set(value); } }
+        public string Name { get { return Get<string>(); } set { Set(value); } }
+        public string ManufacturerUrl { get { return Get<string>(); } set { Set(value); } }
+        public string Manufacturer { get { return Get<string>(); } set { Set(value); } }
+        public string Description { get { return Get<string>(); } set { Set(value); } }
+    }
+
+    /// <summary>The coordinate system of a survey or project.</summary>
+    public class SurveyCoordinateSystem : SurveyRecord
+    {
+        public string VerticalDatum { get { return Get<string>(); } set { Set(value); } }
+        public string VerticalCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public string ProjectedCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public string OgcWktCode { get { return Get<string>(); } set { Set(value); } }
+        public string Name { get { return Get<string>(); } set { Set(value); } }
+        public string LocalCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public string HorizontalDatum { get { return Get<string>(); } set { Set(value); } }
+        public string HorizontalCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public string GeographicCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public string GeocentricCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public string FittedCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public string FileLocation { get { return Get<string>(); } set { Set(value); } }
+        public string EpsgCode { get { return Get<string>(); } set { Set(value); } }
+        public string EllipsoidName { get { return Get<string>(); } set { Set(value); } }
+        public string Description { get { return Get<string>(); } set { Set(value); } }
+        public string Datum { get { return Get<string>(); } set { Set(value); } }
+        public string CompoundCoordSysName { get { return Get<string>(); } set { Set(value); } }
+        public double RotationAngle { get { return Get<double>(); } set { Set(value); } }
+    }
+
+    /// <summary>The units of a survey or project.</summary>
+    public class SurveyUnits : SurveyRecord
+    {
+        public string AngularUnit { get { return Get<string>(); } set { Set(value); } }
+        public string AreaUnit { get { return Get<string>(); } set { Set(value); } }
+        public string DiameterUnit { get { return Get<string>(); } set { Set(value); } }
+        public string DirectionUnit { get { return Get<string>(); } set { Set(value); } }
+        public string ElevationUnit { get { return Get<string>(); } set { Set(value); } }
+        public string FlowUnit { get { return Get<string>(); } set { Set(value); } }
+        public string HeightUnit { get { return Get<string>(); } set { Set(value); } }
+        public string LatLongAngularUnit { get { return Get<string>(); } set { Set(value); } }
+        public string LinearUnit { get { return Get<string>(); } set { Set(value); } }
+        public string PressureUnit { get { return Get<string>(); } set { Set(value); } }
+        public string TemperatureUnit { get { return Get<string>(); } set { Set(value); } }
+        public string VelocityUnit { get { return Get<string>(); } set { Set(value); } }
+        public string VolumeUnit { get { return Get<string>(); } set { Set(value); } }
+        public string WidthUnit { get { return Get<string>(); } set { Set(value); } }
+    }
+
+    /// <summary>A field note.</summary>
+    public class SurveyFieldNote : SurveyRecord
+    {
+        public string Note { get { return Get<string>(); } set { Set(value); } }
+    }
+
+    /// <summary>GPS receiver details.</summary>
+    public class SurveyGPSReceiverDetails : SurveyRecord
+    {
+        public string Manufacturer { get { return Get<string>(); } set { Set(value); } }
+        public string Model { get { return Get<string>(); } set { Set(value); } }
+        public string SerialNumber { get { return Get<string>(); } set { Set(value); } }
+        public string OriginalId { get { return Get<string>(); } set { Set(value); } }
+    }
+
+    /// <summary>GPS antenna details.</summary>
+    public class SurveyGPSAntennaDetails : SurveyRecord
+    {
+        public string Manufacturer { get { return Get<string>(); } set { Set(value); } }
+        public string Model { get { return Get<string>(); } set { Set(value); } }
+        public string SerialNumber { get { return Get<string>(); } set { Set(value); } }
+        public string OriginalId { get { return Get<string>(); } set { Set(value); } }
+        public double Latitude { get { return Get<double>(); } set { Set(value); } }
+        public double Longitude { get { return Get<double>(); } set { Set(value); } }
+        public double EllipsiodalHeight { get { return Get<double>(); } set { Set(value); } }
+        public double Altitude { get { return Get<double>(); } set { Set(value); } }
+        public double OrthometricHeight { get { return Get<double>(); } set { Set(value); } }
+    }
+
+    /// <summary>Instrument details.</summary>
+    public class SurveyInstrumentDetails : SurveyRecord
+    {
+        public string Manufacturer { get { return Get<string>(); } set { Set(value); } }
+        public string Model { get { return Get<string>(); } set { Set(value); } }
+        public string SerialNumber { get { return Get<string>(); } set { Set(value); } }
+        public string OriginalId { get { return Get<string>(); } set { Set(value); } }
+        public double EdmVerticalOffset { get { return Get<double>(); } set { Set(value); } }
+        public double CarrierWavelength { get { return Get<double>(); } set { Set(value); } }
+        public double RefractiveIndex { get { return Get<double>(); } set { Set(value); } }
+        public double EdmAccuracyPPM { get { return Get<double>(); } set { Set(value); } }
+        public double EdmAccuracyConstant { get { return Get<double>(); } set { Set(value); } }
+        public double StadiaFactor { get { return Get<double>(); } set { Set(value); } }
+        public double RefractionCoefficient { get { return Get<double>(); } set { Set(value); } }
+        public double Sphericity { get { return Get<double>(); } set { Set(value); } }
+        public double PrismEccentricity { get { return Get<double>(); } set { Set(value); } }
+        public double HorizontalCollimation { get { return Get<double>(); } set { Set(value); } }
+        public double HorizontalAnglePrecision { get { return Get<double>(); } set { Set(value); } }
+        public double VerticalCollimation { get { return Get<double>(); } set { Set(value); } }
+        public double ZenithAnglePrecision { get { return Get<double>(); } set { Set(value); } }
+        public bool ApplyRefractionCoefficient { get { return Get<bool>(); } set { Set(value); } }
+    }
+
+    /// <summary>A survey: its header fields, units, coordinate system, field notes and equipment.</summary>
+    public class Survey : SurveyRecord
+    {
+        public string VerticalAccuracy { get { return Get<string>(); } set { Set(value); } }
+        public string Type { get { return Get<string>(); } set { Set(value); } }
+        public double Temperature { get { return Get<double>(); } set { Set(value); } }
+        public string SuveyorFirm { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyorRegistration { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyorReference { get { return Get<string>(); } set { Set(value); } }
+        public string Surveyor { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyStatus { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyPurpose { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyFormat { get { return Get<string>(); } set { Set(value); } }
+        public DateTime SubmissionDate { get { return Get<DateTime>(); } set { Set(value); } }
+        public string State { get { return Get<string>(); } set { Set(value); } }
+        public DateTime StartTime { get { return Get<DateTime>(); } set { Set(value); } }
+        public double SeaLevelCorrectionFactor { get { return Get<double>(); } set { Set(value); } }
+        public double ScaleFactor { get { return Get<double>(); } set { Set(value); } }
+        public string Purpose { get { return Get<string>(); } set { Set(value); } }
+        public double Pressure { get { return Get<double>(); } set { Set(value); } }
+        public string Name { get { return Get<string>(); } set { Set(value); } }
+        public string Jurisdiction { get { return Get<string>(); } set { Set(value); } }
+        public string HorizontalAccuracy { get { return Get<string>(); } set { Set(value); } }
+        public string HeadOfPower { get { return Get<string>(); } set { Set(value); } }
+        public DateTime EndTime { get { return Get<DateTime>(); } set { Set(value); } }
+        public string DocumentStatus { get { return Get<string>(); } set { Set(value); } }
+        public string Description { get { return Get<string>(); } set { Set(value); } }
+        public DateTime DateTime { get { return Get<DateTime>(); } set { Set(value); } }
+        public string County { get { return Get<string>(); } set { Set(value); } }
+        public int CommunityTitleSchemeNo { get { return Get<int>(); } set { Set(value); } }
+        public string CommunityTitleSchemeName { get { return Get<string>(); } set { Set(value); } }
+        public double CombinedFactor { get { return Get<double>(); } set { Set(value); } }
+        public string Class { get { return Get<string>(); } set { Set(value); } }
+        public bool ApplySeaLevelCorrection { get { return Get<bool>(); } set { Set(value); } }
+        public bool ApplyAtmosphericCorrection { get { return Get<bool>(); } set { Set(value); } }
+        public SurveyUnits Units { get { return Get<SurveyUnits>(); } set { Set(value); } }
+        public SurveyCoordinateSystem CoordinateSystem { get { return Get<SurveyCoordinateSystem>(); } set { Set(value); } }
+        public SurveyFieldNote[] FieldNotes { get { return Get<SurveyFieldNote[]>(); } set { Set(value); } }
+        public SurveyGPSAntennaDetails GPSAntennaDetails { get { return Get<SurveyGPSAntennaDetails>(); } set { Set(value); } }
+        public SurveyGPSReceiverDetails GPSReceiverDetails { get { return Get<SurveyGPSReceiverDetails>(); } set { Set(value); } }
+        public SurveyInstrumentDetails InstrumentDetails { get { return Get<SurveyInstrumentDetails>(); } set { Set(value); } }
+    }
+
+    /// <summary>A survey point.</summary>
+    public class SurveyPoint : SurveyRecord
+    {
+        public double Latitude { get { return Get<double>(); } set { Set(value); } }
+        public double Longitude { get { return Get<double>(); } set { Set(value); } }
+        public short ZoneNumber { get { return Get<short>(); } set { Set(value); } }
+        public string SurveyPointType { get { return Get<string>(); } set { Set(value); } }
+        public string OriginalObjectId { get { return Get<string>(); } set { Set(value); } }
+        public string Description { get { return Get<string>(); } set { Set(value); } }
+        public string DTMAttribute { get { return Get<string>(); } set { Set(value); } }
+        public string Code { get { return Get<string>(); } set { Set(value); } }
+        public double EastingStdError { get { return Get<double>(); } set { Set(value); } }
+        public double ElevationStdError { get { return Get<double>(); } set { Set(value); } }
+        public double PositionalUncertainity { get { return Get<double>(); } set { Set(value); } }
+        public double LocalUncertainity { get { return Get<double>(); } set { Set(value); } }
+        public double NorthingStdError { get { return Get<double>(); } set { Set(value); } }
+        public string Name { get { return Get<string>(); } set { Set(value); } }
+        public string RoleType { get { return Get<string>(); } set { Set(value); } }
+        public string State { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyOrder { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyHorizontalOrder { get { return Get<string>(); } set { Set(value); } }
+        public string SurveyVerticalOrder { get { return Get<string>(); } set { Set(value); } }
+        public DateTime TimeStamp { get { return Get<DateTime>(); } set { Set(value); } }
+        public DateTime DeterminedTimeStamp { get { return Get<DateTime>(); } set { Set(value); } }
+        public bool FullyLoaded { get { return Get<bool>(); } set { Set(value); } }
+    }
+
+    /// <summary>A group of survey points.</summary>
+    public class SurveyPointGroup : SurveyRecord
+    {
+        public string Name { get { return Get<string>(); } set { Set(value); } }
+        public string Description { get { return Get<string>(); } set { Set(value); } }
+        public string DTMAttribute { get { return Get<string>(); } set { Set(value); } }
+        public string Code { get { return Get<string>(); } set { Set(value); } }
+        public short ZoneNumber { get { return Get<short>(); } set { Set(value); } }
+        public string State { get { return Get<string>(); } set { Set(value); } }
+    }
+
+    /// <summary>A survey project.</summary>
+    public class SurveyProject : SurveyRecord
+    {
+        public string VersionInfo { get { return Get<string>(); } set { Set(value); } }
+        public DateTime TimeStamp { get { return Get<DateTime>(); } set { Set(value); } }
+        public string State { get { return Get<string>(); } set { Set(value); } }
+        public bool ReadOnly { get { return Get<bool>(); } set { Set(value); } }
+        public string Name { get { return Get<string>(); } set { Set(value); } }
+        public string Language { get { return Get<string>(); } set { Set(value); } }
+        public int LandXmlId { get { return Get<int>(); } set { Set(value); } }
+        public string FileName { get { return Get<string>(); } set { Set(value); } }
+        public string Description { get { return Get<string>(); } set { Set(value); } }
+        public string CRC { get { return Get<string>(); } set { Set(value); } }
+        public SurveyUnits Units { get { return Get<SurveyUnits>(); } set { Set(value); } }
+        public SurveyCoordinateSystem CoordinateSystem { get { return Get<SurveyCoordinateSystem>(); } set { Set(value); } }
+        public SurveyApplication Application { get { return Get<SurveyApplication>(); } set { Set(value); } }
+    }
+}
