@@ -180,27 +180,25 @@ namespace Autodesk.Gis.Map.Survey.UI.Utils
 
         public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
+            return new StandardValuesCollection(Choices(context).Select(v => new SurveyProperty(v)).ToArray());
+        }
+
+        protected virtual object[] Choices(ITypeDescriptorContext context)
+        {
             CollectionStringAttribute choices = context == null || context.PropertyDescriptor == null ? null
                 : (CollectionStringAttribute)context.PropertyDescriptor.Attributes[typeof(CollectionStringAttribute)];
-            return new StandardValuesCollection(choices == null ? new SurveyProperty[0] : choices.GetValues().Select(v => new SurveyProperty(v)).ToArray());
+            return choices == null ? new object[0] : choices.GetValues();
         }
     }
 
-    public class BooleanDataConverter : StringDataConverter
+    /// <summary>
+    /// Offers true and false.
+    /// </summary>
+    public class BooleanDataConverter : EnumStringConverter
     {
-        public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+        protected override object[] Choices(ITypeDescriptorContext context)
         {
-            return true;
-        }
-
-        public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
-        {
-            return true;
-        }
-
-        public override StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
-        {
-            return new StandardValuesCollection(new[] { new SurveyProperty(true), new SurveyProperty(false) });
+            return new object[] { true, false };
         }
 
         protected override object Parse(string text, CultureInfo culture)
