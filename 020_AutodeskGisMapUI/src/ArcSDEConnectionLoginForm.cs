@@ -237,7 +237,6 @@ namespace Autodesk.Gis.Map.UI
 			// buttonOK
 			// 
 			resources.ApplyResources(this.buttonOK, "buttonOK");
-			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.UseVisualStyleBackColor = true;
 			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
@@ -481,8 +480,8 @@ namespace Autodesk.Gis.Map.UI
 			this.checkBoxRememberPassword.Enabled = this.radioButtonArcSDELogin.Checked;
 		}
 		/// <summary>
-		/// Sets DialogResult.None to cancel the close that the OK button's DialogResult would
-		/// cause, so the dialog stays open when a handler sets Cancel.
+		/// Sets DialogResult.OK to close the dialog, or None (the OK button carries no
+		/// DialogResult) so the dialog stays open when a handler sets Cancel.
 		/// </summary>
 		protected virtual void OnOk(System.EventArgs e)
 		{

@@ -336,7 +336,6 @@ namespace Autodesk.Gis.Map.UI
             // buttonOK
             // 
             resources.ApplyResources(this.buttonOK, "buttonOK");
-            this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.UseVisualStyleBackColor = true;
             this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
@@ -538,14 +537,13 @@ namespace Autodesk.Gis.Map.UI
 
                 if (!bCancel)
                 {
-                    // buttonOK already has DialogResult OK, so this assignment and the None below
+                    // buttonOK carries no DialogResult, so this assignment and the None below
                     // decide whether the dialog closes after the click.
                     DialogResult = System.Windows.Forms.DialogResult.OK;
                 }
                 else
                 {
-                    // Setting None overrides the OK result from the button, so the modal dialog
-                    // stays open and the user can retry.
+                    // Setting None keeps the modal dialog open and the user can retry.
                     DialogResult = System.Windows.Forms.DialogResult.None;
                 }
             }

@@ -195,7 +195,6 @@ namespace Autodesk.Gis.Map.UI
             this.checkBoxRememberPassword.UseVisualStyleBackColor = true;
             this.errorProviderUserName.ContainerControl = this;
             resources.ApplyResources(this.buttonOK, "buttonOK");
-            this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.UseVisualStyleBackColor = true;
             this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
@@ -448,8 +447,8 @@ namespace Autodesk.Gis.Map.UI
             {
             }
 
-            // Setting DialogResult to None keeps the modal form open even though the OK button's
-            // own DialogResult is OK.
+            // Setting DialogResult to None keeps the modal form open (the OK button carries no
+            // DialogResult of its own).
             if (true == bContinueLogon)
             {
                 // No one has terminated the login process. Also, the events have 

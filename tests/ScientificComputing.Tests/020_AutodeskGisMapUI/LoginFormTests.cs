@@ -94,13 +94,29 @@ namespace ScientificComputing.Tests.MapUI
             using (ConnectionLoginForm form = new ConnectionLoginForm("store", "admin", "wrong", false, true))
             {
                 form.ValidateCredentials += validator.FdoValidateCredentialsEventHandler;
-                form.Show();
-                Assert.Equal(DialogResult.None, ClickOk(form));
-                Assert.Equal("The user name or password is not valid.", validator.Failure);
-                Assert.Null(validator.Connection);
-
-                form.Password = "secret";
-                Assert.Equal(DialogResult.OK, ClickOk(form));
+                bool stayedOpen = false;
+                string failure = null;
+                IConnection afterFailure = null;
+                // Modal, as the product shows it: OK with the wrong password, then with the right one.
+                Timer timer = new Timer { Interval = 100 };
+                int ticks = 0;
+                timer.Tick += delegate
+                {
+                    if (ticks++ == 0) { Ok(form).PerformClick(); return; }
+                    timer.Stop();
+                    stayedOpen = form.Visible;
+                    failure = validator.Failure;
+                    afterFailure = validator.Connection;
+                    form.Password = "secret";
+                    Ok(form).PerformClick();
+                };
+                form.Shown += delegate { timer.Start(); };
+                DialogResult result = form.ShowDialog();
+                timer.Dispose();
+                Assert.True(stayedOpen);
+                Assert.Equal("The user name or password is not valid.", failure);
+                Assert.Null(afterFailure);
+                Assert.Equal(DialogResult.OK, result);
                 IConnection connection = validator.ReleaseConnection;
                 Assert.NotNull(connection);
                 Assert.Null(validator.ReleaseConnection);
