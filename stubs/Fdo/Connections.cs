@@ -38,6 +38,9 @@ namespace OSGeo.FDO.Connections
     public interface IConnection
     {
         IConnectionInfo ConnectionInfo { get; }
+        /// <summary>The connection properties as "name=value;name=value".</summary>
+        string ConnectionString { get; set; }
+        OSGeo.FDO.Commands.ICommand CreateCommand(OSGeo.FDO.Commands.CommandType commandType);
         ConnectionState Open();
         void Close();
     }

@@ -1,4 +1,5 @@
-// Stand-in for the CAD host program's start: opens one document, loads every assembly in its
+// Stand-in for the CAD host program's start: opens one document (the drawing file named on the
+// command line, if any, becomes the working database), loads every assembly in its
 // folder, initializes each extension application, collects the [CommandMethod] commands and runs
 // the command line. Commands run on the WinForms UI thread; without a display they run on the
 // main thread.
@@ -29,6 +30,17 @@ namespace Host
         public static int Main(string[] args)
         {
             Control ui = MainControl = CreateUiThreadInvoker();
+            if (args.Length > 0)
+            {
+                try
+                {
+                    Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase = Autodesk.AutoCAD.DatabaseServices.Database.Read(args[0]);
+                }
+                catch (System.Exception e)
+                {
+                    Output.WriteLine("Cannot read the drawing " + args[0] + ": " + e.Message);
+                }
+            }
             string folder = Path.GetDirectoryName(typeof(HostStart).Assembly.Location);
             foreach (string file in Directory.GetFiles(folder, "*.dll").OrderBy(f => f, StringComparer.Ordinal))
             {

@@ -245,3 +245,61 @@ namespace Autodesk.Gis.Map.Survey
         public SurveyApplication Application { get { return Get<SurveyApplication>(); } set { Set(value); } }
     }
 }
+
+namespace Autodesk.Gis.Map.Survey
+{
+    using System.Linq;
+    using System.Xml.Linq;
+    using Autodesk.AutoCAD.DatabaseServices;
+    using OSGeo.MapGuide;
+
+    /// <summary>
+    /// The survey data of one feature source of the drawing: its projects, their surveys and point
+    /// groups (project-level groups and each survey's groups), as the drawing lists them.
+    /// </summary>
+    public class SurveyEngine
+    {
+        private readonly Dictionary<SurveyRecord, XElement> elements = new Dictionary<SurveyRecord, XElement>();
+        private readonly XElement source;
+
+        internal SurveyEngine(DrawingFeatureSource source)
+        {
+            this.source = source.Element;
+            FeatureSourceId = new MgResourceIdentifier("Library://" + source.Name + ".FeatureSource");
+        }
+
+        /// <summary>The survey engines of the working drawing.</summary>
+        public static List<SurveyEngine> SurveyEngines
+        {
+            get { return Autodesk.Gis.Map.Platform.AcMapMap.GetCurrentMap().GetSurveyEngines(); }
+        }
+
+        public MgResourceIdentifier FeatureSourceId { get; }
+
+        public SurveyProject[] GetProjects()
+        {
+            return Records(source, "SurveyProject", e => new SurveyProject { Name = (string)e.Attribute("Name") });
+        }
+
+        public Survey[] GetSurveys(SurveyProject project)
+        {
+            return Records(elements[project], "Survey", e => new Survey { Name = (string)e.Attribute("Name") });
+        }
+
+        /// <summary>The point groups of a survey, or of the project itself when survey is null.</summary>
+        public SurveyPointGroup[] GetPointGroups(SurveyProject project, Survey survey)
+        {
+            return Records(elements[(SurveyRecord)survey ?? project], "PointGroup", e => new SurveyPointGroup { Name = (string)e.Attribute("Name") });
+        }
+
+        private T[] Records<T>(XElement parent, string name, Func<XElement, T> create) where T : SurveyRecord
+        {
+            return parent.Elements(name).Select(e =>
+            {
+                T record = create(e);
+                elements[record] = e;
+                return record;
+            }).ToArray();
+        }
+    }
+}

@@ -1,0 +1,54 @@
+// Stand-in for the CAD host's native objects that decompiled product code reaches through pointers:
+// the host application services (the working database's pointer at byte 8) and the database, a
+// handle to the managed Database.
+using System;
+using System.Runtime.InteropServices;
+using Autodesk.AutoCAD.DatabaseServices;
+
+[StructLayout(LayoutKind.Explicit)]
+public unsafe struct AcDbHostApplicationServices
+{
+    [FieldOffset(8)]
+    public AcDbDatabase* workingDatabase;
+
+    private static AcDbHostApplicationServices* services;
+
+    /// <summary>The host services object, its working database pointer kept up to date.</summary>
+    public static AcDbHostApplicationServices* Get()
+    {
+        if (services == null)
+            services = (AcDbHostApplicationServices*)Marshal.AllocHGlobal(sizeof(AcDbHostApplicationServices));
+        services->workingDatabase = AcDbDatabase.FromDatabase(HostApplicationServices.WorkingDatabase);
+        return services;
+    }
+}
+
+public unsafe struct AcDbDatabase
+{
+    private IntPtr handle;
+
+    /// <summary>The native object of a database (one per database, kept while the host runs).</summary>
+    public static AcDbDatabase* FromDatabase(Database database)
+    {
+        if (database == null)
+            return null;
+        IntPtr native;
+        lock (natives)
+        {
+            if (!natives.TryGetValue(database, out native))
+            {
+                native = Marshal.AllocHGlobal(sizeof(AcDbDatabase));
+                ((AcDbDatabase*)native)->handle = GCHandle.ToIntPtr(GCHandle.Alloc(database));
+                natives[database] = native;
+            }
+        }
+        return (AcDbDatabase*)native;
+    }
+
+    public Database Database
+    {
+        get { return (Database)GCHandle.FromIntPtr(handle).Target; }
+    }
+
+    private static readonly System.Collections.Generic.Dictionary<Database, IntPtr> natives = new System.Collections.Generic.Dictionary<Database, IntPtr>();
+}
