@@ -16,6 +16,7 @@ namespace Examples
             { "ribbon", RibbonExample.Run },
             { "landxml-cs", LandXmlExample.Run },
             { "survey-point", SurveyPointExample.Run },
+            { "data-tree", DataTreeExample.Run },
         };
 
         [STAThread]

@@ -1,0 +1,92 @@
+namespace Autodesk.Gis.Map
+{
+    /// <summary>
+    /// Names a piece of data in the drawing: a feature source and schema (keUnknown), and in the
+    /// subclasses a data table, feature class, layer, extension or survey point set.
+    /// </summary>
+    public class QualifiedDataName
+    {
+        public enum Type
+        {
+            keUnknown,
+            keDataTable,
+            keFeatureClass,
+            keExtension,
+            keSurveyPoints,
+            keLayer,
+        }
+
+        private string m_schema = string.Empty;
+
+        public virtual Type DataNameType
+        {
+            get { return Type.keUnknown; }
+        }
+
+        public string FeatureSource { get; set; }
+
+        /// <summary>The schema, "" when none.</summary>
+        public string Schema
+        {
+            get { return m_schema; }
+            set { m_schema = value ?? string.Empty; }
+        }
+    }
+
+    public class DataTableDataName : QualifiedDataName
+    {
+        public override Type DataNameType
+        {
+            get { return Type.keDataTable; }
+        }
+
+        public string DataTable { get; set; }
+    }
+
+    public class FeatureClassDataName : DataTableDataName
+    {
+        public override Type DataNameType
+        {
+            get { return Type.keFeatureClass; }
+        }
+
+        /// <summary>"(Points)", "(Lines)", "(Polygons)" or "(Multi-Geometry)".</summary>
+        public string GeomType { get; set; }
+    }
+
+    /// <summary>A layer of the drawing and the feature class behind it.</summary>
+    public class LayerDataName : FeatureClassDataName
+    {
+        public override Type DataNameType
+        {
+            get { return Type.keLayer; }
+        }
+
+        public string DisplayName { get; set; }
+    }
+
+    public class ExtensionDataName : QualifiedDataName
+    {
+        public override Type DataNameType
+        {
+            get { return Type.keExtension; }
+        }
+
+        public string FeatureClass { get; set; }
+        public string Extension { get; set; }
+    }
+
+    /// <summary>Survey points of a source, narrowed by project, survey and point group when given.</summary>
+    public class SurveyPointsDataName : QualifiedDataName
+    {
+        public override Type DataNameType
+        {
+            get { return Type.keSurveyPoints; }
+        }
+
+        public string Project { get; set; }
+        public string Survey { get; set; }
+        public string PointGroup { get; set; }
+        public bool ShowUnclassifiedPoints { get; set; }
+    }
+}
