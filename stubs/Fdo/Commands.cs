@@ -1,6 +1,13 @@
-// Stand-in for the FDO command API (OSGeo.FDO.Commands): command creation and DescribeSchema, which
-// reads the schemas of a file data store (see FileConnection):
-//   <Schema Name="..."> <FeatureClass Name="..." Geometry="Point Curve Surface"/> <Class Name="..."/> </Schema>
+// Stand-in for the FDO command API (OSGeo.FDO.Commands): command creation, DescribeSchema, which
+// reads the schemas of a file data store (see FileConnection), and Select, which reads a class's
+// features (each property's value as text; the geometry property "Geometry" as WKT):
+//   <Schema Name="...">
+//     <FeatureClass Name="..." Geometry="Point Curve Surface">
+//       <Property Name="ID" Type="Int32" Identity="true"/> <Property Name="NAME"/>   (Type: a DataType name, String if none)
+//       <Feature ID="1" NAME="Oak" Geometry="POINT (1 2)"/>
+//     </FeatureClass>
+//     <Class Name="..."> (the same, without geometry) </Class>
+//   </Schema>
 using System;
 using System.Linq;
 using System.Xml.Linq;
@@ -10,6 +17,7 @@ namespace OSGeo.FDO.Commands
 {
     public enum CommandType
     {
+        CommandType_Select,
         CommandType_DescribeSchema,
     }
 
@@ -43,9 +51,10 @@ namespace OSGeo.FDO.Commands.Schema
                 foreach (XElement classElement in element.Elements())
                 {
                     string name = (string)classElement.Attribute("Name");
+                    ClassDefinition definition;
                     if (classElement.Name == "Class")
                     {
-                        schema.Classes.Add(new Class(name, ""));
+                        definition = new Class(name, "");
                     }
                     else if (classElement.Name == "FeatureClass")
                     {
@@ -54,12 +63,101 @@ namespace OSGeo.FDO.Commands.Schema
                             geometry.GeometryTypes |= (int)(GeometricType)Enum.Parse(typeof(GeometricType), "GeometricType_" + type);
                         FeatureClass featureClass = new FeatureClass(name, "") { GeometryProperty = geometry };
                         featureClass.Properties.Add(geometry);
-                        schema.Classes.Add(featureClass);
+                        definition = featureClass;
                     }
+                    else
+                    {
+                        continue;
+                    }
+                    foreach (XElement propertyElement in classElement.Elements("Property"))
+                    {
+                        DataPropertyDefinition property = new DataPropertyDefinition((string)propertyElement.Attribute("Name"), "");
+                        property.DataType = (DataType)Enum.Parse(typeof(DataType), "DataType_" + ((string)propertyElement.Attribute("Type") ?? "String"));
+                        definition.Properties.Add(property);
+                        if ((bool?)propertyElement.Attribute("Identity") == true)
+                            definition.IdentityProperties.Add(property);
+                    }
+                    schema.Classes.Add(definition);
                 }
                 schemas.Add(schema);
             }
             return schemas;
+        }
+    }
+}
+
+namespace OSGeo.FDO.Commands.Feature
+{
+    public interface IFeatureReader
+    {
+        bool ReadNext();
+        bool IsNull(string name);
+        /// <summary>The value as the store holds it (numbers in invariant culture, geometry as WKT).</summary>
+        string GetString(string name);
+        void Close();
+    }
+
+    public interface ISelect : ICommand
+    {
+        /// <summary>"schema:class", or a class name searched in every schema.</summary>
+        string FeatureClassName { get; set; }
+        IFeatureReader Execute();
+    }
+
+    internal sealed class Select : ISelect
+    {
+        private readonly Func<XElement> store;
+
+        internal Select(Func<XElement> store)
+        {
+            this.store = store;
+        }
+
+        public string FeatureClassName { get; set; }
+
+        public IFeatureReader Execute()
+        {
+            string name = FeatureClassName ?? "";
+            int colon = name.IndexOf(':');
+            XElement definition = store().Elements("Schema")
+                .Where(s => colon < 0 || (string)s.Attribute("Name") == name.Substring(0, colon))
+                .SelectMany(s => s.Elements()).FirstOrDefault(c => (string)c.Attribute("Name") == name.Substring(colon + 1));
+            if (definition == null)
+                throw new OSGeo.FDO.Common.Exception("The class '" + name + "' does not exist.");
+            return new FeatureReader(definition.Elements("Feature").ToList());
+        }
+    }
+
+    internal sealed class FeatureReader : IFeatureReader
+    {
+        private readonly System.Collections.Generic.List<XElement> features;
+        private int index = -1;
+
+        internal FeatureReader(System.Collections.Generic.List<XElement> features)
+        {
+            this.features = features;
+        }
+
+        public bool ReadNext()
+        {
+            return ++index < features.Count;
+        }
+
+        public bool IsNull(string name)
+        {
+            return features[index].Attribute(name) == null;
+        }
+
+        public string GetString(string name)
+        {
+            XAttribute value = features[index].Attribute(name);
+            if (value == null)
+                throw new OSGeo.FDO.Common.Exception("The property '" + name + "' is null.");
+            return value.Value;
+        }
+
+        public void Close()
+        {
         }
     }
 }

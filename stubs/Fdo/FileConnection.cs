@@ -54,6 +54,8 @@ namespace OSGeo.FDO.Connections
 
         public OSGeo.FDO.Commands.ICommand CreateCommand(OSGeo.FDO.Commands.CommandType commandType)
         {
+            if (commandType == OSGeo.FDO.Commands.CommandType.CommandType_Select)
+                return new OSGeo.FDO.Commands.Feature.Select(Store);
             return new OSGeo.FDO.Commands.Schema.DescribeSchema(Store);
         }
 

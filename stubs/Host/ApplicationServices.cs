@@ -29,6 +29,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>The host's preferences (Interop.AcadPreferences).</summary>
         public static object Preferences { get; } = new Autodesk.AutoCAD.Interop.AcadPreferences();
 
+        /// <summary>Redraws the host's screen (nothing to redraw here).</summary>
+        public static void UpdateScreen()
+        {
+        }
+
         /// <summary>Help is not shown here: the file and topic are printed.</summary>
         public static void InvokeHelp(string helpFile, string helpTopic)
         {
@@ -62,6 +67,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public string Name { get; }
 
         public Editor Editor { get; } = new Editor();
+
+        /// <summary>The document's drawing (the host's working database).</summary>
+        public Autodesk.AutoCAD.DatabaseServices.Database Database
+        {
+            get { return Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase; }
+        }
     }
 
     public sealed class UserConfigurationManager

@@ -27,6 +27,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public static Database WorkingDatabase { get; set; } = new Database(null);
     }
 
+    /// <summary>The id of an entity of the drawing.</summary>
+    public struct ObjectId
+    {
+        public ObjectId(long handle)
+        {
+            Handle = handle;
+        }
+
+        public long Handle { get; }
+    }
+
     public class Database
     {
         public Database(string fileName)

@@ -1,7 +1,9 @@
 // Stand-in for the CAD host's command-line editor (Autodesk.AutoCAD.EditorInput): prompts print
 // their text and read the next input line of the host; a line "*Cancel*" or the end of input
-// answers Cancel.
+// answers Cancel. The editor also keeps the document's pickfirst (implied) selection, and a zoom
+// prints the view's new extents.
 using System;
+using Autodesk.AutoCAD.DatabaseServices;
 using Host;
 
 namespace Autodesk.AutoCAD.EditorInput
@@ -10,6 +12,34 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         OK = 5100,
         Cancel = -5002,
+        Error = -5001,
+    }
+
+    public class SelectionSet
+    {
+        private readonly ObjectId[] ids;
+
+        internal SelectionSet(ObjectId[] ids)
+        {
+            this.ids = ids;
+        }
+
+        public ObjectId[] GetObjectIds()
+        {
+            return (ObjectId[])ids.Clone();
+        }
+    }
+
+    public class PromptSelectionResult
+    {
+        internal PromptSelectionResult(PromptStatus status, SelectionSet value)
+        {
+            Status = status;
+            Value = value;
+        }
+
+        public PromptStatus Status { get; }
+        public SelectionSet Value { get; }
     }
 
     public class PromptResult
@@ -26,8 +56,27 @@ namespace Autodesk.AutoCAD.EditorInput
 
     public sealed class Editor
     {
+        private ObjectId[] pickfirst = new ObjectId[0];
+
         internal Editor()
         {
+        }
+
+        /// <summary>The pickfirst selection; Error when it is empty.</summary>
+        public PromptSelectionResult SelectImplied()
+        {
+            return pickfirst.Length == 0 ? new PromptSelectionResult(PromptStatus.Error, null) : new PromptSelectionResult(PromptStatus.OK, new SelectionSet(pickfirst));
+        }
+
+        public void SetImpliedSelection(ObjectId[] selectedObjects)
+        {
+            pickfirst = (ObjectId[])(selectedObjects ?? new ObjectId[0]).Clone();
+        }
+
+        /// <summary>Shows the given extents of the drawing (printed here).</summary>
+        public void Zoom(double minX, double minY, double maxX, double maxY)
+        {
+            HostStart.Output.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Zoom: {0} {1} - {2} {3}", minX, minY, maxX, maxY));
         }
 
         public PromptResult GetString(string message)

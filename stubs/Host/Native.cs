@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's native objects that decompiled product code reaches through pointers:
 // the host application services (the working database's pointer at byte 8) and the database, a
-// handle to the managed Database.
+// handle to the managed Database; and the host's native editor functions (AcEdFunctions).
 using System;
 using System.Runtime.InteropServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -51,4 +51,20 @@ public unsafe struct AcDbDatabase
     }
 
     private static readonly System.Collections.Generic.Dictionary<Database, IntPtr> natives = new System.Collections.Generic.Dictionary<Database, IntPtr>();
+}
+
+public static class AcEdFunctions
+{
+    /// <summary>Sets the pickfirst selection; null selection sets (0, 0) clear it.</summary>
+    public static int acedSSSetFirst(long pset, long unhighlight)
+    {
+        if (pset == 0)
+            Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.SetImpliedSelection(null);
+        return 5100;
+    }
+
+    /// <summary>Brings the display up to date (nothing to draw here).</summary>
+    public static void acedUpdateDisplay()
+    {
+    }
 }

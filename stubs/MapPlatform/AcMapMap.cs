@@ -1,7 +1,9 @@
 // Stand-in for the host GIS platform's map of a drawing (Autodesk.Gis.Map.Platform.AcMapMap): built
-// from the host's drawing database: its feature sources (a GWS over FDO connections), its layers
-// and its survey sources.
+// from the host's drawing database: its feature sources (a GWS over FDO connections) and their
+// extensions (the drawing's <Extension> elements in the map server's feature-source form), its
+// layers, one drawing entity per layer feature, feature highlight (printed) and its survey sources.
 using System.Collections.Generic;
+using System.Xml.Linq;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -68,6 +70,50 @@ namespace Autodesk.Gis.Map.Platform
         public MgLayerCollection GetLayers()
         {
             return new MgLayerCollection(database.Layers.Select(l => new MgLayerBase(l.Name, "Library://" + l.FeatureSource + ".FeatureSource", l.FeatureClass)));
+        }
+
+        /// <summary>The extension of that name on a feature source, or null.</summary>
+        public XElement GetExtension(string featureSource, string extension)
+        {
+            return GetExtensions(featureSource).FirstOrDefault(e => (string)e.Element("Name") == extension);
+        }
+
+        public IEnumerable<XElement> GetExtensions(string featureSource)
+        {
+            DrawingFeatureSource source = database.FeatureSources.FirstOrDefault(s => s.Name == featureSource);
+            return source != null ? source.Element.Elements("Extension") : Enumerable.Empty<XElement>();
+        }
+
+        private static long lastEntity;
+        private readonly Dictionary<string, ObjectId> entities = new Dictionary<string, ObjectId>();
+        private readonly Dictionary<long, KeyValuePair<string, long>> features = new Dictionary<long, KeyValuePair<string, long>>();
+
+        /// <summary>The drawing entity that shows a feature of a layer.</summary>
+        public ObjectId GetEntity(string layer, long featureId)
+        {
+            ObjectId entity;
+            if (!entities.TryGetValue(layer + "\n" + featureId, out entity))
+            {
+                entities[layer + "\n" + featureId] = entity = new ObjectId(System.Threading.Interlocked.Increment(ref lastEntity));
+                features[entity.Handle] = new KeyValuePair<string, long>(layer, featureId);
+            }
+            return entity;
+        }
+
+        /// <summary>The layer and feature an entity shows; false for an entity of no layer feature.</summary>
+        public bool GetFeature(ObjectId entity, out string layer, out long featureId)
+        {
+            KeyValuePair<string, long> feature;
+            bool found = features.TryGetValue(entity.Handle, out feature);
+            layer = feature.Key;
+            featureId = feature.Value;
+            return found;
+        }
+
+        /// <summary>Highlights features of a layer in the drawing (printed here).</summary>
+        public void Highlight(string layer, IEnumerable<long> featureIds, string highlight)
+        {
+            Host.HostStart.Output.WriteLine("Highlight " + layer + " [" + string.Join(" ", featureIds) + "]: " + highlight);
         }
 
         public List<SurveyEngine> GetSurveyEngines()

@@ -268,6 +268,16 @@ namespace Autodesk.Gis.Map.Survey
             FeatureSourceId = new MgResourceIdentifier("Library://" + source.Name + ".FeatureSource");
         }
 
+        /// <summary>The class of a survey data store that holds the survey points.</summary>
+        public const string SURVEY_POINTCLASS_NAME = "SurveyPoint";
+
+        /// <summary>Whether the store holds survey data: one of its schemas has the survey point class.</summary>
+        public static bool IsValidSurveyDataStore(OSGeo.FDO.Connections.IConnection connection)
+        {
+            OSGeo.FDO.Schema.FeatureSchemaCollection schemas = ((OSGeo.FDO.Commands.Schema.IDescribeSchema)connection.CreateCommand(OSGeo.FDO.Commands.CommandType.CommandType_DescribeSchema)).Execute();
+            return schemas.Any(s => s.Classes.Contains(SURVEY_POINTCLASS_NAME));
+        }
+
         /// <summary>The survey engines of the working drawing.</summary>
         public static List<SurveyEngine> SurveyEngines
         {
