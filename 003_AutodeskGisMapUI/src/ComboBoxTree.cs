@@ -51,7 +51,7 @@ namespace Autodesk.Gis.Map.UI
             dropDown.ShowInTaskbar = false;
             dropDown.StartPosition = FormStartPosition.Manual;
             dropDown.Controls.Add(tree);
-            dropDown.Deactivate += (s, e) => dropDown.Hide();
+            dropDown.Deactivate += (s, e) => DroppedDown = false;
         }
 
         public TreeView Tree
@@ -78,6 +78,18 @@ namespace Autodesk.Gis.Map.UI
 
         public bool AbsoluteChildrenSelectableOnly { get; set; }
 
+        /// <summary>Whether dropping down expands the whole tree.</summary>
+        public bool AutoExpand { get; set; }
+
+        /// <summary>Whether a pick shows the node's full path (parts joined by BranchSeparator).</summary>
+        public bool FullPathText { get; set; }
+
+        /// <summary>Raised before the tree drops down.</summary>
+        public event EventHandler DropDown;
+
+        /// <summary>Raised after the drop-down closes.</summary>
+        public event EventHandler DropDownClosed;
+
         /// <summary>The picked node, or null.</summary>
         public TreeNode SelectedNode
         {
@@ -103,9 +115,20 @@ namespace Autodesk.Gis.Map.UI
             {
                 if (!value)
                 {
-                    dropDown.Hide();
+                    if (dropDown.Visible)
+                    {
+                        dropDown.Hide();
+                        if (DropDownClosed != null)
+                            DropDownClosed(this, EventArgs.Empty);
+                    }
                     return;
                 }
+                if (dropDown.Visible)
+                    return;
+                if (DropDown != null)
+                    DropDown(this, EventArgs.Empty);
+                if (AutoExpand)
+                    tree.ExpandAll();
                 dropDown.Bounds = new Rectangle(PointToScreen(new Point(0, Height)), new Size(treeWidth > 0 ? treeWidth : Width, treeHeight));
                 dropDown.Show(FindForm());
                 tree.Focus();
@@ -118,7 +141,7 @@ namespace Autodesk.Gis.Map.UI
             if (AbsoluteChildrenSelectableOnly && node.Nodes.Count > 0)
                 return false;
             SelectedNode = node;
-            Text = node.Text;
+            Text = FullPathText ? node.FullPath : node.Text;
             DroppedDown = false;
             return true;
         }

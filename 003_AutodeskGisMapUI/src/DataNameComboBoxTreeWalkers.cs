@@ -2,6 +2,7 @@ namespace Autodesk.Gis.Map.UI
 {
     using System.Collections.Specialized;
     using System.Windows.Forms;
+    using System.Xml.Linq;
     using Autodesk.Gis.Map.GeospatialManager;
     using Autodesk.Gis.Map.Platform;
     using OSGeo.FDO.Commands;
@@ -11,7 +12,7 @@ namespace Autodesk.Gis.Map.UI
 
     /// <summary>
     /// The walkers that list a drawing's feature sources: source, then schema, then its data tables
-    /// (style bit 0x04) and feature classes (0x08). Each data node goes through NodeInserted; a
+    /// (style bit 0x04) and feature classes (0x08) with their extensions (0x10). Each data node goes through NodeInserted; a
     /// source whose store does not open, and a source or schema left without children, is dropped.
     /// </summary>
     public partial class DataNameComboBoxTree
@@ -28,7 +29,8 @@ namespace Autodesk.Gis.Map.UI
 
         private unsafe void AddSources(TreeNodeCollection nodes, AcDbDatabase* pDb, int lStyleBits, StringCollection geomFilter)
         {
-            IGWSFeatureSourceCollection sources = AcMapMap.GetMap(pDb->Database).GetGws().FeatureSourceCollection;
+            AcMapMap map = AcMapMap.GetMap(pDb->Database);
+            IGWSFeatureSourceCollection sources = map.GetGws().FeatureSourceCollection;
             foreach (string name in sources.Names)
             {
                 FeatureSchemaCollection schemas = DescribeSchema(sources, name);
@@ -62,7 +64,10 @@ namespace Autodesk.Gis.Map.UI
                         {
                             FeatureClassNode classNode = new FeatureClassNode(definition.Name, new FeatureClassDataName { FeatureSource = name, Schema = schema.Name, DataTable = definition.Name });
                             schemaNode.Node.Nodes.Add(classNode.Node);
-                            this.InsertFeatureClassNode(classNode, GeometryName(featureClass), geomFilter);
+                            if (this.InsertFeatureClassNode(classNode, GeometryName(featureClass), geomFilter) && (lStyleBits & 0x10) != 0)
+                            {
+                                this.AddExtensions(classNode.Node.Nodes, map, name, schema.Name, definition.Name);
+                            }
                         }
                     }
                     if (schemaNode.Node.Nodes.Count == 0)
@@ -73,6 +78,21 @@ namespace Autodesk.Gis.Map.UI
                 if (source.Node.Nodes.Count == 0)
                 {
                     source.Node.Remove();
+                }
+            }
+        }
+
+        /// <summary>The extensions (style bit 0x10) that the source defines on a feature class.</summary>
+        private void AddExtensions(TreeNodeCollection nodes, AcMapMap map, string source, string schema, string featureClass)
+        {
+            foreach (XElement extension in map.GetExtensions(source))
+            {
+                if ((string)extension.Element("FeatureClass") == schema + ":" + featureClass)
+                {
+                    string name = (string)extension.Element("Name");
+                    DataNode node = new DataNode(name, new ExtensionDataName { FeatureSource = source, Schema = schema, FeatureClass = featureClass, Extension = name });
+                    nodes.Add(node.Node);
+                    this.NodeInserted(ref node);
                 }
             }
         }

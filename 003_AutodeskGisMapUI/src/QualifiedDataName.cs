@@ -25,11 +25,23 @@ namespace Autodesk.Gis.Map
 
         public string FeatureSource { get; set; }
 
+        /// <summary>The name of the feature source the data lies in.</summary>
+        public string PrefixFeatureSource
+        {
+            get { return FeatureSource; }
+        }
+
         /// <summary>The schema, "" when none.</summary>
         public string Schema
         {
             get { return m_schema; }
             set { m_schema = value ?? string.Empty; }
+        }
+
+        /// <summary>The name's parts joined by ':' (source, schema, ...).</summary>
+        public override string ToString()
+        {
+            return m_schema.Length > 0 ? FeatureSource + ":" + m_schema : FeatureSource;
         }
     }
 
@@ -41,6 +53,11 @@ namespace Autodesk.Gis.Map
         }
 
         public string DataTable { get; set; }
+
+        public override string ToString()
+        {
+            return base.ToString() + ":" + DataTable;
+        }
     }
 
     public class FeatureClassDataName : DataTableDataName
@@ -63,6 +80,11 @@ namespace Autodesk.Gis.Map
         }
 
         public string DisplayName { get; set; }
+
+        public override string ToString()
+        {
+            return DisplayName;
+        }
     }
 
     public class ExtensionDataName : QualifiedDataName

@@ -23,7 +23,7 @@ namespace ScientificComputing.Tests.MapUI
             File.WriteAllText(Path.Combine(folder, "locked.xml"), "<DataStore Username='admin' Password='secret'><Schema Name='Roads'><Class Name='Names'/></Schema></DataStore>");
             Store("field", "<Schema Name='Survey'><FeatureClass Name='SurveyPoints' Geometry='Point'/></Schema>");
             string drawing = Path.Combine(folder, "drawing.xml");
-            File.WriteAllText(drawing, "<Drawing>" + Source("Parcels", "parcels") + Source("Water", "water") + Source("Roads", "locked")
+            File.WriteAllText(drawing, "<Drawing>" + Source("Parcels", "parcels", "<Extension><Name>Lots_Joins</Name><FeatureClass>Cadastre:Parcels</FeatureClass></Extension>") + Source("Water", "water") + Source("Roads", "locked")
                 + Source("Field", "field", "<SurveyProject Name='Site A'><PointGroup Name='Boundary'/><Survey Name='Day 1'><PointGroup Name='Trees'/></Survey></SurveyProject>")
                 + Source("Field2", "field", "<SurveyProject Name='Site B'/>")
                 + "<Layer Name='Lots' FeatureSource='Parcels' FeatureClass='Cadastre:Parcels'/><Layer Name='Streams' FeatureSource='Water' FeatureClass='Hydro:Rivers'/></Drawing>");
@@ -65,10 +65,11 @@ namespace ScientificComputing.Tests.MapUI
             using (DataNameComboBoxTree tree = new DataNameComboBoxTree())
             {
                 tree.InitializeTree();
-                Assert.Equal("Parcels{Cadastre{Parcels,Monuments,Owners}},Water{Hydro{Rivers,Gauges}},Field{Survey{SurveyPoints}},Field2{Survey{SurveyPoints}}", Shape(tree.Nodes));
+                Assert.Equal("Parcels{Cadastre{Parcels{Lots_Joins},Monuments,Owners}},Water{Hydro{Rivers,Gauges}},Field{Survey{SurveyPoints}},Field2{Survey{SurveyPoints}}", Shape(tree.Nodes));
+                Assert.Equal("Lots_Joins", tree.FindTreeNode(new ExtensionDataName { FeatureSource = "Parcels", Schema = "Cadastre", FeatureClass = "Parcels", Extension = "Lots_Joins" }).Text);
 
                 tree.InitializeTreeWithGeomType(Filter("(Points)"), 0);
-                Assert.Equal("Parcels{Cadastre{Parcels,Owners}},Water{Hydro{Rivers,Gauges}}", Shape(tree.Nodes));
+                Assert.Equal("Parcels{Cadastre{Parcels{Lots_Joins},Owners}},Water{Hydro{Rivers,Gauges}}", Shape(tree.Nodes));
 
                 Assert.Equal("Hydro", tree.FindTreeNode(new QualifiedDataName { FeatureSource = "Water", Schema = "Hydro" }).Text);
                 Assert.Equal("Water", tree.FindDataName(new QualifiedDataName { FeatureSource = "Water" }).Name);
