@@ -17,6 +17,7 @@ namespace Examples
             { "landxml-cs", LandXmlExample.Run },
             { "survey-point", SurveyPointExample.Run },
             { "data-tree", DataTreeExample.Run },
+            { "datagrid", DataGridExample.Run },
         };
 
         [STAThread]
