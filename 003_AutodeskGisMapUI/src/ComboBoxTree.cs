@@ -84,6 +84,16 @@ namespace Autodesk.Gis.Map.UI
         /// <summary>Whether a pick shows the node's full path (parts joined by BranchSeparator).</summary>
         public bool FullPathText { get; set; }
 
+        /// <summary>Raised when the user picks a node.</summary>
+        public event EventHandler SelectionChanged;
+
+        /// <summary>Whether the tree is dropped down (DroppedDown).</summary>
+        public bool Expanded
+        {
+            get { return DroppedDown; }
+            set { DroppedDown = value; }
+        }
+
         /// <summary>Raised before the tree drops down.</summary>
         public event EventHandler DropDown;
 
@@ -143,6 +153,8 @@ namespace Autodesk.Gis.Map.UI
             SelectedNode = node;
             Text = FullPathText ? node.FullPath : node.Text;
             DroppedDown = false;
+            if (SelectionChanged != null)
+                SelectionChanged(this, EventArgs.Empty);
             return true;
         }
 

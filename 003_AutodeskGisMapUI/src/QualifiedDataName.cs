@@ -14,6 +14,18 @@ namespace Autodesk.Gis.Map
             keExtension,
             keSurveyPoints,
             keLayer,
+            DataTable = keDataTable,
+            FdoTable = keFeatureClass,
+        }
+
+        /// <summary>The name of a table (or of a source and schema when no table is given).</summary>
+        public static QualifiedDataName newQualifiedFdoDataName(string featureSource, string schema, string table, string featureClass, string extension, string project, string survey)
+        {
+            if (string.IsNullOrEmpty(table))
+            {
+                return new QualifiedDataName { FeatureSource = featureSource, Schema = schema };
+            }
+            return new DataTableDataName { FeatureSource = featureSource, Schema = schema, DataTable = table };
         }
 
         private string m_schema = string.Empty;
@@ -36,6 +48,18 @@ namespace Autodesk.Gis.Map
         {
             get { return m_schema; }
             set { m_schema = value ?? string.Empty; }
+        }
+
+        /// <summary>Names are equal when they name the same data (a table whether or not it has geometry).</summary>
+        public override bool Equals(object obj)
+        {
+            QualifiedDataName other = obj as QualifiedDataName;
+            return other != null && (other is DataTableDataName) == (this is DataTableDataName) && other.ToString() == ToString();
+        }
+
+        public override int GetHashCode()
+        {
+            return ToString().GetHashCode();
         }
 
         /// <summary>The name's parts joined by ':' (source, schema, ...).</summary>

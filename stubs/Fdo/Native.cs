@@ -1,5 +1,6 @@
 // Stand-in for FDO's native types that decompiled product code handles through pointers: the data
-// type enumeration, data values (a handle to the boxed value; null is the null value) and filters.
+// type enumeration, data values (a handle to the boxed value; null is the null value), identifier
+// collections and filters.
 using System;
 using System.Runtime.InteropServices;
 
@@ -42,6 +43,24 @@ public unsafe struct FdoDataValue
     public object Value
     {
         get { return GCHandle.FromIntPtr(handle).Target; }
+    }
+}
+
+/// <summary>A list of identifiers (names).</summary>
+public unsafe struct FdoIdentifierCollection
+{
+    private IntPtr handle;
+
+    public static FdoIdentifierCollection* Create(System.Collections.Generic.IEnumerable<string> names)
+    {
+        FdoIdentifierCollection* native = (FdoIdentifierCollection*)Marshal.AllocHGlobal(sizeof(FdoIdentifierCollection));
+        native->handle = GCHandle.ToIntPtr(GCHandle.Alloc(new System.Collections.Generic.List<string>(names)));
+        return native;
+    }
+
+    public System.Collections.Generic.List<string> Names
+    {
+        get { return (System.Collections.Generic.List<string>)GCHandle.FromIntPtr(handle).Target; }
     }
 }
 

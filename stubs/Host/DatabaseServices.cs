@@ -4,7 +4,7 @@
 //     <FeatureSource Name="Parcels" Provider="OSGeo.SDF" Connection="File=/data/parcels.xml">
 //       <SurveyProject Name="..."> <PointGroup Name="..."/> <Survey Name="..."> <PointGroup .../> </Survey> </SurveyProject>
 //     </FeatureSource>
-//     <Layer Name="Parcels" FeatureSource="Parcels" FeatureClass="schema:class"/>
+//     <Layer Name="Parcels" Handle="2F" FeatureSource="Parcels" FeatureClass="schema:class"/>   (Handle optional)
 //   </Drawing>
 // The survey records under a source are kept as read (Element) for the GIS platform stand-in.
 using System;
@@ -59,7 +59,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (XElement source in root.Elements("FeatureSource"))
                 database.FeatureSources.Add(new DrawingFeatureSource(Required(source, "Name"), Required(source, "Provider"), (string)source.Attribute("Connection") ?? "", source));
             foreach (XElement layer in root.Elements("Layer"))
-                database.Layers.Add(new DrawingLayer(Required(layer, "Name"), Required(layer, "FeatureSource"), Required(layer, "FeatureClass")));
+                database.Layers.Add(new DrawingLayer(Required(layer, "Name"), Required(layer, "FeatureSource"), Required(layer, "FeatureClass")) { Handle = (string)layer.Attribute("Handle") ?? "" });
             return database;
         }
 
@@ -99,7 +99,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public string Name { get; }
         public string FeatureSource { get; }
-        /// <summary>The layer's class as "schema:class".</summary>
-        public string FeatureClass { get; }
+        /// <summary>The layer's class as "schema:class" (or the name of an extension of its source).</summary>
+        public string FeatureClass { get; set; }
+        /// <summary>The handle of the layer's object in the drawing, "" if none.</summary>
+        public string Handle { get; set; } = "";
     }
 }

@@ -84,6 +84,24 @@ namespace Autodesk.Gis.Map.Platform
             return source != null ? source.Element.Elements("Extension") : Enumerable.Empty<XElement>();
         }
 
+        /// <summary>Writes an extension (a copy) into its feature source, replacing the one of the same name; the workspace's sinks hear it.</summary>
+        public void CommitExtension(string featureSource, XElement extension)
+        {
+            DrawingFeatureSource source = database.FeatureSources.First(s => s.Name == featureSource);
+            XElement old = GetExtension(featureSource, (string)extension.Element("Name"));
+            if (old == null)
+                source.Element.Add(extension);
+            else if (old != extension)
+                old.ReplaceWith(extension);
+            gws.RaiseChanged(new GwsEventArgs("FeatureSourceSchemaModified", featureSource, 0));
+        }
+
+        /// <summary>Tells the workspace's sinks that the feature source's schema changed.</summary>
+        public void SchemaModified(string featureSource)
+        {
+            gws.RaiseChanged(new GwsEventArgs("FeatureSourceSchemaModified", featureSource, 0));
+        }
+
         private static long lastEntity;
         private readonly Dictionary<string, ObjectId> entities = new Dictionary<string, ObjectId>();
         private readonly Dictionary<long, KeyValuePair<string, long>> features = new Dictionary<long, KeyValuePair<string, long>>();

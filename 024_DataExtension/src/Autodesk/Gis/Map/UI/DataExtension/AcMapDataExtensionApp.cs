@@ -1,21 +1,13 @@
 using System;
 using System.Text;
 
-using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.EditorInput;
 
 using OSGeo.FDO.ClientServices;
-using Autodesk.Gis.Map.Client.SchemaDefinition;
 
 using Autodesk.Gis.Map;
-using Autodesk.Gis.Map.DataStore;
-using Autodesk.Gis.Map.ObjectData;
-using Autodesk.Gis.Map.ImportExport;
-using Autodesk.Gis.Map.Constants;
-using Autodesk.Gis.Map.Project;
-using Autodesk.Gis.Map.Project.Pipe;
 
 
 

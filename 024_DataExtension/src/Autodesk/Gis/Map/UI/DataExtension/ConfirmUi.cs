@@ -3,8 +3,7 @@ using System.Collections;
 using System.Text;
 using System.Windows.Forms;
 
-using AcMapManagedUIForms;
-using MdfModel;
+using static MdfModel;
 
 namespace Autodesk.Gis.Map.UI.DataExtension
 {

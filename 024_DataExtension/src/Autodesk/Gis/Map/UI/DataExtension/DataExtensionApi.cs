@@ -2,8 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 
-using AcMapManagedUIForms;
-using MdfModel;
+using static MdfModel;
 
 namespace Autodesk.Gis.Map.UI.DataExtension
 {

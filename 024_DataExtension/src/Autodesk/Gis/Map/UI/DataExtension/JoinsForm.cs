@@ -8,7 +8,7 @@ using System.Resources;
 using System.Windows.Forms;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.Gis.GeoSpatialPlatform.UI;
-using MdfModel;
+using static MdfModel;
 using OSGeo.FDO.ClientServices;
 using OSGeo.FDO.Connections;
 using OSGeo.FDO.Schema;
@@ -472,7 +472,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
             this.SecondaryTableLabel = new System.Windows.Forms.Label();
             this.PrimaryColumnsLabel = new System.Windows.Forms.Label();
             this.SecondaryColumnsLabel = new System.Windows.Forms.Label();
-            this.SecondaryDataTableComboBoxTree = new Autodesk.Gis.Map.UI.DataExtension.DataNameComboBoxTree();
+            this.SecondaryDataTableComboBoxTree = new Autodesk.Gis.Map.UI.DataNameComboBoxTree();
             this.JoinSecondaryKeyComboBoxGrid = new Autodesk.Gis.GeoSpatialPlatform.UI.JoinSecondaryKeyComboBoxGrid();
             this.RelationshipGroupBox = new System.Windows.Forms.GroupBox();
             this.OneToManyImage = new System.Windows.Forms.PictureBox();
@@ -510,7 +510,6 @@ namespace Autodesk.Gis.Map.UI.DataExtension
             // btnOK
             // 
             resources.ApplyResources(this.btnOK, "btnOK");
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.Name = "btnOK";
             this.btnOK.UseVisualStyleBackColor = true;
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
@@ -754,17 +753,14 @@ namespace Autodesk.Gis.Map.UI.DataExtension
         }
 
         /// <summary>
-        /// The folder part of HelpFile: everything before its last backslash. For example, a help
-        /// file path ending in "\help\map.chm" yields the path ending in "\help".
+        /// The folder part of HelpFile. For example, a help file path ending in "/help/map.chm"
+        /// yields the path ending in "/help".
         /// </summary>
         private string HelpFilePath
         {
             get
             {
-                string helpFilePath = HelpFile;
-                int ipos = helpFilePath.LastIndexOf('\\');
-                helpFilePath = helpFilePath.Remove(ipos);
-                return helpFilePath;
+                return System.IO.Path.GetDirectoryName(HelpFile);
             }
         }
 
@@ -866,8 +862,8 @@ namespace Autodesk.Gis.Map.UI.DataExtension
                 if (this.m_bChangeRequiringConfirm)
                 {
                     // No confirmation is asked when m_bJustCommitExtension is set. If the user
-                    // declines, DialogResult None keeps the dialog open even though btnOK carries
-                    // DialogResult.OK.
+                    // declines, DialogResult None keeps the dialog open (btnOK carries no
+                    // DialogResult of its own).
                     if (!this.m_bJustCommitExtension &&
                         !ConfirmUi.ModifyJoin(
                             primaryTable.FeatureSource,
@@ -926,6 +922,11 @@ namespace Autodesk.Gis.Map.UI.DataExtension
                         }
                     }
 
+                    DialogResult = DialogResult.OK;
+                }
+                else
+                {
+                    // Nothing changed: the dialog closes with OK and writes nothing.
                     DialogResult = DialogResult.OK;
                 }
             }
@@ -1111,7 +1112,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
         {
             // The "Learn more" link opens a topic in a fixed help file that sits next to the main
             // help file.
-            string helpFile = this.HelpFilePath + "\\acad_NFW.chm";
+            string helpFile = System.IO.Path.Combine(this.HelpFilePath, "acad_NFW.chm");
             Help.ShowHelp(this, helpFile, HelpNavigator.Topic, "go.html#mID=MAPJOINS");
         }
 

@@ -252,9 +252,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		{
 			get
 			{
-				string sHelpFilePath = HelpFile;
-				int i = sHelpFilePath.LastIndexOf('\\');
-				return sHelpFilePath.Remove( i );
+				return System.IO.Path.GetDirectoryName( HelpFile );
 			}
 		}
 
@@ -516,7 +514,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 
 		private void LinkLabelLearnMore_LinkClicked( object sender, LinkLabelLinkClickedEventArgs e )
 		{
-			string strChmFile = HelpFilePath + "\\acad_NFW.chm";
+			string strChmFile = System.IO.Path.Combine( HelpFilePath, "acad_NFW.chm" );
 			Help.ShowHelp( this, strChmFile, HelpNavigator.Topic,
 						   "go.html#mID=MAPJOINSMANAGE" );
 		}
