@@ -18,6 +18,7 @@ namespace Examples
             { "survey-point", SurveyPointExample.Run },
             { "data-tree", DataTreeExample.Run },
             { "datagrid", DataGridExample.Run },
+            { "extension", ExtensionExample.Run },
         };
 
         [STAThread]
