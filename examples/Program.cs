@@ -19,6 +19,7 @@ namespace Examples
             { "data-tree", DataTreeExample.Run },
             { "datagrid", DataGridExample.Run },
             { "extension", ExtensionExample.Run },
+            { "xml-viewer", XmlViewerExample.Run },
         };
 
         [STAThread]

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Xml.Linq;
+using Autodesk.Gis.Map.GeospatialManager;
 using Autodesk.Gis.Map.Platform;
 using static MdfModel;
 
@@ -30,6 +31,7 @@ internal static unsafe partial class Module1
         if (element == null)
             return false;
         element.Remove();
+        AcMapMap.GetCurrentMap().GetGws().RaiseChanged(new GwsEventArgs("ExtensionRemoved", featureSource, 0, (string)element.Element("FeatureClass"), extension));
         AcMapMap.GetCurrentMap().SchemaModified(featureSource);
         return true;
     }
@@ -51,6 +53,7 @@ internal static unsafe partial class Module1
         if (element == null || AcMapMap.GetCurrentMap().GetExtension(featureSource, newName) != null)
             return false;
         element.SetElementValue("Name", newName);
+        AcMapMap.GetCurrentMap().GetGws().RaiseChanged(new GwsEventArgs("ExtensionRenamed", featureSource, 0, oldName, newName));
         AcMapMap.GetCurrentMap().SchemaModified(featureSource);
         return true;
     }

@@ -101,7 +101,7 @@ namespace Autodesk.Map.MapDebugger.GWSVIEWER
             }
         }
 
-        public sealed override void Dispose()
+        public void Dispose()
         {
             Dispose(true);
             GC.SuppressFinalize(this);

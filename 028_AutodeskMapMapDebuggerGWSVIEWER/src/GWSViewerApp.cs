@@ -3,7 +3,7 @@ using Autodesk.Map.MapDebugger.Common;
 
 namespace Autodesk.Map.MapDebugger.GWSVIEWER
 {
-    public class GWSViewerApp
+    public partial class GWSViewerApp
     {
         /// <summary>
         /// Static fields are shared by all instances and live for the whole session.

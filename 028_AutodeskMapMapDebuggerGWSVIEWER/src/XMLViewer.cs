@@ -71,6 +71,7 @@ namespace Autodesk.Map.MapDebugger.GWSVIEWER
             this.btnOK.TabIndex = 3;
             this.btnOK.Text = "&OK";
             this.btnOK.UseVisualStyleBackColor = true;
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // xmlBrowser
             // 

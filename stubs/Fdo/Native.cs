@@ -67,3 +67,78 @@ public unsafe struct FdoIdentifierCollection
 public struct FdoFilter
 {
 }
+
+/// <summary>An FDO connection (handle to the managed connection), with its info and schema capabilities.</summary>
+public unsafe struct FdoIConnection
+{
+    private static readonly System.Collections.Generic.Dictionary<object, IntPtr> natives = new System.Collections.Generic.Dictionary<object, IntPtr>();
+    private IntPtr handle;
+
+    public static FdoIConnection* FromManaged(OSGeo.FDO.Connections.IConnection connection)
+    {
+        IntPtr native;
+        lock (natives)
+        {
+            if (!natives.TryGetValue(connection, out native))
+            {
+                native = Marshal.AllocHGlobal(sizeof(FdoIConnection));
+                ((FdoIConnection*)native)->handle = GCHandle.ToIntPtr(GCHandle.Alloc(connection));
+                natives[connection] = native;
+            }
+        }
+        return (FdoIConnection*)native;
+    }
+
+    public FdoIConnectionInfo* GetConnectionInfo()
+    {
+        fixed (FdoIConnection* self = &this)
+            return (FdoIConnectionInfo*)self;
+    }
+
+    public FdoISchemaCapabilities* GetSchemaCapabilities()
+    {
+        fixed (FdoIConnection* self = &this)
+            return (FdoISchemaCapabilities*)self;
+    }
+}
+
+public unsafe struct FdoIConnectionInfo
+{
+    private IntPtr handle;
+
+    public FdoIConnectionPropertyDictionary* GetConnectionProperties()
+    {
+        fixed (FdoIConnectionInfo* self = &this)
+            return (FdoIConnectionPropertyDictionary*)self;
+    }
+}
+
+public unsafe struct FdoIConnectionPropertyDictionary
+{
+    private static char** names;
+    private IntPtr handle;
+
+    /// <summary>The names of the connection properties (the file provider's File, Username and Password).</summary>
+    public char** GetPropertyNames(int* count)
+    {
+        if (names == null)
+        {
+            string[] all = { "File", "Username", "Password" };
+            names = (char**)Marshal.AllocHGlobal(IntPtr.Size * all.Length);
+            for (int i = 0; i < all.Length; i++)
+                names[i] = (char*)Marshal.StringToHGlobalUni(all[i]);
+        }
+        *count = 3;
+        return names;
+    }
+}
+
+public struct FdoISchemaCapabilities
+{
+    private IntPtr handle;
+}
+
+public struct FdoStringCollection
+{
+    private IntPtr handle;
+}

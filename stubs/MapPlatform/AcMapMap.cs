@@ -93,6 +93,7 @@ namespace Autodesk.Gis.Map.Platform
                 source.Element.Add(extension);
             else if (old != extension)
                 old.ReplaceWith(extension);
+            gws.RaiseChanged(new GwsEventArgs(old == null ? "ExtensionAdded" : "ExtensionModified", featureSource, 0, (string)extension.Element("Name")));
             gws.RaiseChanged(new GwsEventArgs("FeatureSourceSchemaModified", featureSource, 0));
         }
 

@@ -9,7 +9,12 @@ namespace Autodesk.Gis.Map.GeospatialManager
 {
     public class IGWS
     {
-        public IGWSFeatureSourceCollection FeatureSourceCollection { get; } = new IGWSFeatureSourceCollection();
+        public IGWS()
+        {
+            FeatureSourceCollection = new IGWSFeatureSourceCollection { gws = this };
+        }
+
+        public IGWSFeatureSourceCollection FeatureSourceCollection { get; }
 
         /// <summary>Raised to the workspace's sinks where an operation changes one of its sources or layers.</summary>
         public event EventHandler<GwsEventArgs> Changed;
@@ -23,6 +28,8 @@ namespace Autodesk.Gis.Map.GeospatialManager
 
     public class IGWSFeatureSourceCollection
     {
+        internal IGWS gws;
+
         private readonly Dictionary<string, IGWSFeatureSource> sources = new Dictionary<string, IGWSFeatureSource>();
         private readonly List<string> names = new List<string>();
 
@@ -37,6 +44,10 @@ namespace Autodesk.Gis.Map.GeospatialManager
             if (!sources.ContainsKey(name))
                 names.Add(name);
             sources[name] = source;
+            source.gws = gws;
+            source.name = name;
+            if (gws != null)
+                gws.RaiseChanged(new GwsEventArgs("FeatureSourceAdded", name, 0));
         }
 
         /// <summary>The source of that name, or null.</summary>
@@ -50,7 +61,9 @@ namespace Autodesk.Gis.Map.GeospatialManager
     public class IGWSFeatureSource
     {
         private readonly IConnection connection;
-        private bool connected;
+        private IGWSFeatureSourceSession session;
+        internal IGWS gws;
+        internal string name;
 
         private IGWSFeatureSource(IConnection connection)
         {
@@ -65,15 +78,25 @@ namespace Autodesk.Gis.Map.GeospatialManager
         /// <summary>Opens the connection (once); throws the provider's exception when it cannot.</summary>
         public void Connect()
         {
-            if (!connected)
-                connection.Open();
-            connected = true;
+            if (session != null)
+                return;
+            connection.Open();
+            session = new IGWSFeatureSourceSession(connection);
+            if (gws != null)
+                gws.RaiseChanged(new GwsEventArgs("FeatureSourceConnected", name, 0));
         }
 
+        /// <summary>The source's session (one, opened by the first call).</summary>
         public IGWSFeatureSourceSession StartSession()
         {
             Connect();
-            return new IGWSFeatureSourceSession(connection);
+            return session;
+        }
+
+        /// <summary>The open sessions: none until connected.</summary>
+        public IEnumerable<IGWSFeatureSourceSession> Sessions
+        {
+            get { return session != null ? new[] { session } : new IGWSFeatureSourceSession[0]; }
         }
     }
 
@@ -118,12 +141,16 @@ namespace Autodesk.Gis.Map.GeospatialManager
     /// <summary>What happened to a source or layer of a workspace, for its sinks.</summary>
     public class GwsEventArgs : EventArgs
     {
-        public GwsEventArgs(string eventName, string name, int attributes)
+        public GwsEventArgs(string eventName, string name, int attributes, params string[] more)
         {
             EventName = eventName;
             Name = name;
             Attributes = attributes;
+            More = more;
         }
+
+        /// <summary>Further names of the event (an extension's names).</summary>
+        public string[] More { get; }
 
         /// <summary>The sink method's name, such as "LayerSourceToBeRemoved".</summary>
         public string EventName { get; }
