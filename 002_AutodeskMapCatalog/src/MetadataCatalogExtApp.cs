@@ -2,12 +2,12 @@ using System;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Windows;
 using Autodesk.Map.Metadata;
 using Autodesk.Map.Catalog.Resource;
 using Autodesk.Map.Catalog.Resource.Utility;
+using Autodesk.Gis.Map.UI;
 namespace Autodesk.Map.Catalog
 {
     /// <summary>

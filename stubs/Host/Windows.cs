@@ -1,5 +1,6 @@
 // Stand-in for the CAD host's windows (Autodesk.AutoCAD.Windows): the main window and the palette
-// window (PaletteSet), a modeless WinForms window with one tab per added control; closing it hides it.
+// window (PaletteSet), a modeless WinForms window with one tab per added control; closing it hides it;
+// it floats (dock settings are kept only) and rolling it up minimizes it.
 using System;
 using System.Windows.Forms;
 
@@ -18,13 +19,54 @@ namespace Autodesk.AutoCAD.Windows
         }
     }
 
-    public class PaletteSet
+    [Flags]
+    public enum PaletteSetStyles
+    {
+        ShowPropertiesMenu = 1,
+        ShowAutoHideButton = 2,
+        ShowCloseButton = 4,
+        Snappable = 8,
+        UsePaletteNameAsTitleForSingle = 16,
+    }
+
+    /// <summary>Sides a palette set may dock to; the window here always floats.</summary>
+    [Flags]
+    public enum DockSides
+    {
+        None = 0,
+        Left = 1,
+        Right = 2,
+        Top = 4,
+        Bottom = 8,
+    }
+
+    public enum StateEventIndex
+    {
+        Hide,
+        Show,
+    }
+
+    public class PaletteSetStateEventArgs : EventArgs
+    {
+        public PaletteSetStateEventArgs(StateEventIndex newState)
+        {
+            NewState = newState;
+        }
+
+        public StateEventIndex NewState { get; }
+    }
+
+    public delegate void PaletteSetStateEventHandler(object sender, PaletteSetStateEventArgs e);
+
+    public class PaletteSet : IDisposable
     {
         private readonly Form window = new Form();
         private readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
+        private readonly string name;
 
         public PaletteSet(string name, Guid toolId)
         {
+            this.name = name;
             window.Text = name;
             window.ShowInTaskbar = false;
             window.Controls.Add(tabs);
@@ -36,6 +78,37 @@ namespace Autodesk.AutoCAD.Windows
                     window.Hide();
                 }
             };
+            window.VisibleChanged += delegate
+            {
+                if (StateChanged != null)
+                    StateChanged(this, new PaletteSetStateEventArgs(window.Visible ? StateEventIndex.Show : StateEventIndex.Hide));
+            };
+        }
+
+        /// <summary>Raised when the palette set is shown or hidden.</summary>
+        public event PaletteSetStateEventHandler StateChanged;
+
+        public PaletteSetStyles Style { get; set; }
+        public DockSides DockEnabled { get; set; }
+        public DockSides Dock { get; set; }
+
+        public System.Drawing.Size Size
+        {
+            get { return window.Size; }
+            set { window.Size = value; }
+        }
+
+        public System.Drawing.Size MinimumSize
+        {
+            get { return window.MinimumSize; }
+            set { window.MinimumSize = value; }
+        }
+
+        /// <summary>Rolled up: the window minimized.</summary>
+        public bool RolledUp
+        {
+            get { return window.WindowState == FormWindowState.Minimized; }
+            set { window.WindowState = value ? FormWindowState.Minimized : FormWindowState.Normal; }
         }
 
         public void Add(string name, Control control)
@@ -44,12 +117,19 @@ namespace Autodesk.AutoCAD.Windows
             control.Dock = DockStyle.Fill;
             page.Controls.Add(control);
             tabs.TabPages.Add(page);
+            // With one palette and UsePaletteNameAsTitleForSingle, the palette's name is the title.
+            window.Text = tabs.TabPages.Count == 1 && (Style & PaletteSetStyles.UsePaletteNameAsTitleForSingle) != 0 ? name : this.name;
         }
 
         public bool Visible
         {
             get { return window.Visible; }
             set { window.Visible = value; }
+        }
+
+        public void Dispose()
+        {
+            window.Dispose();
         }
     }
 }
