@@ -20,6 +20,7 @@ namespace Examples
             { "datagrid", DataGridExample.Run },
             { "extension", ExtensionExample.Run },
             { "xml-viewer", XmlViewerExample.Run },
+            { "publish", PublishExample.Run },
         };
 
         [STAThread]

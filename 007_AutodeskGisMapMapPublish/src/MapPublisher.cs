@@ -494,7 +494,7 @@ namespace Autodesk.Gis.Map.MapPublish
 
                 // The recent-site list is kept as one site per line in a file beside this
                 // assembly.
-                string pathListFile = m_assemblyPath + "\\MapPulish_Sites.mps";
+                string pathListFile = Path.Combine(m_assemblyPath, "MapPulish_Sites.mps");
                 if (File.Exists(pathListFile))
                 {
                     string[] a_sSites = File.ReadAllLines(pathListFile);

@@ -59,12 +59,22 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public sealed class Document
     {
+        private readonly string name;
+
         internal Document(string name)
         {
-            Name = name ?? "Drawing1.dwg";
+            this.name = name ?? "Drawing1.dwg";
         }
 
-        public string Name { get; }
+        /// <summary>The drawing file's name (the name the document was opened with while the drawing has no file).</summary>
+        public string Name
+        {
+            get
+            {
+                string file = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase.Filename;
+                return string.IsNullOrEmpty(file) ? name : System.IO.Path.GetFileName(file);
+            }
+        }
 
         public Editor Editor { get; } = new Editor();
 

@@ -67,4 +67,21 @@ public static class AcEdFunctions
     public static void acedUpdateDisplay()
     {
     }
+
+    /// <summary>Starts the status bar's progress meter (printed here).</summary>
+    public static int acedSetStatusBarProgressMeter(string label, int minPos, int maxPos)
+    {
+        Host.HostStart.Output.WriteLine("Progress: " + label);
+        return 0;
+    }
+
+    public static int acedSetStatusBarProgressMeterPos(int pos)
+    {
+        Host.HostStart.Output.WriteLine("Progress: " + pos);
+        return 0;
+    }
+
+    public static void acedRestoreStatusBar()
+    {
+    }
 }
