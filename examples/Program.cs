@@ -21,6 +21,7 @@ namespace Examples
             { "extension", ExtensionExample.Run },
             { "xml-viewer", XmlViewerExample.Run },
             { "publish", PublishExample.Run },
+            { "expr", ExpressionExample.Run },
         };
 
         [STAThread]

@@ -18,6 +18,67 @@ public enum FdoDataType
     STRING,
     BLOB,
     CLOB,
+    FdoDataType_Boolean = BOOLEAN,
+    FdoDataType_Byte = BYTE,
+    FdoDataType_DateTime = DATETIME,
+    FdoDataType_Decimal = DECIMAL,
+    FdoDataType_Double = DOUBLE,
+    FdoDataType_Int16 = INT16,
+    FdoDataType_Int32 = INT32,
+    FdoDataType_Int64 = INT64,
+    FdoDataType_Single = SINGLE,
+    FdoDataType_String = STRING,
+    FdoDataType_BLOB = BLOB,
+    FdoDataType_CLOB = CLOB,
+}
+
+/// <summary>An FDO feature reader (handle to the managed reader and the class it reads), with typed getters.</summary>
+public unsafe struct FdoIReader
+{
+    private IntPtr handle;
+
+    public static FdoIReader* Create(OSGeo.FDO.Commands.Feature.IFeatureReader reader, OSGeo.FDO.Schema.ClassDefinition definition)
+    {
+        FdoIReader* native = (FdoIReader*)Marshal.AllocHGlobal(sizeof(FdoIReader));
+        native->handle = GCHandle.ToIntPtr(GCHandle.Alloc(Tuple.Create(reader, definition)));
+        return native;
+    }
+
+    private Tuple<OSGeo.FDO.Commands.Feature.IFeatureReader, OSGeo.FDO.Schema.ClassDefinition> Target
+    {
+        get { return (Tuple<OSGeo.FDO.Commands.Feature.IFeatureReader, OSGeo.FDO.Schema.ClassDefinition>)GCHandle.FromIntPtr(handle).Target; }
+    }
+
+    private string Text(string name)
+    {
+        return Target.Item1.GetString(name);
+    }
+
+    public bool ReadNext() { return Target.Item1.ReadNext(); }
+    public bool IsNull(string name) { return Target.Item1.IsNull(name); }
+    public void Close() { Target.Item1.Close(); }
+
+    /// <summary>The data type of a data property of the class (String for any other).</summary>
+    public FdoDataType GetDataType(string name)
+    {
+        foreach (OSGeo.FDO.Schema.PropertyDefinition property in Target.Item2.Properties)
+        {
+            OSGeo.FDO.Schema.DataPropertyDefinition data = property as OSGeo.FDO.Schema.DataPropertyDefinition;
+            if (data != null && data.Name == name)
+                return (FdoDataType)Enum.Parse(typeof(FdoDataType), data.DataType.ToString().Substring("DataType_".Length), true);
+        }
+        return FdoDataType.STRING;
+    }
+
+    public bool GetBoolean(string name) { return bool.Parse(Text(name)); }
+    public byte GetByte(string name) { return byte.Parse(Text(name), System.Globalization.CultureInfo.InvariantCulture); }
+    public short GetInt16(string name) { return short.Parse(Text(name), System.Globalization.CultureInfo.InvariantCulture); }
+    public int GetInt32(string name) { return int.Parse(Text(name), System.Globalization.CultureInfo.InvariantCulture); }
+    public long GetInt64(string name) { return long.Parse(Text(name), System.Globalization.CultureInfo.InvariantCulture); }
+    public float GetSingle(string name) { return float.Parse(Text(name), System.Globalization.CultureInfo.InvariantCulture); }
+    public double GetDouble(string name) { return double.Parse(Text(name), System.Globalization.CultureInfo.InvariantCulture); }
+    public DateTime GetDateTime(string name) { return DateTime.Parse(Text(name), System.Globalization.CultureInfo.InvariantCulture); }
+    public string GetString(string name) { return Text(name); }
 }
 
 public unsafe struct FdoDataValue

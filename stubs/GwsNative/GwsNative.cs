@@ -286,3 +286,44 @@ namespace std
         public IGWSLayerSourceSession* this[int index] { get { return (IGWSLayerSourceSession*)Items[index]; } }
     }
 }
+
+/// <summary>A coordinate system by its code (handle to the code; empty code, empty system).</summary>
+public unsafe struct GWSCoordinateSystem
+{
+    private IntPtr handle;
+
+    public static GWSCoordinateSystem* Create(string code)
+    {
+        GWSCoordinateSystem* native = (GWSCoordinateSystem*)Marshal.AllocHGlobal(sizeof(GWSCoordinateSystem));
+        native->handle = GCHandle.ToIntPtr(GCHandle.Alloc(code ?? ""));
+        return native;
+    }
+
+    public bool IsEmpty()
+    {
+        return Text().Length == 0;
+    }
+
+    public string Text()
+    {
+        return (string)GCHandle.FromIntPtr(handle).Target;
+    }
+}
+
+/// <summary>A feature source, schema and class (handle to the three names).</summary>
+public unsafe struct GWSQualifiedName
+{
+    private IntPtr handle;
+
+    public static GWSQualifiedName* Create(string featureSource, string schema, string featureClass)
+    {
+        GWSQualifiedName* native = (GWSQualifiedName*)Marshal.AllocHGlobal(sizeof(GWSQualifiedName));
+        native->handle = GCHandle.ToIntPtr(GCHandle.Alloc(new[] { featureSource, schema, featureClass }));
+        return native;
+    }
+
+    public string FeatureSource()
+    {
+        return ((string[])GCHandle.FromIntPtr(handle).Target)[0];
+    }
+}

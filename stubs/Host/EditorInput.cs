@@ -13,6 +13,7 @@ namespace Autodesk.AutoCAD.EditorInput
         OK = 5100,
         Cancel = -5002,
         Error = -5001,
+        None = 5000,
     }
 
     public class SelectionSet
@@ -60,6 +61,31 @@ namespace Autodesk.AutoCAD.EditorInput
 
         internal Editor()
         {
+        }
+
+        /// <summary>
+        /// Asks for one of the keywords: a keyword or the unambiguous start of one (any case) answers
+        /// it as listed; an empty answer is None when allowed; anything else asks again.
+        /// </summary>
+        public PromptResult GetKeywords(string message, string[] keywords, bool allowNone)
+        {
+            while (true)
+            {
+                PromptResult answer = GetString(message);
+                if (answer.Status != PromptStatus.OK)
+                    return answer;
+                string text = answer.StringResult.Trim();
+                if (text.Length == 0)
+                {
+                    if (allowNone)
+                        return new PromptResult(PromptStatus.None, "");
+                    continue;
+                }
+                string[] matches = Array.FindAll(keywords, k => k.StartsWith(text, StringComparison.OrdinalIgnoreCase));
+                string exact = Array.Find(keywords, k => string.Equals(k, text, StringComparison.OrdinalIgnoreCase));
+                if (exact != null || matches.Length == 1)
+                    return new PromptResult(PromptStatus.OK, exact ?? matches[0]);
+            }
         }
 
         /// <summary>The pickfirst selection; Error when it is empty.</summary>

@@ -84,4 +84,11 @@ public static class AcEdFunctions
     public static void acedRestoreStatusBar()
     {
     }
+
+    /// <summary>Draws a vector on the screen (printed here).</summary>
+    public static int acedGrDraw(double[] from, double[] to, int color, int highlight)
+    {
+        Host.HostStart.Output.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Draw: {0} {1} - {2} {3}", from[0], from[1], to[0], to[1]));
+        return 5100;
+    }
 }

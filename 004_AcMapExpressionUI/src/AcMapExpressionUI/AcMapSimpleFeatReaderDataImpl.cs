@@ -15,6 +15,14 @@ namespace AcMapExpressionUI
 
         private int mIdx;
 
+        public unsafe AcMapSimpleFeatReaderDataImpl(FdoIReader* reader, string propName)
+            : base(reader, propName)
+        {
+            this.mCachedDistObjects = new Hashtable();
+            this.mCachedObjects = new ArrayList();
+            this.mIdx = -1;
+        }
+
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool ReadNext()
         {
