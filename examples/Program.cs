@@ -22,6 +22,7 @@ namespace Examples
             { "xml-viewer", XmlViewerExample.Run },
             { "publish", PublishExample.Run },
             { "expr", ExpressionExample.Run },
+            { "rm-resources", ResourcesExample.Run },
         };
 
         [STAThread]

@@ -17,7 +17,7 @@ internal sealed class RdfUris
 	/// Appends a suffix to the base URI for types 2 to 5 (for example 3 gives case 1); any other
 	/// type returns just the base.
 	/// </summary>
-	public unsafe static string GetMetaDataString(InternalMetaDataType metaDataType)
+	public unsafe static string GetMetaDataString(ResourceManagement.MetaDataType metaDataType)
 	{
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.Append(pmstrLayerBaseType);

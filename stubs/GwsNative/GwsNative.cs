@@ -101,34 +101,6 @@ public enum _EGwsSaveMode
     eGWS_SM_saveAs,
 }
 
-/// <summary>The native handles of the workspace's managed objects: one per object, kept while the host runs.</summary>
-public static unsafe class GwsHandles
-{
-    private static readonly Dictionary<object, IntPtr> natives = new Dictionary<object, IntPtr>();
-
-    public static void* ToNative(object managed)
-    {
-        if (managed == null)
-            return null;
-        IntPtr native;
-        lock (natives)
-        {
-            if (!natives.TryGetValue(managed, out native))
-            {
-                native = Marshal.AllocHGlobal(IntPtr.Size);
-                *(IntPtr*)native = GCHandle.ToIntPtr(GCHandle.Alloc(managed));
-                natives[managed] = native;
-            }
-        }
-        return (void*)native;
-    }
-
-    public static object ToManaged(void* native)
-    {
-        return native == null ? null : GCHandle.FromIntPtr(*(IntPtr*)native).Target;
-    }
-}
-
 /// <summary>The feature sources of a workspace (handle to its managed collection).</summary>
 public struct IGWSFeatureSourceCollection { private IntPtr handle; }
 

@@ -11,11 +11,11 @@ using System.Runtime.InteropServices;
 using System.Xml.Linq;
 using Autodesk.Gis.Map.Platform;
 
-public static unsafe class MdfModel
+public static unsafe partial class MdfModel
 {
     private static readonly Dictionary<XElement, IntPtr> natives = new Dictionary<XElement, IntPtr>();
 
-    public struct Extension { private IntPtr handle; }
+    public partial struct Extension { private IntPtr handle; }
     public struct CalculatedPropertyCollection { private IntPtr handle; }
     public struct CalculatedProperty { private IntPtr handle; }
     public struct AttributeRelateCollection { private IntPtr handle; }

@@ -104,7 +104,7 @@ namespace ResourceManagement
 	/// <summary>
 	/// Predicate is rdf:type; the object is a URI node.
 	/// </summary>
-	internal class UriMetaDataHandler : MetaDataHandler
+	internal partial class UriMetaDataHandler : MetaDataHandler
 	{
 		protected override unsafe string getPredicate(IMapResource* pResource)
 		{
@@ -121,11 +121,11 @@ namespace ResourceManagement
 	/// <summary>
 	/// Name is stored as a literal.
 	/// </summary>
-	internal class NameMetaDataHandler : MetaDataHandler
+	internal partial class NameMetaDataHandler : MetaDataHandler
 	{
 		protected override unsafe string getPredicate(IMapResource* pResource)
 		{
-			return RdfUris.GetMetaDataString(InternalMetaDataType.kMDTName);
+			return RdfUris.GetMetaDataString(MetaDataType.Name);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -137,11 +137,11 @@ namespace ResourceManagement
 }
 namespace ResourceManagement
 {
-	internal class DescriptionMetaDataHandler : MetaDataHandler
+	internal partial class DescriptionMetaDataHandler : MetaDataHandler
 	{
 		protected override unsafe string getPredicate(IMapResource* pResource)
 		{
-			return RdfUris.GetMetaDataString(InternalMetaDataType.kMDTDescription);
+			return RdfUris.GetMetaDataString(MetaDataType.kMDTDescription);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -153,11 +153,11 @@ namespace ResourceManagement
 }
 namespace ResourceManagement
 {
-	internal class URLMetaDataHandler : MetaDataHandler
+	internal partial class URLMetaDataHandler : MetaDataHandler
 	{
 		protected override unsafe string getPredicate(IMapResource* pResource)
 		{
-			return RdfUris.GetMetaDataString(InternalMetaDataType.kMDTIsURL);
+			return RdfUris.GetMetaDataString(MetaDataType.kMDTIsURL);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -169,7 +169,7 @@ namespace ResourceManagement
 }
 namespace ResourceManagement
 {
-	internal class StreamMetaDataHandler : MetaDataHandler
+	internal partial class StreamMetaDataHandler : MetaDataHandler
 	{
 		[return: MarshalAs(UnmanagedType.U1)]
 		protected override bool isObjectLiteral()

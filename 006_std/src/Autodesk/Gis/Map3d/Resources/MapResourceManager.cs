@@ -7,7 +7,7 @@ namespace Autodesk.Gis.Map3d.Resources
 	/// <summary>
 	/// Managed wrapper over a native resource store; m_pUnmgd is the native pointer.
 	/// </summary>
-	public class MapResourceManager : IEnumerable
+	public partial class MapResourceManager : IEnumerable
 	{
 		private IntPtr m_pUnmgd;
 
@@ -26,7 +26,7 @@ namespace Autodesk.Gis.Map3d.Resources
 		}
 	}
 
-	internal class MapResource : IMapResource
+	internal partial class MapResource : IMapResource
 	{
 		private unsafe ResourceManagement.IMapResource* m_pMR;
 
@@ -40,7 +40,7 @@ namespace Autodesk.Gis.Map3d.Resources
 /// <summary>
 /// Managed enumerator over a native enumerator pointer.
 /// </summary>
-internal class MapResourceEnumerator : IEnumerator
+internal partial class MapResourceEnumerator : IEnumerator
 {
 	private unsafe ResourceManagement.NativeEnumerator* m_pEnum;
 
