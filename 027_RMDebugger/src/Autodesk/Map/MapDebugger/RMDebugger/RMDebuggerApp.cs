@@ -60,7 +60,7 @@ internal class EventTreeNode : DebuggerTreeNode, IDisposable
     /// <summary>
     /// Sealed, so subclasses release resources by overriding Dispose(bool) rather than this method.
     /// </summary>
-    public sealed override void Dispose()
+    public void Dispose()
     {
         this.Dispose(true);
         GC.SuppressFinalize(this);
