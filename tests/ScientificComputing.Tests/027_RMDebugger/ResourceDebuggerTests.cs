@@ -23,13 +23,17 @@ namespace ScientificComputing.Tests.MapDebugger
                 + "<Extension><Name>Lots</Name><FeatureClass>Land:Parcels</FeatureClass></Extension></FeatureSource>"
                 + "<Layer Name='Parcels' FeatureSource='Land' FeatureClass='Land:Parcels'/></Drawing>");
             HostApplicationServices.WorkingDatabase = Database.Read(drawing);
-            RMDebuggerApp.Initialize();
+            // The host starts the debugger once per run.
+            if (!started)
+                RMDebuggerApp.Initialize();
+            started = true;
             Log.Items.Clear();
         }
 
+        private static bool started;
+
         public void Dispose()
         {
-            RMDebuggerApp.Terminate();
             HostApplicationServices.WorkingDatabase = new Database(null);
             File.Delete(drawing);
         }
@@ -113,6 +117,7 @@ namespace ScientificComputing.Tests.MapDebugger
             RMDebuggerApp.Terminate();
             ResourceManagement.ResourceManager.GetInstance()->SetResourceData("Library://Land.FeatureSource", "Note", "String", new byte[0]);
             Assert.Single(Logged());
+            RMEventListener.GetInstance();
         }
 
         private sealed class EditorService : IServiceProvider, IWindowsFormsEditorService
