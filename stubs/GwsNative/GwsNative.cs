@@ -16,23 +16,12 @@ public enum _EGwsLSAttributes
 
 public unsafe struct IGWS
 {
-    private static readonly Dictionary<Managed.IGWS, IntPtr> natives = new Dictionary<Managed.IGWS, IntPtr>();
     private IntPtr handle;
 
     /// <summary>The native object of a workspace (one per workspace, kept while the host runs).</summary>
     public static IGWS* FromManaged(Managed.IGWS gws)
     {
-        IntPtr native;
-        lock (natives)
-        {
-            if (!natives.TryGetValue(gws, out native))
-            {
-                native = Marshal.AllocHGlobal(sizeof(IGWS));
-                ((IGWS*)native)->handle = GCHandle.ToIntPtr(GCHandle.Alloc(gws));
-                natives[gws] = native;
-            }
-        }
-        return (IGWS*)native;
+        return (IGWS*)GwsHandles.ToNative(gws);
     }
 
     public Managed.IGWS Managed
