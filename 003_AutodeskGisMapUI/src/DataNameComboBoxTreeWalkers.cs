@@ -5,9 +5,6 @@ namespace Autodesk.Gis.Map.UI
     using System.Xml.Linq;
     using Autodesk.Gis.Map.GeospatialManager;
     using Autodesk.Gis.Map.Platform;
-    using OSGeo.FDO.Commands;
-    using OSGeo.FDO.Commands.Schema;
-    using OSGeo.FDO.Connections;
     using OSGeo.FDO.Schema;
 
     /// <summary>
@@ -121,8 +118,7 @@ namespace Autodesk.Gis.Map.UI
             }
             try
             {
-                IConnection connection = source.StartSession().Connection;
-                return ((IDescribeSchema)connection.CreateCommand(CommandType.CommandType_DescribeSchema)).Execute();
+                return source.StartSession().DescribeSchema();
             }
             catch (OSGeo.FDO.Common.Exception)
             {

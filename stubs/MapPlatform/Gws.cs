@@ -160,12 +160,17 @@ namespace Autodesk.Gis.Map.GeospatialManager
 
     public partial class IGWSFeatureSourceSession
     {
+        /// <summary>The schemas of the source's store.</summary>
+        public FeatureSchemaCollection DescribeSchema()
+        {
+            return ((IDescribeSchema)Connection.CreateCommand(CommandType.CommandType_DescribeSchema)).Execute();
+        }
+
         /// <summary>The class definition of "schema:class" (or a class name), or null.</summary>
         public ClassDefinition GetClass(string featureClass)
         {
             int colon = featureClass.IndexOf(':');
-            FeatureSchemaCollection schemas = ((IDescribeSchema)Connection.CreateCommand(CommandType.CommandType_DescribeSchema)).Execute();
-            return schemas.Where(s => colon < 0 || s.Name == featureClass.Substring(0, colon))
+            return DescribeSchema().Where(s => colon < 0 || s.Name == featureClass.Substring(0, colon))
                 .SelectMany(s => s.Classes).FirstOrDefault(c => c.Name == featureClass.Substring(colon + 1));
         }
 

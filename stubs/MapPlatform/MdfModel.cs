@@ -13,8 +13,6 @@ using Autodesk.Gis.Map.Platform;
 
 public static unsafe partial class MdfModel
 {
-    private static readonly Dictionary<XElement, IntPtr> natives = new Dictionary<XElement, IntPtr>();
-
     public partial struct Extension { private IntPtr handle; }
     public struct CalculatedPropertyCollection { private IntPtr handle; }
     public struct CalculatedProperty { private IntPtr handle; }
@@ -34,24 +32,12 @@ public static unsafe partial class MdfModel
     /// <summary>The native object of an element (one per element); any of the structs above.</summary>
     public static void* ToNative(XElement element)
     {
-        if (element == null)
-            return null;
-        IntPtr native;
-        lock (natives)
-        {
-            if (!natives.TryGetValue(element, out native))
-            {
-                native = Marshal.AllocHGlobal(IntPtr.Size);
-                *(IntPtr*)native = GCHandle.ToIntPtr(GCHandle.Alloc(element));
-                natives[element] = native;
-            }
-        }
-        return (void*)native;
+        return GwsHandles.ToNative(element);
     }
 
     public static XElement FromNative(void* native)
     {
-        return native == null ? null : (XElement)GCHandle.FromIntPtr(*(IntPtr*)native).Target;
+        return (XElement)GwsHandles.ToManaged(native);
     }
 
     private static char* Chars(string text)

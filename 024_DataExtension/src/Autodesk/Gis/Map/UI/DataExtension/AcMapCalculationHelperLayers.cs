@@ -14,7 +14,8 @@ namespace Autodesk.Gis.Map.UI.DataExtension
     /// </summary>
     public partial class AcMapCalculationHelper
     {
-        private static DrawingLayer Layer(string layerHandle)
+        /// <summary>The drawing's layer of that handle, or null.</summary>
+        internal static DrawingLayer Layer(string layerHandle)
         {
             return HostApplicationServices.WorkingDatabase.Layers.FirstOrDefault(l => l.Handle.Length > 0 && l.Handle == layerHandle);
         }

@@ -1,4 +1,3 @@
-using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autodesk.Gis.Map.UI.DataExtension
@@ -8,7 +7,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
         /// <summary>The layer the join was defined for shows the new extension.</summary>
         private void PostProcessNewExtension(string extensionName)
         {
-            DrawingLayer layer = HostApplicationServices.WorkingDatabase.Layers.FirstOrDefault(l => l.Handle.Length > 0 && l.Handle == this.LayerHandler);
+            DrawingLayer layer = AcMapCalculationHelper.Layer(this.LayerHandler);
             if (layer != null && Autodesk.Gis.Map.Platform.AcMapMap.GetCurrentMap().GetExtension(layer.FeatureSource, extensionName) != null)
             {
                 layer.FeatureClass = extensionName;
