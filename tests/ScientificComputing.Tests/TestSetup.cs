@@ -1,4 +1,4 @@
 using Xunit;
 
-// WinForms under Mono is not safe for windows created on several threads at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// WinForms under Mono is not safe for windows created on several threads: every test runs on one thread.
+[assembly: CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
