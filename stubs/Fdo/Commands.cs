@@ -19,6 +19,11 @@ namespace OSGeo.FDO.Commands
     {
         CommandType_Select,
         CommandType_DescribeSchema,
+        CommandType_Insert,
+        CommandType_ApplySchema,
+        CommandType_GetSpatialContexts,
+        CommandType_GetLongTransactions,
+        CommandType_ActivateLongTransaction,
     }
 
     public interface ICommand
@@ -101,6 +106,8 @@ namespace OSGeo.FDO.Commands.Feature
     {
         /// <summary>"schema:class", or a class name searched in every schema.</summary>
         string FeatureClassName { get; set; }
+        /// <summary>Null for every feature, or "property IN (value, ...)" as InCondition writes it.</summary>
+        string Filter { get; set; }
         IFeatureReader Execute();
     }
 
@@ -114,6 +121,7 @@ namespace OSGeo.FDO.Commands.Feature
         }
 
         public string FeatureClassName { get; set; }
+        public string Filter { get; set; }
 
         public IFeatureReader Execute()
         {
@@ -124,7 +132,16 @@ namespace OSGeo.FDO.Commands.Feature
                 .SelectMany(s => s.Elements()).FirstOrDefault(c => (string)c.Attribute("Name") == name.Substring(colon + 1));
             if (definition == null)
                 throw new OSGeo.FDO.Common.Exception("The class '" + name + "' does not exist.");
-            return new FeatureReader(definition.Elements("Feature").ToList());
+            System.Collections.Generic.IEnumerable<XElement> features = definition.Elements("Feature");
+            if (!string.IsNullOrEmpty(Filter))
+            {
+                System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(Filter, @"^\s*(\w+)\s+IN\s*\((.*)\)\s*$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                if (!match.Success)
+                    throw new OSGeo.FDO.Common.Exception("The filter '" + Filter + "' is not supported.");
+                string[] values = match.Groups[2].Value.Split(',').Select(v => v.Trim().Trim('\'')).ToArray();
+                features = features.Where(f => values.Contains((string)f.Attribute(match.Groups[1].Value)));
+            }
+            return new FeatureReader(features.ToList());
         }
     }
 

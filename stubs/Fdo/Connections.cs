@@ -33,6 +33,7 @@ namespace OSGeo.FDO.Connections
     public interface IConnectionInfo
     {
         IConnectionPropertyDictionary ConnectionProperties { get; }
+        string ProviderName { get; }
     }
 
     public interface IConnection
@@ -41,6 +42,9 @@ namespace OSGeo.FDO.Connections
         /// <summary>The connection properties as "name=value;name=value".</summary>
         string ConnectionString { get; set; }
         OSGeo.FDO.Commands.ICommand CreateCommand(OSGeo.FDO.Commands.CommandType commandType);
+        OSGeo.FDO.Connections.Capabilities.IConnectionCapabilities ConnectionCapabilities { get; }
+        OSGeo.FDO.Connections.Capabilities.ISchemaCapabilities SchemaCapabilities { get; }
+        OSGeo.FDO.Connections.Capabilities.ICommandCapabilities CommandCapabilities { get; }
         ConnectionState Open();
         void Close();
     }
@@ -51,6 +55,18 @@ namespace OSGeo.FDO.Connections.Capabilities
     public interface IConnectionCapabilities
     {
         bool SupportsLongTransactions();
+    }
+
+    public interface ISchemaCapabilities
+    {
+        bool SupportsMultipleSchemas { get; }
+        string ReservedCharactersForName { get; }
+    }
+
+    public interface ICommandCapabilities
+    {
+        /// <summary>The supported commands, as CommandType values.</summary>
+        int[] Commands { get; }
     }
 }
 
@@ -85,7 +101,7 @@ namespace OSGeo.FDO.ClientServices
                 string name = Regex.Replace(providerName ?? "", @"(\.[0-9]+)+$", "");
                 if (!providers.Contains(name))
                     throw new OSGeo.FDO.Common.Exception("The FDO provider '" + providerName + "' is not registered.");
-                return new FileConnection();
+                return new FileConnection(name);
             }
         }
     }

@@ -3,7 +3,10 @@
 //   <DataStore Username="..." Password="...">   (both attributes optional)
 // with its schemas (see DescribeSchema). Open() succeeds when the file exists and, if the store
 // names a user, the connection properties "Username" and "Password" match it; otherwise it throws
-// an FDO exception.
+// an FDO exception. The store may also hold its spatial contexts and its versions (long transactions):
+//   <SpatialContext Name="Default" CoordinateSystem="LL84" Wkt="GEOGCS[...]"/>  <Version Name="..."/>
+// Insert and ApplySchema write the file back. What a provider allows (several schemas in a store, the
+// characters a name may not hold) comes from the small table below.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,9 +15,71 @@ using System.Xml.Linq;
 
 namespace OSGeo.FDO.Connections
 {
-    internal sealed class FileConnection : IConnection, IConnectionInfo, IConnectionPropertyDictionary
+    internal sealed class FileConnection : IConnection, IConnectionInfo, IConnectionPropertyDictionary,
+        Capabilities.IConnectionCapabilities, Capabilities.ISchemaCapabilities, Capabilities.ICommandCapabilities
     {
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        // Provider: several schemas in one store, reserved name characters.
+        private static readonly Dictionary<string, Tuple<bool, string>> providerFacts = new Dictionary<string, Tuple<bool, string>>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "OSGeo.SDF", Tuple.Create(false, ":.") },
+            { "OSGeo.SHP", Tuple.Create(false, ":.") },
+        };
+
+        internal FileConnection(string providerName)
+        {
+            ProviderName = providerName;
+        }
+
+        public string ProviderName { get; }
+
+        /// <summary>The long transaction that Activate made the active one, or null.</summary>
+        internal string ActiveLongTransaction { get; set; }
+
+        public Capabilities.IConnectionCapabilities ConnectionCapabilities
+        {
+            get { return this; }
+        }
+
+        public Capabilities.ISchemaCapabilities SchemaCapabilities
+        {
+            get { return this; }
+        }
+
+        public Capabilities.ICommandCapabilities CommandCapabilities
+        {
+            get { return this; }
+        }
+
+        public bool SupportsLongTransactions()
+        {
+            return Store().Elements("Version").Any();
+        }
+
+        private Tuple<bool, string> Facts
+        {
+            get
+            {
+                Tuple<bool, string> facts;
+                return providerFacts.TryGetValue(ProviderName, out facts) ? facts : Tuple.Create(true, ":");
+            }
+        }
+
+        public bool SupportsMultipleSchemas
+        {
+            get { return Facts.Item1; }
+        }
+
+        public string ReservedCharactersForName
+        {
+            get { return Facts.Item2; }
+        }
+
+        public int[] Commands
+        {
+            get { return Enum.GetValues(typeof(OSGeo.FDO.Commands.CommandType)).Cast<int>().ToArray(); }
+        }
 
         public IConnectionInfo ConnectionInfo
         {
@@ -54,8 +119,21 @@ namespace OSGeo.FDO.Connections
 
         public OSGeo.FDO.Commands.ICommand CreateCommand(OSGeo.FDO.Commands.CommandType commandType)
         {
-            if (commandType == OSGeo.FDO.Commands.CommandType.CommandType_Select)
-                return new OSGeo.FDO.Commands.Feature.Select(Store);
+            switch (commandType)
+            {
+                case OSGeo.FDO.Commands.CommandType.CommandType_Select:
+                    return new OSGeo.FDO.Commands.Feature.Select(Store);
+                case OSGeo.FDO.Commands.CommandType.CommandType_Insert:
+                    return new OSGeo.FDO.Commands.Feature.Insert(this);
+                case OSGeo.FDO.Commands.CommandType.CommandType_ApplySchema:
+                    return new OSGeo.FDO.Commands.Schema.ApplySchema(this);
+                case OSGeo.FDO.Commands.CommandType.CommandType_GetSpatialContexts:
+                    return new OSGeo.FDO.Commands.SpatialContext.GetSpatialContexts(Store);
+                case OSGeo.FDO.Commands.CommandType.CommandType_GetLongTransactions:
+                    return new OSGeo.FDO.Commands.LongTransaction.GetLongTransactions(Store);
+                case OSGeo.FDO.Commands.CommandType.CommandType_ActivateLongTransaction:
+                    return new OSGeo.FDO.Commands.LongTransaction.ActivateLongTransaction(this);
+            }
             return new OSGeo.FDO.Commands.Schema.DescribeSchema(Store);
         }
 
@@ -69,7 +147,7 @@ namespace OSGeo.FDO.Connections
         }
 
         /// <summary>The data store's root element; throws an FDO exception when it cannot be read.</summary>
-        private XElement Store()
+        internal XElement Store()
         {
             string file = GetProperty("File");
             if (file.Length == 0 || !File.Exists(file))
@@ -84,6 +162,11 @@ namespace OSGeo.FDO.Connections
                 throw new OSGeo.FDO.Common.Exception("The data store '" + file + "' cannot be read: " + e.Message);
             }
             return store;
+        }
+
+        internal void Save(XElement store)
+        {
+            store.Save(GetProperty("File"));
         }
 
         public void Close()

@@ -65,6 +65,11 @@ namespace OSGeo.FDO.Schema
             return items[index];
         }
 
+        public T this[int index]
+        {
+            get { return items[index]; }
+        }
+
         public bool Contains(string name)
         {
             return items.Exists(item => item.Name == name);

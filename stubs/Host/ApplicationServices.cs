@@ -55,6 +55,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         public Document MdiActiveDocument { get; internal set; } = new Document(null);
+
+        /// <summary>The document of a drawing: the one document, whose drawing is the working one.</summary>
+        public Document GetDocument(Autodesk.AutoCAD.DatabaseServices.Database database)
+        {
+            return database == Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase ? MdiActiveDocument : null;
+        }
     }
 
     public sealed class Document

@@ -23,6 +23,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public static HostApplicationServices Current { get; } = new HostApplicationServices();
 
+        /// <summary>The host's registry key; its last ':' part is the language id in hex (409: English).</summary>
+        public string RegistryProductRootKey
+        {
+            get { return @"Software\Host\R1.0\ACAD-1:409"; }
+        }
+
         /// <summary>The database of the open drawing.</summary>
         public static Database WorkingDatabase { get; set; } = new Database(null);
     }

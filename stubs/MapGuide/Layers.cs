@@ -32,6 +32,17 @@ namespace OSGeo.MapGuide
         public string FeatureSourceId { get; }
         /// <summary>"schema:class".</summary>
         public string FeatureClassName { get; }
+
+        public string GetFeatureSourceId()
+        {
+            return FeatureSourceId;
+        }
+
+        /// <summary>The layer's features with the chosen properties; served by the map that holds the layer.</summary>
+        public virtual MgFeatureReader SelectFeatures(MgFeatureQueryOptions options)
+        {
+            throw new System.NotSupportedException("The layer " + Name + " is not in a map.");
+        }
     }
 
     public class MgLayerCollection : IEnumerable<MgLayerBase>

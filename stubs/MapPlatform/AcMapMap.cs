@@ -69,7 +69,7 @@ namespace Autodesk.Gis.Map.Platform
 
         public MgLayerCollection GetLayers()
         {
-            return new MgLayerCollection(database.Layers.Select(l => new MgLayerBase(l.Name, "Library://" + l.FeatureSource + ".FeatureSource", l.FeatureClass)));
+            return new MgLayerCollection(database.Layers.Select(l => new DrawingLayer(l.Name, "Library://" + l.FeatureSource + ".FeatureSource", l.FeatureClass)));
         }
 
         /// <summary>The extension of that name on a feature source, or null.</summary>

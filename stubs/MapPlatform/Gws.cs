@@ -86,6 +86,15 @@ namespace Autodesk.Gis.Map.GeospatialManager
                 gws.RaiseChanged(new GwsEventArgs("FeatureSourceConnected", name, 0));
         }
 
+        /// <summary>Closes the connection; the next session opens it again.</summary>
+        public void Disconnect()
+        {
+            if (session == null)
+                return;
+            connection.Close();
+            session = null;
+        }
+
         /// <summary>The source's session (one, opened by the first call).</summary>
         public IGWSFeatureSourceSession StartSession()
         {

@@ -149,6 +149,10 @@ namespace Autodesk.Gis.Map.Survey
     /// <summary>A survey: its header fields, units, coordinate system, field notes and equipment.</summary>
     public class Survey : SurveyRecord
     {
+        public long ObjectId { get; internal set; }
+        public SurveyPointCollection Points { get; internal set; }
+        /// <summary>The survey's points that are in none of its groups.</summary>
+        public SurveyPointGroup UnclassifiedPointGroup { get; internal set; }
         public string VerticalAccuracy { get { return Get<string>(); } set { Set(value); } }
         public string Type { get { return Get<string>(); } set { Set(value); } }
         public double Temperature { get { return Get<double>(); } set { Set(value); } }
@@ -192,6 +196,8 @@ namespace Autodesk.Gis.Map.Survey
     /// <summary>A survey point.</summary>
     public class SurveyPoint : SurveyRecord
     {
+        /// <summary>The point's OBJECT_ID_COL_NAME value in the survey store.</summary>
+        public long ObjectId { get; internal set; }
         public double Latitude { get { return Get<double>(); } set { Set(value); } }
         public double Longitude { get { return Get<double>(); } set { Set(value); } }
         public short ZoneNumber { get { return Get<short>(); } set { Set(value); } }
@@ -216,9 +222,38 @@ namespace Autodesk.Gis.Map.Survey
         public bool FullyLoaded { get { return Get<bool>(); } set { Set(value); } }
     }
 
+    /// <summary>A set of survey points.</summary>
+    public class SurveyPointCollection : IEnumerable<SurveyPoint>
+    {
+        private readonly List<SurveyPoint> points;
+
+        internal SurveyPointCollection(IEnumerable<long> ids)
+        {
+            points = new List<SurveyPoint>();
+            foreach (long id in ids)
+                points.Add(new SurveyPoint { ObjectId = id });
+        }
+
+        public int Count
+        {
+            get { return points.Count; }
+        }
+
+        public IEnumerator<SurveyPoint> GetEnumerator()
+        {
+            return points.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
     /// <summary>A group of survey points.</summary>
     public class SurveyPointGroup : SurveyRecord
     {
+        public SurveyPointCollection Points { get; internal set; }
         public string Name { get { return Get<string>(); } set { Set(value); } }
         public string Description { get { return Get<string>(); } set { Set(value); } }
         public string DTMAttribute { get { return Get<string>(); } set { Set(value); } }
@@ -230,6 +265,11 @@ namespace Autodesk.Gis.Map.Survey
     /// <summary>A survey project.</summary>
     public class SurveyProject : SurveyRecord
     {
+        public long ObjectId { get; internal set; }
+        /// <summary>The project's points and its surveys' points.</summary>
+        public SurveyPointCollection Points { get; internal set; }
+        /// <summary>The project's points that are in none of its or its surveys' groups.</summary>
+        public SurveyPointGroup UnclassifiedPointGroup { get; internal set; }
         public string VersionInfo { get { return Get<string>(); } set { Set(value); } }
         public DateTime TimeStamp { get { return Get<DateTime>(); } set { Set(value); } }
         public string State { get { return Get<string>(); } set { Set(value); } }
@@ -255,7 +295,9 @@ namespace Autodesk.Gis.Map.Survey
 
     /// <summary>
     /// The survey data of one feature source of the drawing: its projects, their surveys and point
-    /// groups (project-level groups and each survey's groups), as the drawing lists them.
+    /// groups (project-level groups and each survey's groups), as the drawing lists them, each
+    /// with the ObjectIds of its points (Points="1 2 3"); the points themselves are the features of
+    /// the store's survey point class.
     /// </summary>
     public class SurveyEngine
     {
@@ -270,6 +312,83 @@ namespace Autodesk.Gis.Map.Survey
 
         /// <summary>The class of a survey data store that holds the survey points.</summary>
         public const string SURVEY_POINTCLASS_NAME = "SurveyPoint";
+
+        /// <summary>The property of a survey point that holds its ObjectId.</summary>
+        public const string OBJECT_ID_COL_NAME = "ObjectId";
+
+        /// <summary>Adds a survey engine for a feature source of the document's drawing that now holds survey data.</summary>
+        public static void StartANewEngine(MgResourceIdentifier featureSource, Autodesk.AutoCAD.ApplicationServices.Document document)
+        {
+            Autodesk.Gis.Map.Platform.AcMapMap map = Autodesk.Gis.Map.Platform.AcMapMap.GetCurrentMap();
+            DrawingFeatureSource source = HostApplicationServices.WorkingDatabase.FeatureSources.FirstOrDefault(s => s.Name == featureSource.Name);
+            if (source == null || map.GetSurveyEngines().Any(e => e.FeatureSourceId.Name == featureSource.Name))
+                return;
+            Autodesk.Gis.Map.GeospatialManager.IGWSFeatureSource gwsSource = map.GetGws().FeatureSourceCollection.Find(source.Name);
+            if (gwsSource != null && IsValidSurveyDataStore(gwsSource.StartSession().Connection))
+                map.GetSurveyEngines().Add(new SurveyEngine(source));
+        }
+
+        /// <summary>Every point of the survey store.</summary>
+        public SurveyPointCollection Points
+        {
+            get { return new SurveyPointCollection(StorePoints()); }
+        }
+
+        /// <summary>The store's points that are in no point group.</summary>
+        public SurveyPointCollection UnclassifiedPoints
+        {
+            get
+            {
+                HashSet<long> grouped = new HashSet<long>(source.Descendants("PointGroup").SelectMany(Ids));
+                return new SurveyPointCollection(StorePoints().Where(id => !grouped.Contains(id)));
+            }
+        }
+
+        public SurveyProject Project(string name)
+        {
+            return GetProjects().FirstOrDefault(p => p.Name == name);
+        }
+
+        public Survey Survey(string name, long projectId)
+        {
+            SurveyProject project = GetProjects().FirstOrDefault(p => p.ObjectId == projectId);
+            return project != null ? GetSurveys(project).FirstOrDefault(s => s.Name == name) : null;
+        }
+
+        public SurveyPointGroup PointGroup(string name, long projectId)
+        {
+            SurveyProject project = GetProjects().FirstOrDefault(p => p.ObjectId == projectId);
+            return project != null ? GetPointGroups(project, null).FirstOrDefault(g => g.Name == name) : null;
+        }
+
+        public SurveyPointGroup PointGroup(string name, long projectId, long surveyId)
+        {
+            SurveyProject project = GetProjects().FirstOrDefault(p => p.ObjectId == projectId);
+            Survey survey = project != null ? GetSurveys(project).FirstOrDefault(s => s.ObjectId == surveyId) : null;
+            return survey != null ? GetPointGroups(project, survey).FirstOrDefault(g => g.Name == name) : null;
+        }
+
+        private IEnumerable<long> StorePoints()
+        {
+            Autodesk.Gis.Map.GeospatialManager.IGWSFeatureSource gwsSource = Autodesk.Gis.Map.Platform.AcMapMap.GetCurrentMap().GetGws().FeatureSourceCollection.Find(FeatureSourceId.Name);
+            if (gwsSource == null)
+                return Enumerable.Empty<long>();
+            return gwsSource.StartSession().Select(SURVEY_POINTCLASS_NAME).Select(f => System.Convert.ToInt64(f.Values[OBJECT_ID_COL_NAME], System.Globalization.CultureInfo.InvariantCulture)).ToList();
+        }
+
+        private static IEnumerable<long> Ids(XElement element)
+        {
+            return ((string)element.Attribute("Points") ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(long.Parse);
+        }
+
+        /// <summary>The points of an element and of the surveys in it, and those of them in none of its groups.</summary>
+        private void SetPoints(XElement element, out SurveyPointCollection points, out SurveyPointGroup unclassified)
+        {
+            List<long> ids = Ids(element).Concat(element.Elements("Survey").SelectMany(Ids)).Distinct().ToList();
+            HashSet<long> grouped = new HashSet<long>(element.Descendants("PointGroup").SelectMany(Ids));
+            points = new SurveyPointCollection(ids);
+            unclassified = new SurveyPointGroup { Points = new SurveyPointCollection(ids.Where(id => !grouped.Contains(id))) };
+        }
 
         /// <summary>Whether the store holds survey data: one of its schemas has the survey point class.</summary>
         public static bool IsValidSurveyDataStore(OSGeo.FDO.Connections.IConnection connection)
@@ -288,18 +407,36 @@ namespace Autodesk.Gis.Map.Survey
 
         public SurveyProject[] GetProjects()
         {
-            return Records(source, "SurveyProject", e => new SurveyProject { Name = (string)e.Attribute("Name") });
+            return Records(source, "SurveyProject", e =>
+            {
+                SurveyProject project = new SurveyProject { Name = (string)e.Attribute("Name"), ObjectId = e.ElementsBeforeSelf().Count() + 1 };
+                SurveyPointCollection points;
+                SurveyPointGroup unclassified;
+                SetPoints(e, out points, out unclassified);
+                project.Points = points;
+                project.UnclassifiedPointGroup = unclassified;
+                return project;
+            });
         }
 
         public Survey[] GetSurveys(SurveyProject project)
         {
-            return Records(elements[project], "Survey", e => new Survey { Name = (string)e.Attribute("Name") });
+            return Records(elements[project], "Survey", e =>
+            {
+                Survey survey = new Survey { Name = (string)e.Attribute("Name"), ObjectId = e.ElementsBeforeSelf().Count() + 1 };
+                SurveyPointCollection points;
+                SurveyPointGroup unclassified;
+                SetPoints(e, out points, out unclassified);
+                survey.Points = points;
+                survey.UnclassifiedPointGroup = unclassified;
+                return survey;
+            });
         }
 
         /// <summary>The point groups of a survey, or of the project itself when survey is null.</summary>
         public SurveyPointGroup[] GetPointGroups(SurveyProject project, Survey survey)
         {
-            return Records(elements[(SurveyRecord)survey ?? project], "PointGroup", e => new SurveyPointGroup { Name = (string)e.Attribute("Name") });
+            return Records(elements[(SurveyRecord)survey ?? project], "PointGroup", e => new SurveyPointGroup { Name = (string)e.Attribute("Name"), Points = new SurveyPointCollection(Ids(e)) });
         }
 
         private T[] Records<T>(XElement parent, string name, Func<XElement, T> create) where T : SurveyRecord
