@@ -23,6 +23,7 @@ namespace Examples
             { "publish", PublishExample.Run },
             { "expr", ExpressionExample.Run },
             { "rm-resources", ResourcesExample.Run },
+            { "bulk-copy", BulkCopyExample.Run },
         };
 
         [STAThread]

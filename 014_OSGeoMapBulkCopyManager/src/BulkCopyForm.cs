@@ -28,6 +28,7 @@ using System.Globalization;
 using System.Drawing;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
+using Exception = System.Exception;
 
 namespace OSGeo.Map.BulkCopyManager
 {
@@ -711,7 +712,9 @@ namespace OSGeo.Map.BulkCopyManager
                 }
 
                 QualifiedDataName dataName = comboBoxTree.SelectedDataName;
-                
+                // A new source: its schemas are read again when asked for.
+                sourceSchemas = null;
+
                 if (dataName != null && dataName is SurveyPointsDataName)
                 {
                     SurveyPointsDataName surveyPtDataName = dataName as SurveyPointsDataName;
@@ -2021,18 +2024,9 @@ namespace OSGeo.Map.BulkCopyManager
             }
 
             // Runs during the synchronous copy on the UI thread. Pending window messages are
-            // pumped here so the progress dialog keeps painting and its cancel button can still
-            // set copyCancelled. Without this loop the form would freeze until Execute returns.
-            Msg msg;
-            int tagged;
-            // A remove flag of 1 takes each message off the queue, so none is dispatched twice. A
-            // -1 result ends the pump for this callback.
-            while ( (tagged = PeekMessage(out msg, IntPtr.Zero, 0, 0, 1)) != 0)
-            {
-                if (tagged == -1) break;
-                TranslateMessage(ref msg);
-                DispatchMessage(ref msg);
-            }
+            // processed here so the progress dialog keeps painting and its cancel button can still
+            // set copyCancelled. Without this the form would freeze until Execute returns.
+            System.Windows.Forms.Application.DoEvents();
 
             // Cancellation is only passed to the copy engine from here. A cancel click takes
             // effect at the next ObjectAdded callback, not at once.
