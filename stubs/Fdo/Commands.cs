@@ -125,13 +125,7 @@ namespace OSGeo.FDO.Commands.Feature
 
         public IFeatureReader Execute()
         {
-            string name = FeatureClassName ?? "";
-            int colon = name.IndexOf(':');
-            XElement definition = store().Elements("Schema")
-                .Where(s => colon < 0 || (string)s.Attribute("Name") == name.Substring(0, colon))
-                .SelectMany(s => s.Elements()).FirstOrDefault(c => (string)c.Attribute("Name") == name.Substring(colon + 1));
-            if (definition == null)
-                throw new OSGeo.FDO.Common.Exception("The class '" + name + "' does not exist.");
+            XElement definition = FindClass(store(), FeatureClassName);
             System.Collections.Generic.IEnumerable<XElement> features = definition.Elements("Feature");
             if (!string.IsNullOrEmpty(Filter))
             {
@@ -142,6 +136,19 @@ namespace OSGeo.FDO.Commands.Feature
                 features = features.Where(f => values.Contains((string)f.Attribute(match.Groups[1].Value)));
             }
             return new FeatureReader(features.ToList());
+        }
+
+        /// <summary>The element of "schema:class" (or a class name) in a store; throws when there is none.</summary>
+        internal static XElement FindClass(XElement store, string name)
+        {
+            name = name ?? "";
+            int colon = name.IndexOf(':');
+            XElement definition = store.Elements("Schema")
+                .Where(s => colon < 0 || (string)s.Attribute("Name") == name.Substring(0, colon))
+                .SelectMany(s => s.Elements()).FirstOrDefault(c => (string)c.Attribute("Name") == name.Substring(colon + 1));
+            if (definition == null)
+                throw new OSGeo.FDO.Common.Exception("The class '" + name + "' does not exist.");
+            return definition;
         }
     }
 

@@ -103,12 +103,7 @@ namespace OSGeo.FDO.Commands.Feature
         {
             XElement store = connection.Store();
             string name = FeatureClassName ?? "";
-            int colon = name.IndexOf(':');
-            XElement definition = store.Elements("Schema")
-                .Where(s => colon < 0 || (string)s.Attribute("Name") == name.Substring(0, colon))
-                .SelectMany(s => s.Elements()).FirstOrDefault(c => (string)c.Attribute("Name") == name.Substring(colon + 1));
-            if (definition == null)
-                throw new OSGeo.FDO.Common.Exception("The class '" + name + "' does not exist.");
+            XElement definition = Select.FindClass(store, name);
             XElement feature = new XElement("Feature");
             foreach (KeyValuePair<string, string> value in PropertyValues)
             {
