@@ -282,11 +282,29 @@ namespace OSGeo.FDO.Commands.LongTransaction
 
 namespace OSGeo.FDO.Expression
 {
-    public abstract class ValueExpression
+    public abstract class Expression
+    {
+        private static readonly Dictionary<string, string> formats = new Dictionary<string, string>
+        {
+            { "DATE", "yyyy-MM-dd" }, { "TIME", "HH:mm:ss" }, { "TIMESTAMP", "yyyy-MM-dd HH:mm:ss" },
+        };
+
+        /// <summary>Parses a date or time literal (DATE 'yyyy-MM-dd', TIME 'HH:mm:ss', TIMESTAMP 'yyyy-MM-dd HH:mm:ss').</summary>
+        public static Expression Parse(string text)
+        {
+            System.Text.RegularExpressions.Match literal = System.Text.RegularExpressions.Regex.Match(text ?? "", @"^\s*(DATE|TIME|TIMESTAMP)\s*'([^']*)'\s*$");
+            DateTime value;
+            if (!literal.Success || !DateTime.TryParseExact(literal.Groups[2].Value, formats[literal.Groups[1].Value], CultureInfo.InvariantCulture, DateTimeStyles.None, out value))
+                throw new OSGeo.FDO.Common.Exception("'" + text + "' is not a DATE, TIME or TIMESTAMP literal.");
+            return new DateTimeValue(value);
+        }
+    }
+
+    public abstract class ValueExpression : Expression
     {
     }
 
-    public class Identifier : ValueExpression
+    public class Identifier : Expression
     {
         public Identifier(string text)
         {
@@ -301,19 +319,45 @@ namespace OSGeo.FDO.Expression
         }
     }
 
+    /// <summary>A value (null when no value is given).</summary>
     public class DataValue : ValueExpression
     {
-        private readonly long value;
-
         public DataValue(long value)
+            : this((object)value)
         {
-            this.value = value;
         }
+
+        protected DataValue(object value)
+        {
+            Value = value;
+        }
+
+        public object Value { get; }
 
         public override string ToString()
         {
-            return value.ToString(CultureInfo.InvariantCulture);
+            if (Value is string)
+                return "'" + ((string)Value).Replace("'", "''") + "'";
+            if (Value is DateTime)
+                return "TIMESTAMP '" + ((DateTime)Value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
+            return Value == null ? "NULL" : Convert.ToString(Value, CultureInfo.InvariantCulture);
         }
+    }
+
+    public class BooleanValue : DataValue { public BooleanValue(bool value) : base(value) { } }
+    public class ByteValue : DataValue { public ByteValue(byte value) : base(value) { } }
+    public class DateTimeValue : DataValue { public DateTimeValue(DateTime value) : base(value) { } }
+    public class DecimalValue : DataValue { public DecimalValue(double value) : base(value) { } }
+    public class DoubleValue : DataValue { public DoubleValue(double value) : base(value) { } }
+    public class Int16Value : DataValue { public Int16Value(short value) : base(value) { } }
+    public class Int32Value : DataValue { public Int32Value(int value) : base(value) { } }
+    public class Int64Value : DataValue { public Int64Value(long value) : base(value) { } }
+    public class SingleValue : DataValue { public SingleValue(float value) : base(value) { } }
+
+    public class StringValue : DataValue
+    {
+        public StringValue() : base((object)null) { }
+        public StringValue(string value) : base(value) { }
     }
 
     public class ValueExpressionCollection : List<ValueExpression>

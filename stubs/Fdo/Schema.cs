@@ -96,7 +96,7 @@ namespace OSGeo.FDO.Schema
         }
     }
 
-    public class FeatureSchemaCollection : SchemaElementCollection<FeatureSchema>
+    public partial class FeatureSchemaCollection : SchemaElementCollection<FeatureSchema>
     {
         public FeatureSchemaCollection(SchemaElement parent)
         {
@@ -163,6 +163,7 @@ namespace OSGeo.FDO.Schema
         public PropertyDefinitionCollection Properties { get; }
         public DataPropertyDefinitionCollection IdentityProperties { get; }
         public ClassDefinition BaseClass { get; set; }
+        public bool IsAbstract { get; set; }
 
         /// <summary>The properties of the base classes, the farthest base first.</summary>
         public ReadOnlyPropertyDefinitionCollection GetBaseProperties()
