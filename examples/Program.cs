@@ -24,6 +24,8 @@ namespace Examples
             { "expr", ExpressionExample.Run },
             { "rm-resources", ResourcesExample.Run },
             { "bulk-copy", BulkCopyExample.Run },
+            { "schema-import", SchemaImportExample.Run },
+            { "fdo-value", FdoValueExample.Run },
         };
 
         [STAThread]

@@ -207,9 +207,8 @@ namespace Autodesk.GeoSpatialManager.GMSchemaEditor
                 {
                     //Adds spatial context association for all geometric properties
                     string[] csNames = SchemaEditorForm.Instance().SpatialContext;
-                    // The first spatial context name is applied only when it is non-empty; an
-                    // empty first string would throw on the index here.
-                    if (csNames != null && csNames.Length > 0 && csNames[0][0] != '\0')
+                    // The first spatial context name is applied only when it is non-empty.
+                    if (csNames != null && csNames.Length > 0 && csNames[0].Length > 0)
                     {
                         foreach (FeatureSchema schema in schemas)
                         {
