@@ -1,7 +1,7 @@
 // Stand-in for the FDO commands that write a file data store (see FileConnection) or read its
 // spatial contexts and versions: ApplySchema adds the schema's missing classes and properties,
 // Insert adds one feature (to the active version, if any); and the filter and value expressions
-// that a Select's IN filter is built from.
+// that a Select's IN filter is built from, the typed values and the date and time literals.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -344,15 +344,15 @@ namespace OSGeo.FDO.Expression
         }
     }
 
-    public class BooleanValue : DataValue { public BooleanValue(bool value) : base(value) { } }
-    public class ByteValue : DataValue { public ByteValue(byte value) : base(value) { } }
-    public class DateTimeValue : DataValue { public DateTimeValue(DateTime value) : base(value) { } }
-    public class DecimalValue : DataValue { public DecimalValue(double value) : base(value) { } }
-    public class DoubleValue : DataValue { public DoubleValue(double value) : base(value) { } }
-    public class Int16Value : DataValue { public Int16Value(short value) : base(value) { } }
-    public class Int32Value : DataValue { public Int32Value(int value) : base(value) { } }
-    public class Int64Value : DataValue { public Int64Value(long value) : base(value) { } }
-    public class SingleValue : DataValue { public SingleValue(float value) : base(value) { } }
+    public class BooleanValue : DataValue { public BooleanValue(bool value) : base((object)value) { } }
+    public class ByteValue : DataValue { public ByteValue(byte value) : base((object)value) { } }
+    public class DateTimeValue : DataValue { public DateTimeValue(DateTime value) : base((object)value) { } }
+    public class DecimalValue : DataValue { public DecimalValue(double value) : base((object)value) { } }
+    public class DoubleValue : DataValue { public DoubleValue(double value) : base((object)value) { } }
+    public class Int16Value : DataValue { public Int16Value(short value) : base((object)value) { } }
+    public class Int32Value : DataValue { public Int32Value(int value) : base((object)value) { } }
+    public class Int64Value : DataValue { public Int64Value(long value) : base((object)value) { } }
+    public class SingleValue : DataValue { public SingleValue(float value) : base((object)value) { } }
 
     public class StringValue : DataValue
     {

@@ -16,6 +16,7 @@ using OSGeo.Map.BulkCopyManager;
 using OSGeo.Map.BulkCopyManager.Component;
 using OSGeo.Map.BulkCopyManager.Dialog;
 using Xunit;
+using static ScientificComputing.Tests.Dialogs;
 
 namespace ScientificComputing.Tests.BulkCopyManager
 {
@@ -149,58 +150,6 @@ namespace ScientificComputing.Tests.BulkCopyManager
             node.EndEdit(false);
         }
 
-        private static void Click(Form form, string text)
-        {
-            All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();
-        }
-
-        private static IEnumerable<Control> All(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-        }
-
-        /// <summary>
-        /// The user's answers to the dialogs that open one after another (on another thread, so that
-        /// they reach dialogs opened inside the copy too): each step waits for its dialog.
-        /// </summary>
-        private Thread Respond(params Tuple<Func<Form, bool>, Action<Form>>[] steps)
-        {
-            Thread user = new Thread(() =>
-            {
-                foreach (Tuple<Func<Form, bool>, Action<Form>> step in steps)
-                {
-                    Form dialog = null;
-                    for (int i = 0; i < 500 && dialog == null; i++)
-                    {
-                        Thread.Sleep(20);
-                        lock (Application.OpenForms)
-                            dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.IsHandleCreated && f.Visible && step.Item1(f));
-                    }
-                    if (dialog == null)
-                        return;
-                    dialog.Invoke((Action)(() => step.Item2(dialog)));
-                    Thread.Sleep(50);
-                }
-            });
-            user.Start();
-            return user;
-        }
-
-        private static Tuple<Func<Form, bool>, Action<Form>> Step<T>(string button) where T : Form
-        {
-            return Tuple.Create<Func<Form, bool>, Action<Form>>(f => f is T, f => Click(f, button));
-        }
-
-        /// <summary>A message box: its text is kept, then the button is clicked.</summary>
-        private Tuple<Func<Form, bool>, Action<Form>> Message(string button)
-        {
-            return Tuple.Create<Func<Form, bool>, Action<Form>>(f => f.GetType().Name == "MessageBoxForm", f =>
-            {
-                messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-                Click(f, button);
-            });
-        }
-
         /// <summary>Clicks Start and answers the start warning and the result dialog.</summary>
         private string StartCopy(BulkCopyForm form)
         {
@@ -210,16 +159,6 @@ namespace ScientificComputing.Tests.BulkCopyManager
             Find<Button>(form, "startCopyButton").PerformClick();
             WaitFor(user);
             return result;
-        }
-
-        /// <summary>Lets the dialogs run until the user is done.</summary>
-        private static void WaitFor(Thread user)
-        {
-            while (user.IsAlive)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
         }
 
         private XElement TargetClass(string name)
@@ -402,18 +341,18 @@ namespace ScientificComputing.Tests.BulkCopyManager
             target.ConnectionString = "File=" + Path.Combine(folder, "target.xml");
             BulkCopyForm.sourceType = BulkCopyForm.SelectedSource.Connection;
             BulkCopy copy = new BulkCopy { SourceConnection = land, TargetConnection = target };
-            Thread user = Respond(Message("OK"));
+            Thread user = Respond(Message(messages, "OK"));
             Assert.False(BulkCopyForm.IsValidBulkCopySetting(copy));
             WaitFor(user);
             copy.MappingSchemas.Add(new MappingSchema { Source = "Land", Target = "Land" });
             Assert.True(BulkCopyForm.IsValidBulkCopySetting(copy));
             copy.MappingSchemas.Add(new MappingSchema { Source = "Other", Target = "Other" });
-            user = Respond(Message("OK"));
+            user = Respond(Message(messages, "OK"));
             Assert.False(BulkCopyForm.IsValidBulkCopySetting(copy));
             WaitFor(user);
             copy.MappingSchemas.RemoveAt(1);
             copy.TargetConnection = land;
-            user = Respond(Message("No"));
+            user = Respond(Message(messages, "No"));
             Assert.False(BulkCopyForm.IsValidBulkCopySetting(copy));
             WaitFor(user);
             Assert.Equal(new[] { "Select the items to copy.", "The target holds one schema only: copy one schema at a time.", "The source and the target are the same. Copy anyway?" }, messages);
