@@ -26,6 +26,7 @@ namespace Examples
             { "bulk-copy", BulkCopyExample.Run },
             { "schema-import", SchemaImportExample.Run },
             { "fdo-value", FdoValueExample.Run },
+            { "features", FeaturesExample.Run },
         };
 
         [STAThread]

@@ -16,6 +16,9 @@ namespace Autodesk.Gis.Map
             keLayer,
             DataTable = keDataTable,
             FdoTable = keFeatureClass,
+            FeatureClass = keFeatureClass,
+            Layer = keLayer,
+            FeatureSource = keUnknown,
         }
 
         /// <summary>The name of a table (or of a source and schema when no table is given).</summary>

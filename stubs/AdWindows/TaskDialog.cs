@@ -1,7 +1,9 @@
 // Stand-in for the host's task dialogs (Autodesk.Windows.TaskDialog). The dialog definitions live
 // in XAML files that are not available here, so a dialog shows as a plain WinForms message box
 // naming the dialog and its parameters; a dialog whose buttons a caller reads shows them (by the
-// table below) and hands the pressed button's id to the caller's callback.
+// table below) and hands the pressed button's id to the caller's callback. A dialog built in code
+// (title, instruction, content, common buttons, icon) shows as a message box with those buttons;
+// Show gives the pressed button's id (1 OK, 2 Cancel, 4 Retry, 6 Yes, 7 No).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,10 +11,43 @@ using System.Windows.Forms;
 
 namespace Autodesk.Windows
 {
+    [Flags]
+    public enum TaskDialogCommonButtons
+    {
+        None = 0,
+        Ok = 1,
+        Yes = 2,
+        No = 4,
+        Cancel = 8,
+        Retry = 16,
+        Close = 32,
+    }
+
+    public enum TaskDialogIcon
+    {
+        None,
+        Warning,
+        Error,
+        Information,
+        Shield,
+    }
+
     public class TaskDialog
     {
         private readonly string id;
         private readonly Dictionary<string, string> parameters;
+
+        public TaskDialog()
+            : this(null, null)
+        {
+        }
+
+        public string WindowTitle { get; set; }
+        public string MainInstruction { get; set; }
+        public string ContentText { get; set; }
+        public TaskDialogCommonButtons CommonButtons { get; set; }
+        public TaskDialogIcon MainIcon { get; set; }
+        public bool AllowDialogCancellation { get; set; }
 
         private TaskDialog(string id, Dictionary<string, string> parameters)
         {
@@ -40,14 +75,17 @@ namespace Autodesk.Windows
         /// Shows the dialog; for a dialog with known buttons, the pressed button's id goes to the
         /// callback, which keeps the dialog open by returning true.
         /// </summary>
-        public DialogResult Show()
+        public int Show()
         {
+            if (id == null)
+                return (int)MessageBox.Show(string.Join(Environment.NewLine + Environment.NewLine, new[] { MainInstruction, ContentText }.Where(t => !string.IsNullOrEmpty(t))),
+                    WindowTitle ?? "", Buttons(CommonButtons), (MessageBoxIcon)Enum.Parse(typeof(MessageBoxIcon), MainIcon == TaskDialogIcon.Shield ? "Warning" : MainIcon.ToString()));
             string text = parameters.Count == 0 ? id : string.Join(Environment.NewLine, parameters.Select(p => p.Key + ": " + p.Value));
             if (!string.IsNullOrEmpty(ExpandedText))
                 text += Environment.NewLine + Environment.NewLine + ExpandedText;
             KeyValuePair<int, string>[] known;
             if (Callback == null || !buttons.TryGetValue(id, out known))
-                return MessageBox.Show(text, id);
+                return (int)MessageBox.Show(text, id);
             using (Form form = new Form { Text = id, Width = 420, Height = 240, FormBorderStyle = FormBorderStyle.FixedDialog })
             {
                 FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
@@ -64,8 +102,18 @@ namespace Autodesk.Windows
                 }
                 form.Controls.Add(new Label { Text = text, Dock = DockStyle.Fill });
                 form.Controls.Add(panel);
-                return form.ShowDialog();
+                return (int)form.ShowDialog();
             }
+        }
+
+        private static MessageBoxButtons Buttons(TaskDialogCommonButtons buttons)
+        {
+            bool yes = (buttons & TaskDialogCommonButtons.Yes) != 0, cancel = (buttons & TaskDialogCommonButtons.Cancel) != 0;
+            if (yes)
+                return cancel ? MessageBoxButtons.YesNoCancel : MessageBoxButtons.YesNo;
+            if ((buttons & TaskDialogCommonButtons.Retry) != 0)
+                return MessageBoxButtons.RetryCancel;
+            return cancel ? MessageBoxButtons.OKCancel : MessageBoxButtons.OK;
         }
     }
 

@@ -84,11 +84,35 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Editor Editor { get; } = new Editor();
 
+        /// <summary>Raised after a command of the command line: ended, cancelled at a prompt, or failed (it threw).</summary>
+        public event CommandEventHandler CommandEnded;
+        public event CommandEventHandler CommandCancelled;
+        public event CommandEventHandler CommandFailed;
+
+        internal void RaiseCommandOutcome(string globalCommandName, bool failed)
+        {
+            CommandEventHandler handler = failed ? CommandFailed : Editor.PromptCancelled ? CommandCancelled : CommandEnded;
+            if (handler != null)
+                handler(this, new CommandEventArgs(globalCommandName));
+        }
+
         /// <summary>The document's drawing (the host's working database).</summary>
         public Autodesk.AutoCAD.DatabaseServices.Database Database
         {
             get { return Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase; }
         }
+    }
+
+    public delegate void CommandEventHandler(object sender, CommandEventArgs e);
+
+    public class CommandEventArgs : EventArgs
+    {
+        public CommandEventArgs(string globalCommandName)
+        {
+            GlobalCommandName = globalCommandName;
+        }
+
+        public string GlobalCommandName { get; }
     }
 
     public sealed class UserConfigurationManager

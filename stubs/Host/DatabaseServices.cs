@@ -65,7 +65,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             foreach (XElement source in root.Elements("FeatureSource"))
                 database.FeatureSources.Add(new DrawingFeatureSource(Required(source, "Name"), Required(source, "Provider"), (string)source.Attribute("Connection") ?? "", source));
             foreach (XElement layer in root.Elements("Layer"))
-                database.Layers.Add(new DrawingLayer(Required(layer, "Name"), Required(layer, "FeatureSource"), Required(layer, "FeatureClass")) { Handle = (string)layer.Attribute("Handle") ?? "" });
+                database.Layers.Add(new DrawingLayer(Required(layer, "Name"), Required(layer, "FeatureSource"), Required(layer, "FeatureClass")) { Handle = (string)layer.Attribute("Handle") ?? "", Group = (string)layer.Attribute("Group") ?? "" });
             return database;
         }
 
@@ -109,5 +109,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string FeatureClass { get; set; }
         /// <summary>The handle of the layer's object in the drawing, "" if none.</summary>
         public string Handle { get; set; } = "";
+        /// <summary>The layer group the layer is in, "" if none.</summary>
+        public string Group { get; set; } = "";
     }
 }

@@ -105,12 +105,18 @@ namespace Autodesk.AutoCAD.EditorInput
             HostStart.Output.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Zoom: {0} {1} - {2} {3}", minX, minY, maxX, maxY));
         }
 
+        /// <summary>Whether a prompt was cancelled since the running command started.</summary>
+        internal bool PromptCancelled { get; set; }
+
         public PromptResult GetString(string message)
         {
             HostStart.Output.Write(message);
             string line = HostStart.Input.ReadLine();
             if (line == null || line == "*Cancel*")
+            {
+                PromptCancelled = true;
                 return new PromptResult(PromptStatus.Cancel, "");
+            }
             return new PromptResult(PromptStatus.OK, line);
         }
 

@@ -163,6 +163,9 @@ namespace Host
                 Output.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".");
                 return false;
             }
+            Autodesk.AutoCAD.ApplicationServices.Document document = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
+            document.Editor.PromptCancelled = false;
+            bool failed = false;
             try
             {
                 object target = null;
@@ -172,8 +175,10 @@ namespace Host
             }
             catch (System.Exception e)
             {
+                failed = true;
                 Output.WriteLine("Error in " + name + ": " + Message(e));
             }
+            document.RaiseCommandOutcome(name.ToUpperInvariant(), failed);
             return true;
         }
 

@@ -69,4 +69,14 @@ namespace OSGeo.MapGuide
             return GetEnumerator();
         }
     }
+
+    public class MgLayerGroup
+    {
+        public MgLayerGroup(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
 }

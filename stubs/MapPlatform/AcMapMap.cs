@@ -72,6 +72,12 @@ namespace Autodesk.Gis.Map.Platform
             return new MgLayerCollection(database.Layers.Select(l => new DrawingLayer(l.Name, "Library://" + l.FeatureSource + ".FeatureSource", l.FeatureClass)));
         }
 
+        /// <summary>The groups the drawing's layers are in.</summary>
+        public List<MgLayerGroup> GetLayerGroups()
+        {
+            return database.Layers.Select(l => l.Group).Where(g => g.Length > 0).Distinct().Select(g => new MgLayerGroup(g)).ToList();
+        }
+
         /// <summary>The extension of that name on a feature source, or null.</summary>
         public XElement GetExtension(string featureSource, string extension)
         {

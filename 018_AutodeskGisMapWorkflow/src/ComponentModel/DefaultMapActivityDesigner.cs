@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
 using System.Windows.Forms;
-using Autodesk.Map.Platform;
 using System.IO;
 using System.Data;
 using Autodesk.Gis.Map.Workflow.Services;
@@ -16,7 +15,6 @@ using System.ComponentModel.Design;
 using System.Drawing.Text;
 using Autodesk.Gis.Map.Workflow.Resource;
 using System.Xml.Serialization;
-using Autodesk.Gis.Map.Core;
 
 namespace Autodesk.Gis.Map.Workflow.ComponentModel
 {
@@ -768,8 +766,7 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
                     {
                     }
 
-                    // Only paramRect advances here. textRect.Y is never moved in this loop, so
-                    // each name and value is drawn at the first line's position.
+                    textRect.Y += TextHeight;
                     paramRect.Y += TextHeight;
                 }
 

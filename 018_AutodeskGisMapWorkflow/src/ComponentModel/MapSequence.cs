@@ -536,7 +536,7 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
 
         private bool AreRequiredParamsSpecified()
         {
-            List<PropertyInfo> missingProperties = ActivityHelper.GetMissingRequiredParamInfo(this);
+            Dictionary<string, List<ErrorItem>> missingProperties = ActivityHelper.GetMissingRequiredParamInfo(this);
             return (missingProperties.Count == 0);
         }
 

@@ -24,7 +24,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Security;
-using AcMapPlatform;
 using Autodesk.Gis.Map.Workflow.Services.Runtime;
 
 namespace Autodesk.Gis.Map.Workflow.Services
@@ -148,9 +147,9 @@ namespace Autodesk.Gis.Map.Workflow.Services
                 DesignerAttribute attr = new DesignerAttribute(typeof(MapParallelActivityDesigner));
                 attributes[attr.TypeId] = attr;
             }
-            // MapSequence derives from SequenceActivity, so it is excluded here. This keeps its
-            // own DefaultMapActivityDesigner attribute.
-            if (!(component is MapSequence) && component is System.Workflow.Activities.SequenceActivity)
+            // MapSequence and IfElseBranchActivity derive from SequenceActivity, so they are
+            // excluded here. This keeps their own designer attributes.
+            if (!(component is MapSequence) && !(component is System.Workflow.Activities.IfElseBranchActivity) && component is System.Workflow.Activities.SequenceActivity)
             {
                 DesignerAttribute attr = new DesignerAttribute(typeof(MapSequenceActivityDesigner));
                 attributes[attr.TypeId] = attr;

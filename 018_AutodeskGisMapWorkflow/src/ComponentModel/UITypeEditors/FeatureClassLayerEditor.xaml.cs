@@ -6,8 +6,6 @@ using System.Windows;
 
 using System.Reflection;
 using System.Workflow.ComponentModel;
-using Autodesk.Map.Platform;
-using Autodesk.Map.Platform.Serialization;
 using Autodesk.Gis.Map.UI;
 using Autodesk.Gis.Map.Workflow.Services;
 
@@ -128,12 +126,12 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel.UITypeEditors
                 if (geomFilter == null)
                 {
                     geomFilter = new StringCollection();
-                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, QualifiedDataName.Type.FeatureClass);
+                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, (int)QualifiedDataName.Type.FeatureClass);
                     dataLayerComboBox.SetImageList();
                 }
                 else
                 {
-                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, QualifiedDataName.Type.FeatureClass);
+                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, (int)QualifiedDataName.Type.FeatureClass);
                 }
             }
         }
@@ -147,12 +145,12 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel.UITypeEditors
                 if (geomFilter == null)
                 {
                     geomFilter = new StringCollection();
-                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, QualifiedDataName.Type.FeatureClass);
+                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, (int)QualifiedDataName.Type.FeatureClass);
                     dataLayerComboBox.SetImageList();
                 }
                 else
                 {
-                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, QualifiedDataName.Type.FeatureClass);
+                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, (int)QualifiedDataName.Type.FeatureClass);
                 }
             }
         }
@@ -170,12 +168,12 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel.UITypeEditors
                 if (geomFilter == null)
                 {
                     geomFilter = new StringCollection();
-                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, QualifiedDataName.Type.FeatureSource);
+                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, (int)QualifiedDataName.Type.FeatureSource);
                     dataLayerComboBox.SetImageList();
                 }
                 else
                 {
-                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, QualifiedDataName.Type.FeatureSource);
+                    dataLayerComboBox.InitializeTreeWithGeomType(geomFilter, (int)QualifiedDataName.Type.FeatureSource);
                 }
             }
         }

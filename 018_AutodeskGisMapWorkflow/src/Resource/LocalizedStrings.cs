@@ -1,0 +1,15 @@
+using System.Resources;
+
+namespace Autodesk.Gis.Map.Workflow.Resource
+{
+    /// <summary>The workflow parts' strings (018 and the activities, designer host and commands built on it).</summary>
+    public static class LocalizedStrings
+    {
+        public static ResourceManager ResourceManager { get; } = new ResourceManager("Autodesk.Gis.Map.Workflow.Resource.LocalizedStrings", typeof(LocalizedStrings).Assembly);
+
+        public static string GetString(string name)
+        {
+            return ResourceManager.GetString(name);
+        }
+    }
+}
