@@ -108,6 +108,12 @@ namespace Autodesk.Gis.Map
 
         public string DisplayName { get; set; }
 
+        /// <summary>The class the layer shows.</summary>
+        public string FeatureClass
+        {
+            get { return DataTable; }
+        }
+
         public override string ToString()
         {
             return DisplayName;
@@ -137,5 +143,16 @@ namespace Autodesk.Gis.Map
         public string Survey { get; set; }
         public string PointGroup { get; set; }
         public bool ShowUnclassifiedPoints { get; set; }
+    }
+}
+
+namespace Autodesk.Gis.Map.UI.Helper
+{
+    /// <summary>What a layer tree built with geometry types lists (its nodeType): both groups, the classes only, the layers only.</summary>
+    public enum DataNameType
+    {
+        All = 0,
+        fsLayer = 1,
+        Layer = 2,
     }
 }

@@ -14,9 +14,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using OSGeo.MapGuide;
 using System.Workflow.Activities;
-using Autodesk.Gis.Map.ObjectData;
 using Autodesk.Gis.Map.Platform.Utils;
-using Autodesk.Gis.Map.Project;
 using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.Gis.Map.Workflow.Activities

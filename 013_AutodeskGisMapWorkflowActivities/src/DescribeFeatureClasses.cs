@@ -11,11 +11,9 @@ using System.Workflow.Runtime;
 using Autodesk.Gis.Map.Workflow.ComponentModel;
 using Autodesk.Gis.Map.Workflow.Resource;
 using Autodesk.Gis.Map.Platform.Utils;
-using Autodesk.Gis.Map.Project;
 using OSGeo.FDO.Connections;
 using OSGeo.FDO.Schema;
 using OSGeo.MapGuide;
-using Autodesk.Gis.Map.ObjectData;
 using OSGeo.FDO.ClientServices;
 using OSGeo.FDO.Commands.Schema;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Text;
-using Autodesk.Gis.Utils.Workflow.ComponentModel.Design;
 using Autodesk.Gis.Map.Workflow.ComponentModel;
 using System.ComponentModel;
-using Autodesk.Gis.Utils.Workflow.Activities.Integration;
 using System.Workflow.ComponentModel;
-using Autodesk.Gis.Utils.Workflow.Activities.Integration.Serializers;
 using System.Workflow.ComponentModel.Design;
 using System.Runtime.Serialization;
 using Autodesk.Gis.Map.Workflow.Resource;

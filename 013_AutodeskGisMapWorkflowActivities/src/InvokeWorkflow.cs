@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
-using Autodesk.Gis.Utils.Workflow.Activities.Integration;
 using System.Workflow.ComponentModel;
-using Autodesk.Gis.Utils.Workflow.Activities.Integration.Serializers;
 using System.Workflow.ComponentModel.Compiler;
 using Autodesk.Gis.Map.Workflow.ComponentModel;
 using Autodesk.Gis.Map.Workflow.ComponentModel.UITypeEditors;
@@ -12,7 +10,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows;
 using System.Windows.Forms;
-using Autodesk.Gis.Map.Workflow.Services.ExceptionHandling;
 using Autodesk.Gis.Map.Workflow.HostService;
 using Autodesk.Gis.Map.Workflow.Services;
 using Autodesk.Gis.Map.Workflow.Services.Runtime;

@@ -4,11 +4,9 @@ using System.Windows.Forms;
 using System.Windows.Media.Imaging;
 using Autodesk.Gis.Map.Workflow.HostService;
 using Autodesk.Gis.Map.Workflow.Resource;
-using Autodesk.Gis.Map.Workflow.Services.ExceptionHandling;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.IO;
-using MessageBox = Autodesk.Gis.Map.Workflow.ComponentModel.MessageBox;
 using Autodesk.Gis.Map.Workflow.Services;
 using Autodesk.Gis.Map.Workflow.ComponentModel;
 namespace Autodesk.Gis.Map.Workflow.Activities
@@ -45,7 +43,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
             string file = value as string;
             previewWindow.Title = file;
 
-            Uri iconUri = new Uri("pack://application:,,,/Autodesk.Map.Workflow.Activities;component/Resources/adskmap.ico", UriKind.RelativeOrAbsolute);
+            Uri iconUri = new Uri("pack://application:,,,/013_AutodeskGisMapWorkflowActivities;component/Resources/adskmap.ico", UriKind.RelativeOrAbsolute);
             previewWindow.Icon = BitmapFrame.Create(iconUri);
             
             // The preview host receives the prepared window and fills it with the workflow read

@@ -11,7 +11,6 @@ using System.Workflow.ComponentModel.Design;
 using System.Workflow.Activities;
 using System.Workflow.Activities.Rules;
 using Autodesk.Gis.Map.Workflow.Activities.GeoProcessingActivities;
-using Autodesk.Gis.Map.Workflow.Activities.MapProcessingActivities;
 using Autodesk.Gis.Map.Workflow.ComponentModel;
 using Autodesk.Gis.Map.Workflow.Resource;
 using Autodesk.Gis.Map.Workflow.HostService;
@@ -533,8 +532,8 @@ namespace Autodesk.Gis.Map.Workflow.Activities
                 featureClassValidationlist.Items.Add(new ActivityValidationItem("SourceFeatureSource", typeof(string), LocalizedStrings.GetString("SourceFeatureSourcePropertyNotSet")));
                 featureClassValidationlist.Items.Add(new ActivityValidationItem("OverlayFeatureSource", typeof(string), LocalizedStrings.GetString("OverlayFeatureSourcePropertyNotSet")));
                 featureClassValidationlist.Items.Add(new ActivityValidationItem("SourceFeatureClass", typeof(string), LocalizedStrings.GetString("SourceFeatureClassPropertyNotSet")));
-                featureClassValidationlist.Items.Add(new ActivityValidationItem("OverlayFeatureClass", typeof(string), LocalizedStrings.GetString("Overlay FeatureClass property is not set")));
-                featureClassValidationlist.Items.Add(new ActivityValidationItem("OverlayType", typeof(OverlayType), LocalizedStrings.GetString("OverlayFeatureClassPropertyNotSet")));
+                featureClassValidationlist.Items.Add(new ActivityValidationItem("OverlayFeatureClass", typeof(string), LocalizedStrings.GetString("OverlayFeatureClassPropertyNotSet")));
+                featureClassValidationlist.Items.Add(new ActivityValidationItem("OverlayType", typeof(OverlayType), LocalizedStrings.GetString("OverlayTypePropertyNotSet")));
                 featureClassValidationlist.Items.Add(new ActivityValidationItem("OutputFile", typeof(string), LocalizedStrings.GetString("OutputFilePropertyNotSet")));
 
                 validationInfo.RequiredProperties.Add(filePathValidationlist);

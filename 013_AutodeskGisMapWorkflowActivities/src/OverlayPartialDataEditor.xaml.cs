@@ -148,7 +148,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
                                         m_overlayGeomType = layerdataname.GeomType; 
                                 }
                             }
-                            fclEditor.DisplayWhat = FeatureClassLayerEditor.Show.Layer;
+                            fclEditor.DisplayWhat = FeatureClassLayerEditor.Show.ShowLayersOnly;
                         }
                         else
                         {

@@ -12,7 +12,6 @@ using OSGeo.MapGuide;
 using OSGeo.FDO.ClientServices;
 
 using Autodesk.Gis.Map.Workflow.Resource;
-using Autodesk.Gis.Map.ObjectData;
 using Autodesk.Gis.Map.Platform.Utils;
 using Autodesk.Gis.Map.Workflow.ComponentModel;
 
@@ -20,12 +19,8 @@ using System.Windows.Forms;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.Windows;
 using Autodesk.AutoCAD.Runtime;
-using Autodesk.Gis.Map.DatabaseServices;
-using Autodesk.Gis.Map.Project;
 using System.Workflow.ComponentModel.Serialization;
 using System.Workflow.Runtime;
 using System.Workflow.ComponentModel.Design;

@@ -9,10 +9,8 @@ using Autodesk.Gis.Map.Workflow.ComponentModel;
 using Autodesk.Gis.Map.Workflow.Resource;
 using Autodesk.Gis.Map.Workflow.Services;
 using Autodesk.Gis.Map.Workflow.Services.Runtime;
-using Autodesk.Gis.Map.Platform.ApplicationContainer.Win;
 using System.Workflow.ComponentModel;
 
-using Autodesk.Gis.Map.ObjectData;
 
 namespace Autodesk.Gis.Map.Workflow.Activities
 {

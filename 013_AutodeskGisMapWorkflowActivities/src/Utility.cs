@@ -8,6 +8,7 @@ using System;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Forms;
+using Exception = System.Exception;
 
 namespace Autodesk.Gis.Map.Workflow.Activities
 {

@@ -16,6 +16,7 @@ namespace Autodesk.Windows
     {
         None = 0,
         Ok = 1,
+        OK = Ok,
         Yes = 2,
         No = 4,
         Cancel = 8,
@@ -30,6 +31,20 @@ namespace Autodesk.Windows
         Error,
         Information,
         Shield,
+        TaskDialogIconWarning = Warning,
+    }
+
+    /// <summary>A button of a task dialog: the id Show gives when it is pressed, its text.</summary>
+    public class TaskDialogButton
+    {
+        public TaskDialogButton(int id, string text)
+        {
+            Id = id;
+            Text = text;
+        }
+
+        public int Id { get; }
+        public string Text { get; }
     }
 
     public class TaskDialog
@@ -48,6 +63,11 @@ namespace Autodesk.Windows
         public TaskDialogCommonButtons CommonButtons { get; set; }
         public TaskDialogIcon MainIcon { get; set; }
         public bool AllowDialogCancellation { get; set; }
+        /// <summary>Whether the buttons show as command links (here they are plain buttons).</summary>
+        public bool UseCommandLinks { get; set; }
+        public bool ShowProgressBar { get; set; }
+        public List<TaskDialogButton> Buttons { get; } = new List<TaskDialogButton>();
+        public int DefaultButton { get; set; }
 
         private TaskDialog(string id, Dictionary<string, string> parameters)
         {
@@ -77,9 +97,11 @@ namespace Autodesk.Windows
         /// </summary>
         public int Show()
         {
+            if (id == null && Buttons.Count > 0)
+                return ShowButtons();
             if (id == null)
                 return (int)MessageBox.Show(string.Join(Environment.NewLine + Environment.NewLine, new[] { MainInstruction, ContentText }.Where(t => !string.IsNullOrEmpty(t))),
-                    WindowTitle ?? "", Buttons(CommonButtons), (MessageBoxIcon)Enum.Parse(typeof(MessageBoxIcon), MainIcon == TaskDialogIcon.Shield ? "Warning" : MainIcon.ToString()));
+                    WindowTitle ?? "", CommonButtonsOf(CommonButtons), (MessageBoxIcon)Enum.Parse(typeof(MessageBoxIcon), MainIcon == TaskDialogIcon.Shield ? "Warning" : MainIcon.ToString()));
             string text = parameters.Count == 0 ? id : string.Join(Environment.NewLine, parameters.Select(p => p.Key + ": " + p.Value));
             if (!string.IsNullOrEmpty(ExpandedText))
                 text += Environment.NewLine + Environment.NewLine + ExpandedText;
@@ -106,7 +128,30 @@ namespace Autodesk.Windows
             }
         }
 
-        private static MessageBoxButtons Buttons(TaskDialogCommonButtons buttons)
+        /// <summary>The dialog's own buttons; closing it otherwise gives 2 (Cancel).</summary>
+        private int ShowButtons()
+        {
+            int pressed = 2;
+            using (Form form = new Form { Text = WindowTitle ?? "", Width = 420, Height = 240, FormBorderStyle = FormBorderStyle.FixedDialog, ControlBox = AllowDialogCancellation })
+            {
+                FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
+                foreach (TaskDialogButton button in Enumerable.Reverse(Buttons))
+                {
+                    Button control = new Button { Text = button.Text, AutoSize = true };
+                    int buttonId = button.Id;
+                    control.Click += delegate { pressed = buttonId; form.Close(); };
+                    panel.Controls.Add(control);
+                    if (buttonId == DefaultButton)
+                        form.AcceptButton = control;
+                }
+                form.Controls.Add(new Label { Text = string.Join(Environment.NewLine + Environment.NewLine, new[] { MainInstruction, ContentText }.Where(t => !string.IsNullOrEmpty(t))), Dock = DockStyle.Fill });
+                form.Controls.Add(panel);
+                form.ShowDialog();
+            }
+            return pressed;
+        }
+
+        private static MessageBoxButtons CommonButtonsOf(TaskDialogCommonButtons buttons)
         {
             bool yes = (buttons & TaskDialogCommonButtons.Yes) != 0, cancel = (buttons & TaskDialogCommonButtons.Cancel) != 0;
             if (yes)

@@ -70,14 +70,17 @@ namespace OSGeo.FDO.Connections.Capabilities
     }
 }
 
+namespace OSGeo.FDO
+{
+    public interface IConnectionManager
+    {
+        OSGeo.FDO.Connections.IConnection CreateConnection(string providerName);
+    }
+}
+
 namespace OSGeo.FDO.ClientServices
 {
     using OSGeo.FDO.Connections;
-
-    public interface IConnectionManager
-    {
-        IConnection CreateConnection(string providerName);
-    }
 
     public static class FeatureAccessManager
     {

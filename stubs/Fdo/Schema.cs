@@ -105,8 +105,18 @@ namespace OSGeo.FDO.Schema
 
     public class ClassCollection : SchemaElementCollection<ClassDefinition>
     {
+        private readonly SchemaElement parent;
+
         public ClassCollection(SchemaElement parent)
         {
+            this.parent = parent;
+        }
+
+        /// <summary>Adds a class; a schema's class knows its schema.</summary>
+        public new int Add(ClassDefinition value)
+        {
+            value.Schema = parent as FeatureSchema;
+            return base.Add(value);
         }
     }
 
@@ -164,6 +174,13 @@ namespace OSGeo.FDO.Schema
         public DataPropertyDefinitionCollection IdentityProperties { get; }
         public ClassDefinition BaseClass { get; set; }
         public bool IsAbstract { get; set; }
+        internal FeatureSchema Schema { get; set; }
+
+        /// <summary>"schema:class" for a class of a schema, else the class name.</summary>
+        public string QualifiedName
+        {
+            get { return Schema != null ? Schema.Name + ":" + Name : Name; }
+        }
 
         /// <summary>The properties of the base classes, the farthest base first.</summary>
         public ReadOnlyPropertyDefinitionCollection GetBaseProperties()

@@ -34,6 +34,18 @@ namespace Autodesk.AutoCAD.ApplicationServices
         {
         }
 
+        /// <summary>Raised when the host begins to quit (at the end of its input), before the extensions terminate.</summary>
+        public static event EventHandler BeginQuit;
+
+        internal static void RaiseBeginQuit()
+        {
+            if (BeginQuit != null)
+                BeginQuit(null, EventArgs.Empty);
+        }
+
+        /// <summary>The host's version.</summary>
+        public static Version Version { get; } = new Version(18, 0);
+
         /// <summary>Help is not shown here: the file and topic are printed.</summary>
         public static void InvokeHelp(string helpFile, string helpTopic)
         {
@@ -84,6 +96,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Editor Editor { get; } = new Editor();
 
+        /// <summary>Locks the document for changes made outside a command (nothing else changes it here).</summary>
+        public DocumentLock LockDocument()
+        {
+            return new DocumentLock();
+        }
+
         /// <summary>Raised after a command of the command line: ended, cancelled at a prompt, or failed (it threw).</summary>
         public event CommandEventHandler CommandEnded;
         public event CommandEventHandler CommandCancelled;
@@ -100,6 +118,17 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Autodesk.AutoCAD.DatabaseServices.Database Database
         {
             get { return Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase; }
+        }
+    }
+
+    public sealed class DocumentLock : IDisposable
+    {
+        internal DocumentLock()
+        {
+        }
+
+        public void Dispose()
+        {
         }
     }
 

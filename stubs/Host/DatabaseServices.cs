@@ -103,7 +103,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             FeatureClass = featureClass;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public string FeatureSource { get; }
         /// <summary>The layer's class as "schema:class" (or the name of an extension of its source).</summary>
         public string FeatureClass { get; set; }

@@ -127,7 +127,7 @@ namespace Host
                         commands[command.GlobalName] = method;
                 }
             }
-            foreach (Type type in types.Where(t => !t.IsAbstract && typeof(IExtensionApplication).IsAssignableFrom(t)))
+            foreach (Type type in types.Where(IsExtensionApplication))
             {
                 try
                 {
@@ -139,6 +139,19 @@ namespace Host
                 {
                     Output.WriteLine("Cannot initialize " + type.FullName + ": " + Message(e));
                 }
+            }
+        }
+
+        /// <summary>Whether a type is an extension application; a type that cannot be loaded (it names a type missing here) is not.</summary>
+        private static bool IsExtensionApplication(Type type)
+        {
+            try
+            {
+                return !type.IsAbstract && typeof(IExtensionApplication).IsAssignableFrom(type);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
             }
         }
 
@@ -191,6 +204,7 @@ namespace Host
 
         private static void Terminate()
         {
+            Autodesk.AutoCAD.ApplicationServices.Application.RaiseBeginQuit();
             foreach (IExtensionApplication extension in extensions)
             {
                 try

@@ -1,6 +1,6 @@
 // Stand-in for the CAD host's windows (Autodesk.AutoCAD.Windows): the main window and the palette
 // window (PaletteSet), a modeless WinForms window with one tab per added control; closing it hides it;
-// it floats (dock settings are kept only) and rolling it up minimizes it.
+// it floats (dock settings are kept only) and rolling it up minimizes it; and the host's save dialog.
 using System;
 using System.Windows.Forms;
 
@@ -130,6 +130,48 @@ namespace Autodesk.AutoCAD.Windows
         public void Dispose()
         {
             window.Dispose();
+        }
+    }
+
+    /// <summary>The host's save dialog: a WinForms save dialog with the title, the default name and extension.</summary>
+    public class SaveFileDialog
+    {
+        [Flags]
+        public enum SaveFileDialogFlags
+        {
+            None = 0,
+            DoNotWarnIfFileExist = 1,
+            NoUrls = 2,
+            DefaultIsFolder = 4,
+            ForceDefaultFolder = 8,
+            NoShellExtensions = 16,
+            NoFtpSites = 32,
+            AllowAnyExtension = 64,
+            DoNotTransferRemoteFiles = 128,
+        }
+
+        private readonly System.Windows.Forms.SaveFileDialog dialog;
+
+        public SaveFileDialog(string title, string defaultName, string extension, string dialogName, SaveFileDialogFlags flags)
+        {
+            dialog = new System.Windows.Forms.SaveFileDialog
+            {
+                Title = title,
+                FileName = defaultName,
+                DefaultExt = extension,
+                Filter = extension + "|*." + extension,
+                OverwritePrompt = (flags & SaveFileDialogFlags.DoNotWarnIfFileExist) == 0,
+            };
+        }
+
+        public System.Windows.Forms.DialogResult ShowDialog()
+        {
+            return dialog.ShowDialog();
+        }
+
+        public string Filename
+        {
+            get { return dialog.FileName; }
         }
     }
 }

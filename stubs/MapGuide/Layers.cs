@@ -17,21 +17,35 @@ namespace OSGeo.MapGuide
 
         public string Resource { get; }
         public string Name { get; }
+
+        public override string ToString()
+        {
+            return Resource;
+        }
     }
 
     public class MgLayerBase
     {
+        private string name;
+
         public MgLayerBase(string name, string featureSourceId, string featureClassName)
         {
-            Name = name;
+            this.name = name;
             FeatureSourceId = featureSourceId;
             FeatureClassName = featureClassName;
         }
 
-        public string Name { get; }
+        public virtual string Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
         public string FeatureSourceId { get; }
         /// <summary>"schema:class".</summary>
         public string FeatureClassName { get; }
+        public MgLayerGroup Group { get; set; }
+        public bool Visible { get; set; } = true;
+        public bool Selectable { get; set; } = true;
 
         public string GetFeatureSourceId()
         {
@@ -59,6 +73,21 @@ namespace OSGeo.MapGuide
             get { return layers.Count; }
         }
 
+        public bool Contains(string name)
+        {
+            return layers.Exists(l => l.Name == name);
+        }
+
+        public MgLayerBase GetItem(string name)
+        {
+            return layers.Find(l => l.Name == name);
+        }
+
+        public int IndexOf(MgLayerBase layer)
+        {
+            return layers.IndexOf(layer);
+        }
+
         public IEnumerator<MgLayerBase> GetEnumerator()
         {
             return layers.GetEnumerator();
@@ -68,6 +97,12 @@ namespace OSGeo.MapGuide
         {
             return GetEnumerator();
         }
+    }
+
+    /// <summary>A map: its layers.</summary>
+    public abstract class MgMapBase
+    {
+        public abstract MgLayerCollection GetLayers();
     }
 
     public class MgLayerGroup

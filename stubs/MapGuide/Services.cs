@@ -18,11 +18,59 @@ namespace OSGeo.MapGuide
     {
         /// <summary>The resource's XML document.</summary>
         public abstract MgByteReader GetResourceContent(MgResourceIdentifier resource);
+
+        /// <summary>Adds or replaces a resource with its XML document.</summary>
+        public abstract void SetResource(MgResourceIdentifier resource, MgByteReader content, MgByteReader header);
+
+        /// <summary>The resources of a type below a folder: &lt;ResourceList&gt;&lt;ResourceDocument&gt;&lt;ResourceId&gt;…</summary>
+        public abstract MgByteReader EnumerateResources(MgResourceIdentifier folder, int depth, string type);
     }
 
     public abstract class MgFeatureService : MgService
     {
         public abstract MgSpatialContextReader GetSpatialContexts(MgResourceIdentifier resource, bool activeOnly);
+
+        public abstract MgStringCollection GetSchemas(MgResourceIdentifier resource);
+
+        /// <summary>The class names of a schema.</summary>
+        public abstract MgStringCollection GetClasses(MgResourceIdentifier resource, string schemaName);
+    }
+
+    public class MgStringCollection
+    {
+        private readonly List<string> items;
+
+        public MgStringCollection(IEnumerable<string> items)
+        {
+            this.items = new List<string>(items);
+        }
+
+        public int GetCount()
+        {
+            return items.Count;
+        }
+
+        public string GetItem(int index)
+        {
+            return items[index];
+        }
+    }
+
+    public class MgByteSource
+    {
+        private readonly byte[] bytes;
+        private readonly int length;
+
+        public MgByteSource(byte[] bytes, int length)
+        {
+            this.bytes = bytes;
+            this.length = length;
+        }
+
+        public MgByteReader GetReader()
+        {
+            return new MgByteReader(System.Text.Encoding.UTF8.GetString(bytes, 0, length));
+        }
     }
 
     public class MgByteReader

@@ -15,7 +15,7 @@ using OSGeo.MapGuide;
 
 namespace Autodesk.Gis.Map.Platform
 {
-    public class AcMapMap
+    public class AcMapMap : MgMapBase
     {
         private static readonly ConditionalWeakTable<Database, AcMapMap> maps = new ConditionalWeakTable<Database, AcMapMap>();
         private readonly Database database;
@@ -26,20 +26,38 @@ namespace Autodesk.Gis.Map.Platform
         {
             this.database = database;
             foreach (DrawingFeatureSource source in database.FeatureSources)
+                AddSource(source);
+        }
+
+        private void AddSource(DrawingFeatureSource source)
+        {
+            try
             {
-                try
-                {
-                    IConnection connection = FeatureAccessManager.GetConnectionManager().CreateConnection(source.Provider);
-                    connection.ConnectionString = source.Connection;
-                    gws.FeatureSourceCollection.Add(source.Name, IGWSFeatureSource.Create(connection));
-                }
-                catch (OSGeo.FDO.Common.Exception)
-                {
-                    // A source of an unknown provider is not part of the map.
-                }
-                if (source.Element.Elements("SurveyProject").Any())
-                    surveyEngines.Add(new SurveyEngine(source));
+                IConnection connection = FeatureAccessManager.GetConnectionManager().CreateConnection(source.Provider);
+                connection.ConnectionString = source.Connection;
+                gws.FeatureSourceCollection.Add(source.Name, IGWSFeatureSource.Create(connection));
             }
+            catch (OSGeo.FDO.Common.Exception)
+            {
+                // A source of an unknown provider is not part of the map.
+            }
+            if (source.Element.Elements("SurveyProject").Any())
+                surveyEngines.Add(new SurveyEngine(source));
+        }
+
+        /// <summary>Adds a feature source to the drawing (replacing one of the same name) and to the map's workspace.</summary>
+        internal void AddFeatureSource(DrawingFeatureSource source)
+        {
+            database.FeatureSources.RemoveAll(s => s.Name == source.Name);
+            database.FeatureSources.Add(source);
+            AddSource(source);
+        }
+
+        /// <summary>Adds a layer to the drawing and returns it as a map layer.</summary>
+        internal MgLayerBase AddLayer(Autodesk.AutoCAD.DatabaseServices.DrawingLayer layer)
+        {
+            database.Layers.Add(layer);
+            return GetLayers().GetItem(layer.Name);
         }
 
         /// <summary>The map of the working drawing.</summary>
@@ -67,9 +85,9 @@ namespace Autodesk.Gis.Map.Platform
             return gws;
         }
 
-        public MgLayerCollection GetLayers()
+        public override MgLayerCollection GetLayers()
         {
-            return new MgLayerCollection(database.Layers.Select(l => new DrawingLayer(l.Name, "Library://" + l.FeatureSource + ".FeatureSource", l.FeatureClass)));
+            return new MgLayerCollection(database.Layers.Select(l => new DrawingLayer(l)));
         }
 
         /// <summary>The groups the drawing's layers are in.</summary>

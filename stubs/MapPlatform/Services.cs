@@ -4,6 +4,7 @@
 // from its feature source's store (only the chosen properties; an IN filter as Select takes it).
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Gis.Map.GeospatialManager;
 using OSGeo.FDO.Commands;
@@ -14,13 +15,24 @@ using OSGeo.MapGuide;
 
 namespace Autodesk.Gis.Map.Platform
 {
+    public enum AcMapServiceType
+    {
+        ResourceService,
+        FeatureService,
+    }
+
     public static class AcMapServiceFactory
     {
         public static MgService GetService(MgServiceType type)
         {
             if (type == MgServiceType.ResourceService)
                 return new DrawingResourceService();
-            return new DrawingFeatureService();
+            return new AcMapFeatureService();
+        }
+
+        public static MgService GetService(AcMapServiceType type)
+        {
+            return GetService(type == AcMapServiceType.ResourceService ? MgServiceType.ResourceService : MgServiceType.FeatureService);
         }
 
         /// <summary>The open connection of a feature source (Library://Name.FeatureSource) of the working drawing.</summary>
@@ -41,17 +53,70 @@ namespace Autodesk.Gis.Map.Platform
                     throw new OSGeo.FDO.Common.Exception("The resource " + resource.Resource + " does not exist.");
                 return new MgByteReader(source.Element.ToString());
             }
+
+            /// <summary>
+            /// A feature source's document (&lt;FeatureSource&gt;&lt;Provider/&gt;&lt;Parameter&gt;&lt;Name/&gt;&lt;Value/&gt;…)
+            /// becomes a feature source of the drawing, named as the resource.
+            /// </summary>
+            public override void SetResource(MgResourceIdentifier resource, MgByteReader content, MgByteReader header)
+            {
+                XElement document = XElement.Parse(content.ToString());
+                string connection = string.Join(";", document.Elements("Parameter").Select(p => (string)p.Element("Name") + "=" + (string)p.Element("Value")));
+                XElement element = new XElement("FeatureSource", new XAttribute("Name", resource.Name), new XAttribute("Provider", (string)document.Element("Provider") ?? ""), new XAttribute("Connection", connection));
+                AcMapMap.GetCurrentMap().AddFeatureSource(new DrawingFeatureSource(resource.Name, (string)element.Attribute("Provider"), connection, element));
+            }
+
+            public override MgByteReader EnumerateResources(MgResourceIdentifier folder, int depth, string type)
+            {
+                return new MgByteReader(new XElement("ResourceList", type != "FeatureSource" ? null : HostApplicationServices.WorkingDatabase.FeatureSources
+                    .Select(s => new XElement("ResourceDocument", new XElement("ResourceId", "Library://" + s.Name + ".FeatureSource")))).ToString());
+            }
         }
 
-        private sealed class DrawingFeatureService : MgFeatureService
+    }
+
+    /// <summary>The feature service over the drawing's feature sources.</summary>
+    public class AcMapFeatureService : MgFeatureService
+    {
+        internal AcMapFeatureService()
         {
-            public override MgSpatialContextReader GetSpatialContexts(MgResourceIdentifier resource, bool activeOnly)
+        }
+
+        public override MgSpatialContextReader GetSpatialContexts(MgResourceIdentifier resource, bool activeOnly)
+        {
+            ISpatialContextReader reader = ((IGetSpatialContexts)AcMapServiceFactory.Connection(resource).CreateCommand(CommandType.CommandType_GetSpatialContexts)).Execute();
+            List<string[]> contexts = new List<string[]>();
+            while (reader.ReadNext())
+                contexts.Add(new[] { reader.GetName(), reader.GetCoordinateSystem(), reader.GetCoordinateSystemWkt() });
+            return new MgSpatialContextReader(contexts);
+        }
+
+        public override MgStringCollection GetSchemas(MgResourceIdentifier resource)
+        {
+            return new MgStringCollection(Schemas(resource).Select(s => s.Name));
+        }
+
+        public override MgStringCollection GetClasses(MgResourceIdentifier resource, string schemaName)
+        {
+            return new MgStringCollection(Schemas(resource).Where(s => s.Name == schemaName).SelectMany(s => s.Classes).Select(c => c.Name));
+        }
+
+        private static OSGeo.FDO.Schema.FeatureSchemaCollection Schemas(MgResourceIdentifier resource)
+        {
+            return ((OSGeo.FDO.Commands.Schema.IDescribeSchema)AcMapServiceFactory.Connection(resource).CreateCommand(CommandType.CommandType_DescribeSchema)).Execute();
+        }
+
+        /// <summary>Whether the feature source's store opens.</summary>
+        public bool TestConnection(MgResourceIdentifier resource)
+        {
+            try
             {
-                ISpatialContextReader reader = ((IGetSpatialContexts)Connection(resource).CreateCommand(CommandType.CommandType_GetSpatialContexts)).Execute();
-                List<string[]> contexts = new List<string[]>();
-                while (reader.ReadNext())
-                    contexts.Add(new[] { reader.GetName(), reader.GetCoordinateSystem(), reader.GetCoordinateSystemWkt() });
-                return new MgSpatialContextReader(contexts);
+                AcMapServiceFactory.Connection(resource);
+                return true;
+            }
+            catch (OSGeo.FDO.Common.Exception)
+            {
+                return false;
             }
         }
     }
@@ -59,9 +124,20 @@ namespace Autodesk.Gis.Map.Platform
     /// <summary>A layer of the drawing's map.</summary>
     internal sealed class DrawingLayer : MgLayerBase
     {
-        internal DrawingLayer(string name, string featureSourceId, string featureClassName)
-            : base(name, featureSourceId, featureClassName)
+        private readonly Autodesk.AutoCAD.DatabaseServices.DrawingLayer layer;
+
+        internal DrawingLayer(Autodesk.AutoCAD.DatabaseServices.DrawingLayer layer)
+            : base(layer.Name, "Library://" + layer.FeatureSource + ".FeatureSource", layer.FeatureClass)
         {
+            this.layer = layer;
+            Group = layer.Group.Length > 0 ? new MgLayerGroup(layer.Group) : null;
+        }
+
+        /// <summary>Renaming the map layer renames the drawing's layer.</summary>
+        public override string Name
+        {
+            get { return layer.Name; }
+            set { layer.Name = value; }
         }
 
         public override MgFeatureReader SelectFeatures(MgFeatureQueryOptions options)

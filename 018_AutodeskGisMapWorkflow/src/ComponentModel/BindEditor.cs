@@ -17,13 +17,13 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
     public class BindEditor : DockPanel
     {
         private readonly PropertyInfo propertyInfo;
-        private readonly MapSequence activity;
+        private readonly Activity activity;
         private readonly UITypeEditor uiEditor;
         private readonly Button bindButton = new Button { Content = "...", Width = 22, Margin = new Thickness(2, 0, 0, 0) };
         private MapActivityBindUIEditor bindPicker;
         private object propertyValue;
 
-        public BindEditor(PropertyInfo propertyInfo, MapSequence activity, UITypeEditor uiEditor, double width, DockPanel parent, Label nameField)
+        public BindEditor(PropertyInfo propertyInfo, Activity activity, UITypeEditor uiEditor, double width, Panel parent, Label nameField)
         {
             this.propertyInfo = propertyInfo;
             this.activity = activity;
@@ -57,6 +57,12 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
         public event PropertyValueChangeHandler OnPropertyValueChanged;
 
         public TextBox BindTextBox { get; }
+
+        /// <summary>The parameter's own editor, if it has one.</summary>
+        public UITypeEditor CustomEditor
+        {
+            get { return uiEditor; }
+        }
 
         public object PropertyValue
         {
