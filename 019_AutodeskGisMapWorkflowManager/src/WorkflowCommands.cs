@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
 using Autodesk.AutoCAD.ApplicationServices;
-using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.Windows;
 using Autodesk.Gis.Map.Platform.Utils;
@@ -15,7 +14,6 @@ using Autodesk.Gis.Map.Workflow.Services.Runtime;
 using Autodesk.Gis.Map.Workflow.HostService;
 using Autodesk.Gis.Map.Workflow.Activities;
 using Autodesk.Gis.Map.Workflow.Manager;
-using Autodesk.AutoCAD.Windows.ToolPalette;
 using Autodesk.Windows;
 using System.Workflow.ComponentModel.Serialization;
 using System.Workflow.ComponentModel;
@@ -258,7 +256,7 @@ namespace Autodesk.Gis.Map.Workflow.Manager
         {
             // The wait cursor stays in place only while the workflow runs and is restored when the
             // using block ends, even if the run throws.
-            using (Cursors.WaitCursor)
+            using (new Autodesk.Gis.Map.UI.WaitCursor())
             {
                 WorkflowHost.RunWorkflow();
             }
@@ -328,7 +326,7 @@ namespace Autodesk.Gis.Map.Workflow.Manager
                 SerializeToMarkup(workflow, fileName);
 
                 bool bSuccess = false;
-                using (Cursors.WaitCursor)
+                using (new Autodesk.Gis.Map.UI.WaitCursor())
                 {
                     bSuccess = MapWorkflowRuntimeService.GetInstance().RunWorkflow(fileName, null);
                 }

@@ -42,6 +42,12 @@ namespace Autodesk.Gis.Map.Platform.Utils
             return PathToResourceId(file.FullName);
         }
 
+        /// <summary>The id the feature service opens a file by (as ToUniqueResourceId).</summary>
+        public static string ToResourceId(this FileInfo file)
+        {
+            return ToUniqueResourceId(file);
+        }
+
         public static string ToUniqueResourceId(DirectoryInfo folder)
         {
             return PathToResourceId(folder.FullName);

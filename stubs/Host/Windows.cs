@@ -27,6 +27,7 @@ namespace Autodesk.AutoCAD.Windows
         ShowCloseButton = 4,
         Snappable = 8,
         UsePaletteNameAsTitleForSingle = 16,
+        NameEditable = 32,
     }
 
     /// <summary>Sides a palette set may dock to; the window here always floats.</summary>
@@ -58,6 +59,26 @@ namespace Autodesk.AutoCAD.Windows
 
     public delegate void PaletteSetStateEventHandler(object sender, PaletteSetStateEventArgs e);
 
+    public class PaletteSetSizeEventArgs : EventArgs
+    {
+        public PaletteSetSizeEventArgs(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public int Width { get; }
+        public int Height { get; }
+    }
+
+    public delegate void PaletteSetSizeEventHandler(object sender, PaletteSetSizeEventArgs e);
+
+    public class PaletteSetHelpEventArgs : EventArgs
+    {
+    }
+
+    public delegate void PaletteSetHelpEventHandler(object sender, PaletteSetHelpEventArgs e);
+
     public class PaletteSet : IDisposable
     {
         private readonly Form window = new Form();
@@ -78,6 +99,18 @@ namespace Autodesk.AutoCAD.Windows
                     window.Hide();
                 }
             };
+            window.HelpButton = true;
+            window.HelpRequested += (sender, e) =>
+            {
+                e.Handled = true;
+                if (Help != null)
+                    Help(this, new PaletteSetHelpEventArgs());
+            };
+            window.SizeChanged += delegate
+            {
+                if (SizeChanged != null)
+                    SizeChanged(this, new PaletteSetSizeEventArgs(PaletteSize.Width, PaletteSize.Height));
+            };
             window.VisibleChanged += delegate
             {
                 if (StateChanged != null)
@@ -87,6 +120,33 @@ namespace Autodesk.AutoCAD.Windows
 
         /// <summary>Raised when the palette set is shown or hidden.</summary>
         public event PaletteSetStateEventHandler StateChanged;
+
+        /// <summary>Raised when the palette set's size changes.</summary>
+        public event PaletteSetSizeEventHandler SizeChanged;
+
+        /// <summary>Raised by the help button (or F1).</summary>
+        public event PaletteSetHelpEventHandler Help;
+
+        /// <summary>The title of the palette set.</summary>
+        public string Name
+        {
+            get { return window.Text; }
+            set { window.Text = value; }
+        }
+
+        public IntPtr Handle
+        {
+            get { return window.Handle; }
+        }
+
+        /// <summary>Whether the palette set keeps the focus (kept only).</summary>
+        public bool KeepFocus { get; set; }
+
+        /// <summary>The size of the palettes' area.</summary>
+        public System.Drawing.Size PaletteSize
+        {
+            get { return tabs.DisplayRectangle.Size; }
+        }
 
         public PaletteSetStyles Style { get; set; }
         public DockSides DockEnabled { get; set; }
@@ -119,6 +179,12 @@ namespace Autodesk.AutoCAD.Windows
             tabs.TabPages.Add(page);
             // With one palette and UsePaletteNameAsTitleForSingle, the palette's name is the title.
             window.Text = tabs.TabPages.Count == 1 && (Style & PaletteSetStyles.UsePaletteNameAsTitleForSingle) != 0 ? name : this.name;
+        }
+
+        /// <summary>Adds a palette showing a WPF element.</summary>
+        public void AddVisual(string name, System.Windows.UIElement element)
+        {
+            Add(name, new System.Windows.Forms.Integration.ElementHost { Child = element });
         }
 
         public bool Visible

@@ -34,6 +34,9 @@ namespace OSGeo.MapGuide
 
         /// <summary>The class names of a schema.</summary>
         public abstract MgStringCollection GetClasses(MgResourceIdentifier resource, string schemaName);
+
+        /// <summary>The features of a class ("schema:class" or a class name) with the chosen properties.</summary>
+        public abstract MgFeatureReader SelectFeatures(MgResourceIdentifier resource, string className, MgFeatureQueryOptions options);
     }
 
     public class MgStringCollection

@@ -106,6 +106,50 @@ namespace Autodesk.Gis.Map.Platform
             return ((OSGeo.FDO.Commands.Schema.IDescribeSchema)AcMapServiceFactory.Connection(resource).CreateCommand(CommandType.CommandType_DescribeSchema)).Execute();
         }
 
+        public override MgFeatureReader SelectFeatures(MgResourceIdentifier resource, string className, MgFeatureQueryOptions options)
+        {
+            ISelect select = (ISelect)AcMapServiceFactory.Connection(resource).CreateCommand(CommandType.CommandType_Select);
+            select.FeatureClassName = className;
+            select.Filter = options.Filter;
+            return new Reader(select.Execute(), options.Properties);
+        }
+
+        /// <summary>An FDO reader with only the chosen properties (all when none is chosen).</summary>
+        private sealed class Reader : MgFeatureReader
+        {
+            private readonly IFeatureReader reader;
+            private readonly List<string> properties;
+
+            internal Reader(IFeatureReader reader, List<string> properties)
+            {
+                this.reader = reader;
+                this.properties = properties;
+            }
+
+            public override bool ReadNext()
+            {
+                return reader.ReadNext();
+            }
+
+            /// <summary>A property that was not chosen is null.</summary>
+            public override bool IsNull(string name)
+            {
+                return (properties.Count > 0 && !properties.Contains(name)) || reader.IsNull(name);
+            }
+
+            public override string GetString(string name)
+            {
+                if (properties.Count > 0 && !properties.Contains(name))
+                    throw new OSGeo.FDO.Common.Exception("The property '" + name + "' was not selected.");
+                return reader.GetString(name);
+            }
+
+            public override void Close()
+            {
+                reader.Close();
+            }
+        }
+
         /// <summary>Whether the feature source's store opens.</summary>
         public bool TestConnection(MgResourceIdentifier resource)
         {
@@ -143,47 +187,9 @@ namespace Autodesk.Gis.Map.Platform
         public override MgFeatureReader SelectFeatures(MgFeatureQueryOptions options)
         {
             MgResourceIdentifier source = new MgResourceIdentifier(FeatureSourceId);
-            ISelect select = (ISelect)AcMapServiceFactory.Connection(source).CreateCommand(CommandType.CommandType_Select);
             // A layer on an extension shows its feature class's features (joined and calculated values are not computed here).
             System.Xml.Linq.XElement extension = AcMapMap.GetCurrentMap().GetExtension(source.Name, FeatureClassName);
-            select.FeatureClassName = extension != null ? (string)extension.Element("FeatureClass") : FeatureClassName;
-            select.Filter = options.Filter;
-            return new Reader(select.Execute(), options.Properties);
-        }
-
-        private sealed class Reader : MgFeatureReader
-        {
-            private readonly IFeatureReader reader;
-            private readonly List<string> properties;
-
-            internal Reader(IFeatureReader reader, List<string> properties)
-            {
-                this.reader = reader;
-                this.properties = properties;
-            }
-
-            public override bool ReadNext()
-            {
-                return reader.ReadNext();
-            }
-
-            /// <summary>A property that was not chosen is null.</summary>
-            public override bool IsNull(string name)
-            {
-                return (properties.Count > 0 && !properties.Contains(name)) || reader.IsNull(name);
-            }
-
-            public override string GetString(string name)
-            {
-                if (properties.Count > 0 && !properties.Contains(name))
-                    throw new OSGeo.FDO.Common.Exception("The property '" + name + "' was not selected.");
-                return reader.GetString(name);
-            }
-
-            public override void Close()
-            {
-                reader.Close();
-            }
+            return new AcMapFeatureService().SelectFeatures(source, extension != null ? (string)extension.Element("FeatureClass") : FeatureClassName, options);
         }
     }
 }
