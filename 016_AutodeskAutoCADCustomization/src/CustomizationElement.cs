@@ -170,5 +170,10 @@ namespace Autodesk.AutoCAD.Customization
       public RibbonDialogBoxLauncher(CustomizationElement owner) : base(owner)
       {
       }
+
+      /// <summary>The id of the macro the launcher runs.</summary>
+      public string CommandID { get; set; }
+
+      public string KeyTip { get; set; }
    }
 }

@@ -16,6 +16,23 @@ namespace Autodesk.AutoCAD.Customization
          MenuGroup = new MenuGroup(this);
       }
 
+      /// <summary>
+      /// The section of a customization file; of the file, only its workspaces are read
+      /// (&lt;CustomizationSection&gt;&lt;Workspace Name="..."/&gt;…); a missing file has none.
+      /// </summary>
+      public CustomizationSection(string fileName) : this()
+      {
+         if (System.IO.File.Exists(fileName))
+         {
+            foreach (System.Xml.Linq.XElement workspace in System.Xml.Linq.XDocument.Load(fileName).Root.Elements("Workspace"))
+            {
+               Workspaces.Add(new Workspace((string)workspace.Attribute("Name")));
+            }
+         }
+      }
+
+      public Collection<Workspace> Workspaces { get; } = new Collection<Workspace>();
+
       public MenuGroup MenuGroup { get; }
 
       public bool ReadOnly { get; set; }
@@ -187,6 +204,25 @@ namespace Autodesk.AutoCAD.Customization
       public string SmallImage { get; set; }
 
       public string LargeImage { get; set; }
+
+      /// <summary>The macro's command string.</summary>
+      public string Command { get; set; }
+
+      /// <summary>The macro's images (their files; null without one).</summary>
+      public System.Drawing.Bitmap SmallImageBitmap
+      {
+         get { return Bitmap(SmallImage); }
+      }
+
+      public System.Drawing.Bitmap LargeImageBitmap
+      {
+         get { return Bitmap(LargeImage); }
+      }
+
+      private static System.Drawing.Bitmap Bitmap(string file)
+      {
+         return !string.IsNullOrEmpty(file) && System.IO.File.Exists(file) ? new System.Drawing.Bitmap(file) : null;
+      }
 
       public CustomizationSection CustomizationSection
       {

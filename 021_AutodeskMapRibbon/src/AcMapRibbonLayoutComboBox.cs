@@ -3,6 +3,7 @@ using Autodesk.Windows;
 using Autodesk.AutoCAD.Customization;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Internal.Reactors;
+using RibbonItem = Autodesk.Windows.RibbonItem;
 
 namespace Autodesk.Map.Ribbon
 {

@@ -43,6 +43,38 @@ namespace Autodesk.AutoCAD.ApplicationServices
                 BeginQuit(null, EventArgs.Empty);
         }
 
+        private static readonly Dictionary<string, object> systemVariables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "WSCURRENT", "" },
+        };
+
+        /// <summary>Raised when a system variable is set.</summary>
+        public static event SystemVariableChangedEventHandler SystemVariableChanged;
+
+        /// <summary>A system variable's value (MENUNAME: the preferences' menu file; WSCURRENT: the current workspace), or null for no such variable.</summary>
+        public static object GetSystemVariable(string name)
+        {
+            if (string.Equals(name, "MENUNAME", StringComparison.OrdinalIgnoreCase))
+                return ((Autodesk.AutoCAD.Interop.AcadPreferences)Preferences).Files.MenuFile;
+            object value;
+            return systemVariables.TryGetValue(name, out value) ? value : null;
+        }
+
+        public static void SetSystemVariable(string name, object value)
+        {
+            if (string.Equals(name, "MENUNAME", StringComparison.OrdinalIgnoreCase))
+                ((Autodesk.AutoCAD.Interop.AcadPreferences)Preferences).Files.MenuFile = Convert.ToString(value);
+            else if (systemVariables.ContainsKey(name))
+                systemVariables[name] = value;
+            else
+                throw new ArgumentException("No system variable " + name + ".");
+            if (SystemVariableChanged != null)
+                SystemVariableChanged(null, new SystemVariableChangedEventArgs(name.ToUpperInvariant(), true));
+        }
+
+        /// <summary>The host's commands as WPF commands (each types its name at the command line).</summary>
+        public static UIBindings UIBindings { get; } = new UIBindings();
+
         /// <summary>The host's version.</summary>
         public static Version Version { get; } = new Version(18, 0);
 
@@ -96,6 +128,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Editor Editor { get; } = new Editor();
 
+        /// <summary>Types the text at the command line: after the running command, else at once (a space or line end ends an entry).</summary>
+        public void SendStringToExecute(string command, bool activate, bool wrapUpInactiveDoc, bool echoCommand)
+        {
+            Host.HostStart.SendEntries(command);
+        }
+
         /// <summary>Locks the document for changes made outside a command (nothing else changes it here).</summary>
         public DocumentLock LockDocument()
         {
@@ -133,6 +171,67 @@ namespace Autodesk.AutoCAD.ApplicationServices
     }
 
     public delegate void CommandEventHandler(object sender, CommandEventArgs e);
+
+    public class SystemVariableChangedEventArgs : EventArgs
+    {
+        public SystemVariableChangedEventArgs(string name, bool changed)
+        {
+            Name = name;
+            Changed = changed;
+        }
+
+        public string Name { get; }
+        public bool Changed { get; }
+    }
+
+    public delegate void SystemVariableChangedEventHandler(object sender, SystemVariableChangedEventArgs e);
+
+    public sealed class UIBindings
+    {
+        internal UIBindings()
+        {
+        }
+
+        public CommandBindings Commands { get; } = new CommandBindings();
+    }
+
+    public sealed class CommandBindings
+    {
+        internal CommandBindings()
+        {
+        }
+
+        public System.Windows.Input.ICommand this[string name]
+        {
+            get { return new HostCommand(name); }
+        }
+
+        private sealed class HostCommand : System.Windows.Input.ICommand
+        {
+            private readonly string name;
+
+            internal HostCommand(string name)
+            {
+                this.name = name;
+            }
+
+            public event EventHandler CanExecuteChanged
+            {
+                add { }
+                remove { }
+            }
+
+            public bool CanExecute(object parameter)
+            {
+                return true;
+            }
+
+            public void Execute(object parameter)
+            {
+                Application.DocumentManager.MdiActiveDocument.SendStringToExecute(name + "\n", true, false, true);
+            }
+        }
+    }
 
     public class CommandEventArgs : EventArgs
     {

@@ -111,7 +111,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public PromptResult GetString(string message)
         {
             HostStart.Output.Write(message);
-            string line = HostStart.Input.ReadLine();
+            string line = HostStart.ReadEntry();
             if (line == null || line == "*Cancel*")
             {
                 PromptCancelled = true;

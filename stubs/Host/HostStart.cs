@@ -24,6 +24,25 @@ namespace Host
         internal static Control MainControl { get; private set; }
 
         public static TextReader Input { get; set; } = Console.In;
+
+        // Entries typed by SendStringToExecute, read before the input's next line.
+        private static readonly Queue<string> pending = new Queue<string>();
+        private static bool running;
+
+        /// <summary>The next entry of the command line: a sent one, else the input's next line.</summary>
+        internal static string ReadEntry()
+        {
+            return pending.Count > 0 ? pending.Dequeue() : Input.ReadLine();
+        }
+
+        /// <summary>Types text at the command line (space or line end ends an entry; ^C is dropped): after the running command, or at once.</summary>
+        internal static void SendEntries(string text)
+        {
+            foreach (string entry in text.Replace("\x03", "").Split(new[] { ' ', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries))
+                pending.Enqueue(entry);
+            while (!running && pending.Count > 0)
+                RunCommand(pending.Dequeue());
+        }
         public static TextWriter Output { get; set; } = Console.Out;
 
         [STAThread]
@@ -89,7 +108,7 @@ namespace Host
             while (true)
             {
                 Output.Write("Command: ");
-                string line = Input.ReadLine();
+                string line = ReadEntry();
                 if (string.IsNullOrWhiteSpace(line))
                     return;
                 run(line.Trim());
@@ -170,6 +189,15 @@ namespace Host
         /// <summary>Runs one command by its global name; false when no such command exists.</summary>
         public static bool RunCommand(string name)
         {
+            object variable = Autodesk.AutoCAD.ApplicationServices.Application.GetSystemVariable(name);
+            if (variable != null)
+            {
+                Output.Write("Enter new value for " + name.ToUpperInvariant() + " <" + variable + ">: ");
+                string value = ReadEntry();
+                if (!string.IsNullOrEmpty(value))
+                    Autodesk.AutoCAD.ApplicationServices.Application.SetSystemVariable(name, value);
+                return true;
+            }
             MethodInfo method;
             if (!commands.TryGetValue(name, out method))
             {
@@ -179,6 +207,8 @@ namespace Host
             Autodesk.AutoCAD.ApplicationServices.Document document = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument;
             document.Editor.PromptCancelled = false;
             bool failed = false;
+            bool outer = !running;
+            running = true;
             try
             {
                 object target = null;
@@ -191,7 +221,13 @@ namespace Host
                 failed = true;
                 Output.WriteLine("Error in " + name + ": " + Message(e));
             }
+            finally
+            {
+                running = !outer;
+            }
             document.RaiseCommandOutcome(name.ToUpperInvariant(), failed);
+            if (outer)
+                SendEntries("");
             return true;
         }
 

@@ -240,4 +240,59 @@ namespace Autodesk.AutoCAD.Windows
             get { return dialog.FileName; }
         }
     }
+
+    /// <summary>The host's resources by name (no images here: none).</summary>
+    public static class Module
+    {
+        public static ModuleResources Resources { get; } = new ModuleResources();
+    }
+
+    public sealed class ModuleResources
+    {
+        internal ModuleResources()
+        {
+        }
+
+        public object this[string name]
+        {
+            get { return null; }
+        }
+    }
+}
+
+namespace Autodesk.AutoCAD.Windows.Data
+{
+    public static class DataBindings
+    {
+        /// <summary>A binding's "leave the source as it is" value.</summary>
+        public static readonly object DoNothing = System.Windows.Data.Binding.DoNothing;
+    }
+}
+
+namespace Autodesk.AutoCAD.Internal.Reactors
+{
+    public class WorkspaceEventArgs : EventArgs
+    {
+        public WorkspaceEventArgs(Autodesk.AutoCAD.Customization.CustomizationSection section)
+        {
+            CustomizationSection = section;
+        }
+
+        public Autodesk.AutoCAD.Customization.CustomizationSection CustomizationSection { get; }
+    }
+
+    public delegate void WorkspaceRibbonSaveEventHandler(object sender, WorkspaceEventArgs e);
+
+    /// <summary>The host's customization events (raised by its customization editor, which is not here).</summary>
+    public sealed class CuiEventManager
+    {
+        private static readonly CuiEventManager instance = new CuiEventManager();
+
+        public static CuiEventManager Instance()
+        {
+            return instance;
+        }
+
+        public event WorkspaceRibbonSaveEventHandler WorkspaceRibbonSave;
+    }
 }

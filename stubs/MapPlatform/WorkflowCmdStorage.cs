@@ -22,11 +22,11 @@ namespace AcMapRibbonWrapper
     {
         public WorkflowChangedEventArgs(string workflow, WorkflowChangedType changedType)
         {
-            Workflow = workflow;
+            NewValue = workflow;
             ChangedType = changedType;
         }
 
-        public string Workflow { get; }
+        public string NewValue { get; }
         public WorkflowChangedType ChangedType { get; }
     }
 
