@@ -36,6 +36,12 @@ namespace OSGeo.FDO.Connections
         string ProviderName { get; }
     }
 
+    public interface ITransaction
+    {
+        void Commit();
+        void Rollback();
+    }
+
     public interface IConnection
     {
         IConnectionInfo ConnectionInfo { get; }
@@ -45,6 +51,7 @@ namespace OSGeo.FDO.Connections
         OSGeo.FDO.Connections.Capabilities.IConnectionCapabilities ConnectionCapabilities { get; }
         OSGeo.FDO.Connections.Capabilities.ISchemaCapabilities SchemaCapabilities { get; }
         OSGeo.FDO.Connections.Capabilities.ICommandCapabilities CommandCapabilities { get; }
+        ITransaction BeginTransaction();
         ConnectionState Open();
         void Close();
     }

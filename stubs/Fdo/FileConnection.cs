@@ -5,7 +5,7 @@
 // names a user, the connection properties "Username" and "Password" match it; otherwise it throws
 // an FDO exception. The store may also hold its spatial contexts and its versions (long transactions):
 //   <SpatialContext Name="Default" CoordinateSystem="LL84" Wkt="GEOGCS[...]"/>  <Version Name="..."/>
-// Insert and ApplySchema write the file back. What a provider allows (several schemas in a store, the
+// Insert and ApplySchema write the file back (at the commit of a transaction, if one runs). What a provider allows (several schemas in a store, the
 // characters a name may not hold) comes from the small table below.
 using System;
 using System.Collections.Generic;
@@ -147,8 +147,45 @@ namespace OSGeo.FDO.Connections
         }
 
         /// <summary>The data store's root element; throws an FDO exception when it cannot be read.</summary>
+        // The store as the running transaction changes it; written by its Commit.
+        private XElement transactionStore;
+
+        /// <summary>Starts a transaction: the commands' changes are written to the file on Commit, dropped on Rollback.</summary>
+        public ITransaction BeginTransaction()
+        {
+            if (transactionStore != null)
+                throw new OSGeo.FDO.Common.Exception("A transaction is already running.");
+            transactionStore = Store();
+            return new Transaction(this);
+        }
+
+        private sealed class Transaction : ITransaction
+        {
+            private readonly FileConnection connection;
+
+            internal Transaction(FileConnection connection)
+            {
+                this.connection = connection;
+            }
+
+            public void Commit()
+            {
+                XElement store = connection.transactionStore;
+                connection.transactionStore = null;
+                if (store != null)
+                    connection.Save(store);
+            }
+
+            public void Rollback()
+            {
+                connection.transactionStore = null;
+            }
+        }
+
         internal XElement Store()
         {
+            if (transactionStore != null)
+                return transactionStore;
             string file = GetProperty("File");
             if (file.Length == 0 || !File.Exists(file))
                 throw new OSGeo.FDO.Common.Exception("The data store '" + file + "' does not exist.");
@@ -166,7 +203,8 @@ namespace OSGeo.FDO.Connections
 
         internal void Save(XElement store)
         {
-            store.Save(GetProperty("File"));
+            if (store != transactionStore)
+                store.Save(GetProperty("File"));
         }
 
         public void Close()

@@ -4,7 +4,8 @@
 //   <BulkCopy Options="n" TransactionSize="n"><Schema Source Target><Class Source Target>
 //     <Property Source Target Geometry="true"/>...
 // Execute adds the target classes and properties that are missing, reads the source and inserts
-// each feature, raising ObjectAdded every n features (a Cancel status stops the copy).
+// each feature in transactions of TransactionSize features, raising ObjectAdded every n features (a
+// Cancel status stops the copy, keeping what was inserted; a failure drops the running transaction).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -117,6 +118,8 @@ namespace Autodesk.Fdo.Fdo.Utilities.BulkCopy
                         select.FeatureClassName = schema.Source + ":" + mappedClass.Source;
                         reader = select.Execute();
                     }
+                    ITransaction transaction = TargetConnection.BeginTransaction();
+                    int inTransaction = 0;
                     try
                     {
                         while (reader.ReadNext())
@@ -124,6 +127,12 @@ namespace Autodesk.Fdo.Fdo.Utilities.BulkCopy
                             if (!InsertFeature(reader, schema.Target + ":" + mappedClass.Target, properties, options))
                                 continue;
                             progress.Count++;
+                            if (++inTransaction == Math.Max(1, TransactionSize))
+                            {
+                                transaction.Commit();
+                                transaction = TargetConnection.BeginTransaction();
+                                inTransaction = 0;
+                            }
                             if (ObjectAdded != null && progress.Count % Math.Max(1, notifyEvery) == 0)
                             {
                                 ObjectAdded(progress);
@@ -132,8 +141,16 @@ namespace Autodesk.Fdo.Fdo.Utilities.BulkCopy
                             }
                         }
                     }
+                    catch
+                    {
+                        transaction.Rollback();
+                        transaction = null;
+                        throw;
+                    }
                     finally
                     {
+                        if (transaction != null)
+                            transaction.Commit();
                         reader.Close();
                     }
                 }
