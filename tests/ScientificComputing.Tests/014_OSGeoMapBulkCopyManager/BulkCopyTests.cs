@@ -246,14 +246,17 @@ namespace ScientificComputing.Tests.BulkCopyManager
                 Choose(form, "targetConnectionName", "Target");
                 Tick(form, true, "Land", "Parcels");
                 string result = null;
+                // The user clicks Cancel while the first features are copied (the engine reports every 10).
+                BulkCopy engine = (BulkCopy)typeof(BulkCopyForm).GetField("bulkCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                ObjectAddedEventHandler cancel = args => Click(Application.OpenForms.OfType<BulkCopyProgressDialog>().Single(), "Cancel");
+                engine.ObjectAdded += cancel;
                 Thread user = Respond(Step<BulkCopyStartWarningDialog>("OK"),
-                    Tuple.Create<Func<Form, bool>, Action<Form>>(f => f is BulkCopyProgressDialog && All(f).OfType<Label>().First().Text == "Copying data...", f => Click(f, "Cancel")),
                     Tuple.Create<Func<Form, bool>, Action<Form>>(f => f is BulkCopyResultInfoDialog, f => { result = All(f).OfType<Label>().First().Text; Click(f, "OK"); }));
                 Find<Button>(form, "startCopyButton").PerformClick();
                 WaitFor(user);
-                int copied = TargetClass("Parcels").Elements("Feature").Count();
-                Assert.InRange(copied, 10, 199);
-                Assert.Equal(copied + " features were copied.", result);
+                engine.ObjectAdded -= cancel;
+                Assert.Equal(10, TargetClass("Parcels").Elements("Feature").Count());
+                Assert.Equal("10 features were copied.", result);
                 Assert.True(Find<Button>(form, "startCopyButton").Enabled);
             }
         }
