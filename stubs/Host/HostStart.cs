@@ -129,19 +129,25 @@ namespace Host
             {
                 types = e.Types.Where(t => t != null).ToArray();
             }
-            foreach (Type type in types)
+            foreach (Module module in assembly.GetModules())
             {
-                MethodInfo[] methods;
-                try
+                // Methods are read by their metadata rows: listing a type's methods would make Mono
+                // print each signature that names a type missing here (WPF, WF3).
+                for (int row = 1; ; row++)
                 {
-                    methods = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                }
-                catch (System.Exception)
-                {
-                    continue;
-                }
-                foreach (MethodInfo method in methods)
-                {
+                    MethodInfo method;
+                    try
+                    {
+                        method = module.ResolveMethod(0x06000000 | row) as MethodInfo;
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                        break;
+                    }
+                    catch (System.Exception)
+                    {
+                        continue;
+                    }
                     foreach (CommandMethodAttribute command in SafeAttributes(method))
                         commands[command.GlobalName] = method;
                 }
@@ -178,6 +184,8 @@ namespace Host
         {
             try
             {
+                if (method == null || !method.GetCustomAttributesData().Any(a => a.AttributeType == typeof(CommandMethodAttribute)))
+                    return new CommandMethodAttribute[0];
                 return method.GetCustomAttributes(typeof(CommandMethodAttribute), false).Cast<CommandMethodAttribute>().ToArray();
             }
             catch (System.Exception)
