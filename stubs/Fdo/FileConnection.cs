@@ -146,7 +146,6 @@ namespace OSGeo.FDO.Connections
             return ConnectionState.ConnectionState_Open;
         }
 
-        /// <summary>The data store's root element; throws an FDO exception when it cannot be read.</summary>
         // The store as the running transaction changes it; written by its Commit.
         private XElement transactionStore;
 
@@ -182,6 +181,7 @@ namespace OSGeo.FDO.Connections
             }
         }
 
+        /// <summary>The data store's root element; throws an FDO exception when it cannot be read.</summary>
         internal XElement Store()
         {
             if (transactionStore != null)

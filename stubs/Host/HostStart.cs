@@ -135,10 +135,10 @@ namespace Host
                 // print each signature that names a type missing here (WPF, WF3).
                 for (int row = 1; ; row++)
                 {
-                    MethodInfo method;
+                    MethodBase method;
                     try
                     {
-                        method = module.ResolveMethod(0x06000000 | row) as MethodInfo;
+                        method = module.ResolveMethod(0x06000000 | row);
                     }
                     catch (ArgumentOutOfRangeException)
                     {
@@ -148,8 +148,11 @@ namespace Host
                     {
                         continue;
                     }
-                    foreach (CommandMethodAttribute command in SafeAttributes(method))
-                        commands[command.GlobalName] = method;
+                    if (method is MethodInfo info)
+                    {
+                        foreach (CommandMethodAttribute command in SafeAttributes(info))
+                            commands[command.GlobalName] = info;
+                    }
                 }
             }
             foreach (Type type in types.Where(IsExtensionApplication))
@@ -184,7 +187,7 @@ namespace Host
         {
             try
             {
-                if (method == null || !method.GetCustomAttributesData().Any(a => a.AttributeType == typeof(CommandMethodAttribute)))
+                if (!method.GetCustomAttributesData().Any(a => a.AttributeType == typeof(CommandMethodAttribute)))
                     return new CommandMethodAttribute[0];
                 return method.GetCustomAttributes(typeof(CommandMethodAttribute), false).Cast<CommandMethodAttribute>().ToArray();
             }
