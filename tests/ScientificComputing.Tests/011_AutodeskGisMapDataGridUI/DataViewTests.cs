@@ -235,19 +235,7 @@ namespace ScientificComputing.Tests.DataGrid
                 view.SelectSet(Enumerable.Range(0, rows).ToList());
                 Editor.SetImpliedSelection(new[] { storage.Map.GetEntity("Trees", 1) });
                 Printed();
-                Thread user = new Thread(() =>
-                {
-                    Form dialog = null;
-                    for (int i = 0; i < 1000 && dialog == null; i++)
-                    {
-                        Thread.Sleep(20);
-                        lock (Application.OpenForms)
-                            dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Data Table" && f.IsHandleCreated && f.Visible);
-                    }
-                    if (dialog != null)
-                        dialog.Invoke((Action)(() => dialog.Controls.OfType<Button>().Single().PerformClick()));
-                });
-                user.Start();
+                Thread user = Dialogs.Respond(Tuple.Create<Func<Form, bool>, Action<Form>>(f => f.Text == "Data Table", f => f.Controls.OfType<Button>().Single().PerformClick()));
                 view.SelectSet(Enumerable.Range(rows, rows).ToList());
                 user.Join();
                 Assert.Equal("Highlight Trees [1 2 3]: OFF\n", Printed());
