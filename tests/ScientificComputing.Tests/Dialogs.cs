@@ -15,6 +15,11 @@ namespace ScientificComputing.Tests
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
+        internal static T Find<T>(Control form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
         internal static void Click(Form form, string text)
         {
             All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == text).PerformClick();

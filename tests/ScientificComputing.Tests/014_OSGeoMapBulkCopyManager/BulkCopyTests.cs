@@ -94,11 +94,6 @@ namespace ScientificComputing.Tests.BulkCopyManager
             return form;
         }
 
-        private static T Find<T>(Control form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
-        }
-
         private static TreeNode Node(TreeNodeCollection nodes, params string[] texts)
         {
             TreeNode node = null;

@@ -8,6 +8,7 @@ using Autodesk.Gis.Map.Survey.ImportExport;
 using Autodesk.Gis.Map.Survey.UI;
 using OSGeo.MapGuide;
 using Xunit;
+using static ScientificComputing.Tests.Dialogs;
 
 namespace ScientificComputing.Tests.SurveyUI
 {
@@ -18,11 +19,6 @@ namespace ScientificComputing.Tests.SurveyUI
             SvCoordinateSystem fileSystem = new SvCoordinateSystem { Name = "LL84", Description = "WGS84" };
             SvUnits units = new SvUnits { LinearType = LinearType.foot, LinearSpecified = true };
             return new LandXmlCoordSys(fileSystem, units, SvCoordSysUtils.CsCodeToMentorCode(dataStoreCode, CoordSysUtils.CheckForSupportedWktBasedCoordsys(dataStoreCode)));
-        }
-
-        private static T Find<T>(Control form, string name) where T : Control
-        {
-            return (T)form.Controls.Find(name, true).Single();
         }
 
         /// <summary>Types a code into the combo (as the user does) and clicks OK.</summary>

@@ -13,6 +13,7 @@ using Autodesk.Gis.Map.UI;
 using Autodesk.Gis.Map.UI.DataExtension;
 using Host;
 using Xunit;
+using static ScientificComputing.Tests.Dialogs;
 
 namespace ScientificComputing.Tests.DataExtension
 {
@@ -106,17 +107,6 @@ namespace ScientificComputing.Tests.DataExtension
         private static void Later(Form form, Action action)
         {
             form.BeginInvoke(action);
-        }
-
-        private static void Click(Form form, string text)
-        {
-            Button button = All(form).OfType<Button>().First(b => b.Text.Replace("&", "") == text);
-            button.PerformClick();
-        }
-
-        private static IEnumerable<Control> All(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
 
         [Fact]
