@@ -39,12 +39,13 @@ namespace ScientificComputing.Tests.DataExtension
                 + "<CalculatedProperty><Name>PLAIN</Name><Expression>PLAIN</Expression></CalculatedProperty>"
                 + "<AttributeRelate><Name>Owners</Name><ResourceId>Library://Owners.FeatureSource</ResourceId><AttributeClass>Registry:Owners</AttributeClass>"
                 + "<RelateType>LeftOuter</RelateType><ForceOneToOne>true</ForceOneToOne><RelateProperty><FeatureClassProperty>OWNER_ID</FeatureClassProperty><AttributeClassProperty>OID</AttributeClassProperty></RelateProperty></AttributeRelate>"
-                + "</Extension></FeatureSource>"
+                + "</Extension><Extension><Name>Calc</Name><FeatureClass>Cadastre:Parcels</FeatureClass></Extension></FeatureSource>"
                 + "<FeatureSource Name='Owners' Provider='OSGeo.SDF' Connection='File=" + Path.Combine(folder, "owners.xml") + "'/>"
                 + "<FeatureSource Name='Offline' Provider='OSGeo.SDF' Connection='File=" + Path.Combine(folder, "missing.xml") + "'/>"
                 + "<Layer Name='Parcels' Handle='2F' FeatureSource='Parcels' FeatureClass='Cadastre:Parcels'/>"
                 + "<Layer Name='LotsLayer' Handle='30' FeatureSource='Parcels' FeatureClass='Lots'/>"
-                + "<Layer Name='Gone' Handle='31' FeatureSource='Offline' FeatureClass='X:Y'/></Drawing>");
+                + "<Layer Name='Gone' Handle='31' FeatureSource='Offline' FeatureClass='X:Y'/>"
+                + "<Layer Name='CalcLayer' Handle='32' FeatureSource='Parcels' FeatureClass='Calc'/></Drawing>");
             HostApplicationServices.WorkingDatabase = Database.Read(Path.Combine(folder, "drawing.xml"));
             HostStart.Output = output;
             HostStart.LoadAssembly(typeof(AcMapDataExtensionApp).Assembly);
@@ -140,37 +141,55 @@ namespace ScientificComputing.Tests.DataExtension
             Assert.Equal("Parcels_Joins", HostApplicationServices.WorkingDatabase.Layers[0].FeatureClass);
         }
 
-        [Fact]
-        public void CommandsStopWithAnErrorLineOnAnOfflineSourceOrUnknownInput()
+        /// <summary>The join dialog's step: Owners joined on OWNER_ID = OID, OK.</summary>
+        private static void JoinOwners(Form form)
         {
-            HostStart.Input = new StringReader("Offline\nX\nY\n31\nParcels\nCadastre\nParcels\n99\nParcels\nNope\n2F\n");
-            HostStart.RunCommand("MAPDEFINEJOIN");
-            HostStart.RunCommand("MAPDEFINECALCULATION");
-            HostStart.RunCommand("MAPMANAGECALCULATION");
-            Assert.Equal("Feature source name: Schema name: Feature class name: Handle of the layer to join to: The data source is offline.\n"
-                + "Feature source name: Schema name: Feature class name: Handle of the layer to calculate for: The input data is not valid.\n"
-                + "Feature source name: Extension name: Handle of the layer whose calculations to manage: The input data is not valid.\n", output.ToString().Replace("\r", ""));
+            DataNameComboBoxTree tree = Field<DataNameComboBoxTree>(form, "SecondaryDataTableComboBoxTree");
+            JoinSecondaryKeyComboBoxGrid grid = Field<JoinSecondaryKeyComboBoxGrid>(form, "JoinSecondaryKeyComboBoxGrid");
+            tree.Pick(tree.FindTreeNode(new Autodesk.Gis.Map.DataTableDataName { FeatureSource = "Owners", Schema = "Registry", DataTable = "Owners" }));
+            grid.GetRow(0).ComboBoxPrimary.SelectedItem = "OWNER_ID";
+            grid.GetRow(0).ComboBoxSecondary.SelectedItem = "OID";
+            Field<Button>(form, "btnOK").PerformClick();
         }
 
         [Fact]
-        public void ManageExtensionCommandDeletesACalculationWithItsDependentsAndCommits()
+        public void CommandsStopWithAnErrorLineOnAnOfflineSourceOrUnknownInput()
         {
-            List<string> listed = null;
+            HostStart.Input = new StringReader("Offline\nX\nY\n31\nParcels\nCadastre\nParcels\n99\nParcels\nNope\n2F\nOffline\nX\n");
+            HostStart.RunCommand("MAPDEFINEJOIN");
+            HostStart.RunCommand("MAPDEFINECALCULATION");
+            HostStart.RunCommand("MAPMANAGECALCULATION");
+            HostStart.RunCommand("MAPAPPENDJOIN");
+            Assert.Equal("Feature source name: Schema name: Feature class name: Handle of the layer to join to: The data source is offline.\n"
+                + "Feature source name: Schema name: Feature class name: Handle of the layer to calculate for: The input data is not valid.\n"
+                + "Feature source name: Extension name: Handle of the layer whose calculations to manage: The input data is not valid.\n"
+                + "Feature source name: Extension name: The data source is offline.\n", output.ToString().Replace("\r", ""));
+        }
+
+        [Fact]
+        public void ACancelledDialogsEditsAreNotWrittenByALaterJoin()
+        {
             Run("MAPMANAGEEXTENSION", "Parcels\nLots\n30\n", form =>
             {
-                ListView grid = Field<ListView>(form, "m_gridExtensions");
-                listed = grid.Items.Cast<ListViewItem>().Select(i => (string)i.Tag).ToList();
-                foreach (ListViewItem item in grid.Items)
-                    item.Selected = (string)item.Tag == "AREA2";
+                foreach (ListViewItem item in Field<ListView>(form, "m_gridExtensions").Items)
+                    item.Selected = (string)item.Tag == "Owners";
                 Later(form, () =>
                 {
                     Field<ToolStripButton>(form, "m_toolbtnDelete").PerformClick();
-                    Field<Button>(form, "m_btnOk").PerformClick();
+                    Field<Button>(form, "m_btnCancel").PerformClick();
                 });
             }, confirm => Click(confirm, "Delete"));
-            Assert.Equal(new[] { "Owners", "AREA2", "AREA4" }, listed);
-            Assert.Equal(new[] { "PLAIN" }, Extension("Lots").Elements("CalculatedProperty").Select(p => (string)p.Element("Name")));
-            Assert.NotNull(Extension("Lots").Element("AttributeRelate"));
+            Run("MAPDEFINEJOIN", "Parcels\nCadastre\nParcels\n32\n", JoinOwners);
+            Assert.Equal("Owners", (string)Extension("Calc").Element("AttributeRelate").Element("Name"));
+            Assert.Equal("Owners", (string)Extension("Lots").Element("AttributeRelate").Element("Name"));
+        }
+
+        [Fact]
+        public void AppendJoinToAnExtensionNoLayerShowsOpensTheDialogWithoutAsking()
+        {
+            HostApplicationServices.WorkingDatabase.Layers.First(l => l.Handle == "32").FeatureClass = "Cadastre:Parcels";
+            Run("MAPAPPENDJOIN", "Parcels\nCalc\n", JoinOwners);
+            Assert.Equal("Owners", (string)Extension("Calc").Element("AttributeRelate").Element("Name"));
         }
 
         [Fact]

@@ -27,22 +27,32 @@ namespace Autodesk.Gis.Map.UI.DataExtension
             return layer != null && AcMapMap.GetCurrentMap().GetExtension(layer.FeatureSource, layer.FeatureClass) != null ? layer.FeatureClass : string.Empty;
         }
 
+        /// <summary>The source of the extension that no layer shows, as GetLayerIdHandle last found it.</summary>
+        private static string unshownExtensionSource;
+
         /// <summary>The handle of the first layer showing the extension, else "".</summary>
         public static string GetLayerIdHandle(string featureSourceName, string extensionName)
         {
             DrawingLayer layer = HostApplicationServices.WorkingDatabase.Layers.FirstOrDefault(l => l.FeatureSource == featureSourceName && l.FeatureClass == extensionName);
+            unshownExtensionSource = layer == null ? featureSourceName : null;
             return layer != null ? layer.Handle : string.Empty;
         }
 
-        /// <summary>0 when the layer's extension may change; 2 for an unknown handle, -1 when its source is offline (1, unsaved edits, cannot occur here).</summary>
+        /// <summary>
+        /// 0 when the layer's extension may change; 2 for an unknown handle, -1 when its source is
+        /// offline (1, unsaved edits, cannot occur here). The empty handle that GetLayerIdHandle gives
+        /// for an extension no layer shows checks that extension's source.
+        /// </summary>
         public static unsafe int CanExtensionBeChanged(string layerHandle)
         {
             DrawingLayer layer = Layer(layerHandle);
-            if (layer == null)
+            string source = layer != null ? layer.FeatureSource : layerHandle.Length == 0 ? unshownExtensionSource : null;
+            unshownExtensionSource = null;
+            if (source == null)
             {
                 return 2;
             }
-            return MdfModel.AcMapIsAnyFdoConnection(layer.FeatureSource, null, "") ? 0 : -1;
+            return MdfModel.AcMapIsAnyFdoConnection(source, null, "") ? 0 : -1;
         }
 
         public static unsafe bool IsExtensionValid(string featureSourceName, string extensionName)

@@ -13,7 +13,8 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 {
     /// <summary>
     /// The join dialog's access to extensions and feature sources. Extensions are edited as copies
-    /// (AllocAndGetFdoExtension); a commit writes a copy into its feature source.
+    /// (AllocAndGetFdoExtension, which a dialog calls as it opens, so that the copies of an earlier,
+    /// cancelled dialog are dropped); a commit writes a copy into its feature source.
     /// </summary>
     public static unsafe class FdoApi
     {
@@ -34,6 +35,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
         public static Extension* AllocAndGetFdoExtension(string featureSource, string extension)
         {
             XElement live = string.IsNullOrEmpty(extension) ? null : AcMapMap.GetCurrentMap().GetExtension(featureSource, extension);
+            copies.Remove(featureSource);
             return live == null ? null : Copy(featureSource, new XElement(live));
         }
 
