@@ -181,7 +181,8 @@ namespace OSGeo.Map.BulkCopyManager
 
         /// <summary>
         /// A layer: its schema, the layer, and its properties; a property named with a join's
-        /// prefix goes under that join's node, and the calculated properties are marked.
+        /// prefix goes under that join's node, and the calculated properties (those of the extension
+        /// the layer shows) are marked or added.
         /// </summary>
         public static void GenerateSourceTreeView(MgLayerBase layer, TreeView sourceTree, TreeView targetTree, Extension extension, PathMapping mapping)
         {
@@ -210,7 +211,8 @@ namespace OSGeo.Map.BulkCopyManager
                     Add(layerNode.Nodes, property.Name, NodeType.LayerProperty, PropertyImage);
                 }
             }
-            foreach (string calculated in extension.CalculatedProperties.Where(c => !layerNode.Nodes.ContainsKey(c)))
+            XElement shown = ShownExtension(layer);
+            foreach (string calculated in extension.CalculatedProperties.Where(c => shown != null && shown.Elements("CalculatedProperty").Any(p => (string)p.Element("Name") == c) && !layerNode.Nodes.ContainsKey(c)))
                 Add(layerNode.Nodes, calculated, NodeType.Calculated, CalculatedImage);
             Map(sourceTree.Nodes, mapping);
         }
@@ -242,7 +244,7 @@ namespace OSGeo.Map.BulkCopyManager
         private static List<PropertyDefinition> LayerProperties(MgLayerBase layer)
         {
             string sourceName = new MgResourceIdentifier(layer.GetFeatureSourceId()).Name;
-            XElement extension = AcMapMap.GetCurrentMap().GetExtension(sourceName, layer.FeatureClassName);
+            XElement extension = ShownExtension(layer);
             List<PropertyDefinition> properties = ClassProperties(sourceName, extension != null ? (string)extension.Element("FeatureClass") : layer.FeatureClassName);
             foreach (XElement relate in extension != null ? extension.Elements("AttributeRelate") : Enumerable.Empty<XElement>())
             {
@@ -254,6 +256,12 @@ namespace OSGeo.Map.BulkCopyManager
                 }
             }
             return properties;
+        }
+
+        /// <summary>The extension the layer shows, or null.</summary>
+        private static XElement ShownExtension(MgLayerBase layer)
+        {
+            return AcMapMap.GetCurrentMap().GetExtension(new MgResourceIdentifier(layer.GetFeatureSourceId()).Name, layer.FeatureClassName);
         }
 
         private static List<PropertyDefinition> ClassProperties(string sourceName, string className)

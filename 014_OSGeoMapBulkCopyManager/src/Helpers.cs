@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using OSGeo.FDO.Commands.Feature;
 using OSGeo.FDO.Commands.SpatialContext;
+using OSGeo.FDO.Schema;
 using OSGeo.MapGuide;
 
 namespace OSGeo.Map.BulkCopyManager
@@ -80,6 +82,24 @@ namespace OSGeo.Map.BulkCopyManager
         public string GetString(string name)
         {
             return reader.GetString(name);
+        }
+
+        /// <summary>The reader's class in FDO's terms: a feature class when it has a geometric property.</summary>
+        public ClassDefinition GetClassDefinition()
+        {
+            MgClassDefinition source = reader.GetClassDefinition();
+            MgGeometricPropertyDefinition geometry = source.GetProperties().OfType<MgGeometricPropertyDefinition>().FirstOrDefault();
+            ClassDefinition definition = geometry == null ? (ClassDefinition)new Class("", "")
+                : new FeatureClass("", "") { GeometryProperty = new GeometricPropertyDefinition(geometry.Name, "") { GeometryTypes = geometry.GetGeometryTypes() } };
+            foreach (MgDataPropertyDefinition property in source.GetProperties().OfType<MgDataPropertyDefinition>())
+            {
+                string type = typeof(MgPropertyType).GetFields().First(f => (int)f.GetValue(null) == property.GetDataType()).Name;
+                DataPropertyDefinition data = new DataPropertyDefinition(property.Name, "") { DataType = (DataType)Enum.Parse(typeof(DataType), "DataType_" + type, true) };
+                definition.Properties.Add(data);
+                if (source.GetIdentityProperties().Any(p => p.Name == property.Name))
+                    definition.IdentityProperties.Add(data);
+            }
+            return definition;
         }
 
         public void Close()

@@ -99,6 +99,8 @@ namespace OSGeo.FDO.Commands.Feature
         bool IsNull(string name);
         /// <summary>The value as the store holds it (numbers in invariant culture, geometry as WKT).</summary>
         string GetString(string name);
+        /// <summary>The class of the features read.</summary>
+        ClassDefinition GetClassDefinition();
         void Close();
     }
 
@@ -135,7 +137,8 @@ namespace OSGeo.FDO.Commands.Feature
                 string[] values = match.Groups[2].Value.Split(',').Select(v => v.Trim().Trim('\'')).ToArray();
                 features = features.Where(f => values.Contains((string)f.Attribute(match.Groups[1].Value)));
             }
-            return new FeatureReader(features.ToList());
+            string schema = (string)definition.Parent.Attribute("Name"), name = (string)definition.Attribute("Name");
+            return new FeatureReader(features.ToList(), () => new Schema.DescribeSchema(store).Execute().First(s => s.Name == schema).Classes.First(c => c.Name == name));
         }
 
         /// <summary>The element of "schema:class" (or a class name) in a store; throws when there is none.</summary>
@@ -155,11 +158,13 @@ namespace OSGeo.FDO.Commands.Feature
     internal sealed class FeatureReader : IFeatureReader
     {
         private readonly System.Collections.Generic.List<XElement> features;
+        private readonly Func<ClassDefinition> classDefinition;
         private int index = -1;
 
-        internal FeatureReader(System.Collections.Generic.List<XElement> features)
+        internal FeatureReader(System.Collections.Generic.List<XElement> features, Func<ClassDefinition> classDefinition)
         {
             this.features = features;
+            this.classDefinition = classDefinition;
         }
 
         public bool ReadNext()
@@ -178,6 +183,11 @@ namespace OSGeo.FDO.Commands.Feature
             if (value == null)
                 throw new OSGeo.FDO.Common.Exception("The property '" + name + "' is null.");
             return value.Value;
+        }
+
+        public ClassDefinition GetClassDefinition()
+        {
+            return classDefinition();
         }
 
         public void Close()

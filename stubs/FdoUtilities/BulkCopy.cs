@@ -1,5 +1,6 @@
 // Stand-in for the FDO bulk copy engine (Autodesk.Fdo.Fdo.Utilities.BulkCopy): copies the features
-// of mapped classes from a source connection (or one feature reader) into a target connection.
+// of mapped classes from a source connection (or one feature reader, whose class then stands for the
+// source class) into a target connection.
 // The mapping (schemas -> classes -> properties, each with a source and a target name) is saved as
 //   <BulkCopy Options="n" TransactionSize="n"><Schema Source Target><Class Source Target>
 //     <Property Source Target Geometry="true"/>...
@@ -81,7 +82,7 @@ namespace Autodesk.Fdo.Fdo.Utilities.BulkCopy
         public string LogFile { get; set; }
         public IConnection SourceConnection { get; set; }
         public IConnection TargetConnection { get; set; }
-        /// <summary>When set, the features of the (one) mapped class are read from it instead of the source connection.</summary>
+        /// <summary>When set, the features of the (one) mapped class are read from it, and its class taken, instead of the source connection.</summary>
         public IFeatureReader SourceFeatureReader { get; set; }
         public ISpatialContextReader SourceSpatialContexts { get; set; }
         public ISpatialContextReader TargetSpatialContexts { get; set; }
@@ -102,13 +103,13 @@ namespace Autodesk.Fdo.Fdo.Utilities.BulkCopy
             string target = CoordinateSystem(TargetSpatialContexts);
             if (source.Length > 0 && target.Length > 0 && source != target && (options & BulkCopyOptions.IgnoreCoordinateSystem) == 0)
                 throw new OSGeo.FDO.Common.Exception("The source and the target are in different coordinate systems.");
-            FeatureSchemaCollection sourceSchemas = SourceConnection != null ? Describe(SourceConnection) : null;
+            FeatureSchemaCollection sourceSchemas = SourceConnection != null && SourceFeatureReader == null ? Describe(SourceConnection) : null;
             ProgressArgs progress = new ProgressArgs();
             foreach (MappingSchema schema in MappingSchemas)
             {
                 foreach (MappingClass mappedClass in schema.Classes)
                 {
-                    ClassDefinition sourceClass = sourceSchemas == null ? null
+                    ClassDefinition sourceClass = SourceFeatureReader != null ? SourceFeatureReader.GetClassDefinition() : sourceSchemas == null ? null
                         : sourceSchemas.Where(s => s.Name == schema.Source).SelectMany(s => s.Classes).FirstOrDefault(c => c.Name == mappedClass.Source);
                     List<MappingProperty> properties = ApplyTargetClass(schema, mappedClass, sourceClass, options);
                     IFeatureReader reader = SourceFeatureReader;

@@ -47,6 +47,23 @@ namespace OSGeo.MapGuide
         }
     }
 
+    public class MgGeometricPropertyDefinition : MgPropertyDefinition
+    {
+        private readonly int geometryTypes;
+
+        public MgGeometricPropertyDefinition(string name, int geometryTypes)
+            : base(name, MgFeaturePropertyType.GeometricProperty)
+        {
+            this.geometryTypes = geometryTypes;
+        }
+
+        /// <summary>Point 1, curve 2, surface 4, or'ed.</summary>
+        public int GetGeometryTypes()
+        {
+            return geometryTypes;
+        }
+    }
+
     public class MgPropertyDefinitionCollection : IEnumerable<MgPropertyDefinition>
     {
         private readonly List<MgPropertyDefinition> items = new List<MgPropertyDefinition>();

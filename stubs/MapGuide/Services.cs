@@ -145,6 +145,7 @@ namespace OSGeo.MapGuide
         public abstract bool IsNull(string name);
         /// <summary>The value as text (numbers in invariant culture, geometry as WKT).</summary>
         public abstract string GetString(string name);
+        public abstract MgClassDefinition GetClassDefinition();
         public abstract void Close();
     }
 }

@@ -4,6 +4,7 @@
 // from its feature source's store (only the chosen properties; an IN filter as Select takes it).
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Gis.Map.GeospatialManager;
@@ -11,6 +12,7 @@ using OSGeo.FDO.Commands;
 using OSGeo.FDO.Commands.Feature;
 using OSGeo.FDO.Commands.SpatialContext;
 using OSGeo.FDO.Connections;
+using OSGeo.FDO.Schema;
 using OSGeo.MapGuide;
 
 namespace Autodesk.Gis.Map.Platform
@@ -142,6 +144,28 @@ namespace Autodesk.Gis.Map.Platform
                 if (properties.Count > 0 && !properties.Contains(name))
                     throw new OSGeo.FDO.Common.Exception("The property '" + name + "' was not selected.");
                 return reader.GetString(name);
+            }
+
+            /// <summary>The FDO class's data and geometric properties (an FDO Decimal is a Double here).</summary>
+            public override MgClassDefinition GetClassDefinition()
+            {
+                ClassDefinition source = reader.GetClassDefinition();
+                MgClassDefinition definition = new MgClassDefinition();
+                foreach (PropertyDefinition property in source.Properties)
+                {
+                    DataPropertyDefinition data = property as DataPropertyDefinition;
+                    if (data == null)
+                    {
+                        definition.GetProperties().Add(new MgGeometricPropertyDefinition(property.Name, ((GeometricPropertyDefinition)property).GeometryTypes));
+                        continue;
+                    }
+                    FieldInfo type = typeof(MgPropertyType).GetField(data.DataType.ToString().Substring("DataType_".Length), BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
+                    MgDataPropertyDefinition converted = new MgDataPropertyDefinition(data.Name, type != null ? (int)type.GetValue(null) : MgPropertyType.Double);
+                    definition.GetProperties().Add(converted);
+                    if (source.IdentityProperties.Contains(data.Name))
+                        definition.GetIdentityProperties().Add(converted);
+                }
+                return definition;
             }
 
             public override void Close()

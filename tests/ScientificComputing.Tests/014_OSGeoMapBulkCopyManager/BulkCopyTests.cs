@@ -219,6 +219,31 @@ namespace ScientificComputing.Tests.BulkCopyManager
         }
 
         [Fact]
+        public void LayerSourceListsOnlyTheCalculationsOfTheExtensionItShows()
+        {
+            using (BulkCopyForm form = Open())
+            {
+                PickSource(form, "Layers", "Parcels");
+                Assert.Equal(new[] { "Geometry", "ID", "NAME", "AREA" }, Node(Find<CheckBoxTreeView>(form, "sourceTreeView").Nodes, "Land", "Parcels").Nodes.Cast<TreeNode>().Select(n => n.Text));
+            }
+        }
+
+        [Fact]
+        public void LayerSourceCopyKeepsTheLayerClassTypes()
+        {
+            using (BulkCopyForm form = Open())
+            {
+                PickSource(form, "Layers", "Parcels");
+                Choose(form, "targetConnectionName", "Target");
+                Tick(form, true, "Land");
+                Assert.Equal("200 features were copied.", StartCopy(form));
+                XElement copied = TargetClass("Parcels");
+                Assert.Equal("FeatureClass Surface", copied.Name.LocalName + " " + (string)copied.Attribute("Geometry"));
+                Assert.Equal(new[] { "ID Int32 true", "NAME String ", "AREA Double " }, copied.Elements("Property").Select(p => p.Attribute("Name").Value + " " + p.Attribute("Type").Value + " " + (string)p.Attribute("Identity")));
+            }
+        }
+
+        [Fact]
         public void SurveyPointsCopyOnlyTheChosenGroup()
         {
             using (BulkCopyForm form = Open())
@@ -229,6 +254,7 @@ namespace ScientificComputing.Tests.BulkCopyManager
                 Assert.Equal("Filter: Points", Find<Label>(form, "filterInfoLabel").Text);
                 Assert.Equal("1 features were copied.", StartCopy(form));
                 Assert.Equal(new[] { "1" }, TargetClass("Points").Elements("Feature").Select(f => (string)f.Attribute("ObjectId")));
+                Assert.Equal("Int64", (string)TargetClass("Points").Element("Property").Attribute("Type"));
             }
         }
 
