@@ -13,7 +13,7 @@ namespace Examples
     /// <summary>
     /// bulk-copy &lt;drawing.xml&gt;: the bulk copy dialog (014) as the host opens it: the drawing
     /// loaded as Host.exe loads it, the dialog given its feature sources' names and open
-    /// connections and the host's help file.
+    /// connections (a source whose store does not open is left out) and the host's help file.
     /// </summary>
     public static class BulkCopyExample
     {
@@ -31,7 +31,14 @@ namespace Examples
             {
                 IConnection connection = FeatureAccessManager.GetConnectionManager().CreateConnection(source.Provider);
                 connection.ConnectionString = source.Connection;
-                connection.Open();
+                try
+                {
+                    connection.Open();
+                }
+                catch (OSGeo.FDO.Common.Exception)
+                {
+                    continue;
+                }
                 names.Add(source.Name);
                 connections.Add(connection);
             }

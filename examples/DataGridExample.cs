@@ -104,8 +104,14 @@ namespace Examples
                     if (e.KeyCode != Keys.Enter || !(view is DataViewLayer))
                         return;
                     string layer = ((DataViewLayer)view).Layer;
-                    document.Editor.SetImpliedSelection(pick.Text.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
-                        .Select(id => storage.Map.GetEntity(layer, long.Parse(id, CultureInfo.InvariantCulture))).ToArray());
+                    string[] ids = pick.Text.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    string notNumber = ids.FirstOrDefault(id => !long.TryParse(id, NumberStyles.Integer, CultureInfo.InvariantCulture, out _));
+                    if (notNumber != null)
+                    {
+                        Console.WriteLine("Pick: '" + notNumber + "' is not a number.");
+                        return;
+                    }
+                    document.Editor.SetImpliedSelection(ids.Select(id => storage.Map.GetEntity(layer, long.Parse(id, CultureInfo.InvariantCulture))).ToArray());
                 };
                 list.ColumnClick += (sender, e) =>
                 {
