@@ -15,6 +15,26 @@ namespace Autodesk.AutoCAD.Customization
         /// </summary>
         static private bool initDialog = true;
 
+        private OpenFileDialog openFileDialog;
+
+        /// <summary>
+        /// Opens the script file dialog on the value (set up by InitializeDialog when first opened)
+        /// and gives the chosen file, or the value on Cancel. Mono's base editor opens no dialog.
+        /// </summary>
+        public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            if (openFileDialog == null)
+            {
+                openFileDialog = new OpenFileDialog();
+                InitializeDialog(openFileDialog);
+            }
+            if (value is string)
+            {
+                openFileDialog.FileName = (string)value;
+            }
+            return openFileDialog.ShowDialog() == DialogResult.OK ? openFileDialog.FileName : value;
+        }
+
         protected override void InitializeDialog(OpenFileDialog openFileDialog)
         {
             openFileDialog.Filter = "SCR(*.scr)|*.SCR";

@@ -217,9 +217,17 @@ namespace OSGeo.FDO.Common.Xml
             this.file = file;
         }
 
+        /// <summary>The file's content; a file that cannot be opened throws an FDO exception with the cause.</summary>
         public Stream GetStream()
         {
-            return File.OpenRead(file);
+            try
+            {
+                return File.OpenRead(file);
+            }
+            catch (System.Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                throw new OSGeo.FDO.Common.Exception("The file '" + file + "' cannot be read: " + e.Message);
+            }
         }
     }
 

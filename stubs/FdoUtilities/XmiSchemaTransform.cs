@@ -2,7 +2,8 @@
 // model in XMI 1.x becomes FDO schemas: each package a schema, each class a class (abstract as
 // marked, a generalization its base class), each attribute a data property by its type's name
 // (Int32, String, ...) or, typed as a geometry (Geometry, Point, Curve, Surface ...), a geometric
-// property that makes its class a feature class. Each element converted or skipped is logged.
+// property that makes its class a feature class. Each element converted or skipped is logged; a
+// document that cannot be read throws an FDO exception with the cause.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,7 +37,16 @@ namespace Autodesk.Fdo.Fdo.Utilities.Schema
         {
             XDocument document;
             using (System.IO.Stream stream = xmi.GetStream())
-                document = XDocument.Load(stream);
+            {
+                try
+                {
+                    document = XDocument.Load(stream);
+                }
+                catch (System.Xml.XmlException e)
+                {
+                    throw new OSGeo.FDO.Common.Exception("The XMI document cannot be read: " + e.Message);
+                }
+            }
             Dictionary<string, XElement> ids = document.Descendants().Where(e => e.Attribute("xmi.id") != null).GroupBy(e => (string)e.Attribute("xmi.id")).ToDictionary(g => g.Key, g => g.First());
             Dictionary<XElement, ClassDefinition> classes = new Dictionary<XElement, ClassDefinition>();
             FeatureSchemaCollection schemas = new FeatureSchemaCollection(null);

@@ -155,6 +155,15 @@ namespace ScientificComputing.Tests.SchemaEditor
             Assert.Contains("Attribute Road.COST skipped: no FDO type for 'Money'", File.ReadAllText("log.txt"));
         }
 
+        [Fact]
+        public void AnXmiFileThatCannotBeReadIsAnErrorWithItsCause()
+        {
+            File.WriteAllText("truncated.xmi", "<XMI><XMI.content>");
+            DataStore store = Store();
+            Assert.StartsWith("The file 'missing.xmi' cannot be read:", Assert.Throws<ErrorException>(() => new ImportXMICommand(store).Execute(true, "missing.xmi")).Message);
+            Assert.StartsWith("The XMI document cannot be read:", Assert.Throws<ErrorException>(() => new ImportXMICommand(store).Execute(true, "truncated.xmi")).Message);
+        }
+
         private sealed class Recorder : IActionVisitor
         {
             internal readonly List<string> Visits = new List<string>();

@@ -133,7 +133,7 @@ namespace ScientificComputing.Tests.Customization
         }
 
         [Fact]
-        public void ScriptDialogStartsOnceInTheMenuFileFolder()
+        public void ScriptDialogStartsOnceInTheMenuFileFolderAndGivesTheChosenFile()
         {
             using (OpenFileDialog first = new OpenFileDialog())
             using (OpenFileDialog second = new OpenFileDialog())
@@ -144,6 +144,17 @@ namespace ScientificComputing.Tests.Customization
                 Assert.Equal(Path.GetDirectoryName(typeof(Host.HostStart).Assembly.Location), first.InitialDirectory);
                 Assert.NotEqual(first.InitialDirectory, second.InitialDirectory);
             }
+            string script = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".scr");
+            File.WriteAllText(script, "");
+            System.Threading.Thread user = Dialogs.Respond(Tuple.Create<Func<Form, bool>, Action<Form>>(f => f.Text == "Select Script File", f =>
+            {
+                Dialogs.All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = script;
+                Dialogs.Click(f, "Open");
+            }));
+            object chosen = new ScriptEditor().EditValue(null, null, "old.scr");
+            Dialogs.WaitFor(user);
+            File.Delete(script);
+            Assert.Equal(script, chosen);
         }
     }
 }
