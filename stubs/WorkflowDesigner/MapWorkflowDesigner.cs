@@ -1,19 +1,22 @@
 // Stand-in for the host's workflow designer control (Autodesk.Gis.Map.Workflow.Designer): a WPF
 // control holding a WF3 workflow view over a design surface with the workflow's root activity:
 // load and save through the workflow framework's markup helpers, a new workflow of a root type,
-// changes noted from the surface's component changes, the run status of each step, the standard
-// commands through the surface's menu command service, the framework's toolbox and filtered
-// property grid in plain windows, and the framework's designer filter on the surface. WF3 and WPF
+// changes noted from the surface's component changes, the run status of each step, a menu
+// command service (standard commands, verbs, context menu), the framework's toolbox (dropped items
+// become steps) and filtered property grid in plain windows, and the framework's designer filter
+// installed before the load. WF3 and WPF
 // do not run on Mono: this compiles against the .NET Framework reference assemblies only.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
+using System.Drawing.Design;
 using System.IO;
 using System.Windows.Forms.Integration;
 using System.Workflow.ComponentModel;
 using System.Workflow.ComponentModel.Design;
+using Autodesk.Gis.Map.Workflow.ComponentModel;
 using Autodesk.Gis.Map.Workflow.Services;
 
 namespace Autodesk.Gis.Map.Workflow.Designer
@@ -81,6 +84,8 @@ namespace Autodesk.Gis.Map.Workflow.Designer
         {
             Activity root = (Activity)Activator.CreateInstance(rootType);
             root.Name = name;
+            if (root is MapSequentialWorkflow)
+                ((MapSequentialWorkflow)root).DisplayName = name;
             Show(root);
             MarkupFileName = "";
         }
@@ -157,9 +162,6 @@ namespace Autodesk.Gis.Map.Workflow.Designer
             loader = new Loader(root);
             surface.BeginLoad(loader);
             IDesignerHost designerHost = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
-            ITypeDescriptorFilterService filter = (ITypeDescriptorFilterService)designerHost.GetService(typeof(ITypeDescriptorFilterService));
-            designerHost.RemoveService(typeof(ITypeDescriptorFilterService));
-            designerHost.AddService(typeof(ITypeDescriptorFilterService), new MapTypeDescriptorFilterService(filter));
             ((IComponentChangeService)designerHost.GetService(typeof(IComponentChangeService))).ComponentChanged += delegate { IsActivityChanged = true; };
             ISelectionService selection = (ISelectionService)designerHost.GetService(typeof(ISelectionService));
             selection.SelectionChanged += delegate
@@ -201,6 +203,65 @@ namespace Autodesk.Gis.Map.Workflow.Designer
             public override TextWriter GetFileWriter(string filePath)
             {
                 return null;
+            }
+
+            /// <summary>
+            /// Before the load: the framework's designer filter (so that the steps get its
+            /// designers), the menu commands (verbs, context menu, standard commands) and the
+            /// toolbox service that turns a dropped toolbox item into its step.
+            /// </summary>
+            protected override void Initialize()
+            {
+                base.Initialize();
+                ITypeDescriptorFilterService filter = (ITypeDescriptorFilterService)LoaderHost.GetService(typeof(ITypeDescriptorFilterService));
+                Replace(typeof(ITypeDescriptorFilterService), new MapTypeDescriptorFilterService(filter));
+                Replace(typeof(IMenuCommandService), new MenuCommands(LoaderHost));
+                Replace(typeof(IToolboxService), ActivityToolboxService.GetInstance());
+            }
+
+            private void Replace(Type service, object instance)
+            {
+                LoaderHost.RemoveService(service);
+                LoaderHost.AddService(service, instance);
+            }
+
+            /// <summary>
+            /// The surface's menu commands (the workflow view adds its standard commands, the
+            /// selection's designer gives its verbs); the context menu lists the edit commands and
+            /// the verbs at the screen point asked.
+            /// </summary>
+            private sealed class MenuCommands : MenuCommandService
+            {
+                private static readonly KeyValuePair<CommandID, string>[] editCommands =
+                {
+                    new KeyValuePair<CommandID, string>(StandardCommands.Cut, "Cut"), new KeyValuePair<CommandID, string>(StandardCommands.Copy, "Copy"),
+                    new KeyValuePair<CommandID, string>(StandardCommands.Paste, "Paste"), new KeyValuePair<CommandID, string>(StandardCommands.Delete, "Delete"),
+                };
+
+                internal MenuCommands(IServiceProvider provider)
+                    : base(provider)
+                {
+                }
+
+                public override void ShowContextMenu(CommandID menuID, int x, int y)
+                {
+                    WorkflowView view = (WorkflowView)GetService(typeof(WorkflowView));
+                    if (view == null)
+                        return;
+                    System.Windows.Forms.ContextMenuStrip menu = new System.Windows.Forms.ContextMenuStrip();
+                    foreach (KeyValuePair<CommandID, string> edit in editCommands)
+                    {
+                        MenuCommand command = FindCommand(edit.Key);
+                        if (command != null && command.Visible)
+                            menu.Items.Add(edit.Value, null, delegate { command.Invoke(); }).Enabled = command.Enabled;
+                    }
+                    foreach (DesignerVerb verb in Verbs)
+                    {
+                        if (verb.Visible)
+                            menu.Items.Add(verb.Text, null, delegate { verb.Invoke(); }).Enabled = verb.Enabled;
+                    }
+                    menu.Show(view, view.PointToClient(new System.Drawing.Point(x, y)));
+                }
             }
 
             protected override void PerformLoad(IDesignerSerializationManager serializationManager)

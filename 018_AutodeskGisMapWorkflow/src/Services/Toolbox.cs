@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.IO;
 using System.Linq;
@@ -53,8 +54,12 @@ namespace Autodesk.Gis.Map.Workflow.Services
         }
     }
 
-    /// <summary>Hands toolbox items to the workflow designer by drag and drop.</summary>
-    public class ActivityToolboxService
+    /// <summary>
+    /// Hands toolbox items to the workflow designer by drag and drop: the designer's surface asks
+    /// it for the item a dropped data object carries. The items are dragged, never selected, and
+    /// the toolbox window keeps its own lists.
+    /// </summary>
+    public class ActivityToolboxService : IToolboxService
     {
         private static ActivityToolboxService instance;
 
@@ -72,6 +77,40 @@ namespace Autodesk.Gis.Map.Workflow.Services
             data.SetData(typeof(ToolboxItem), toolboxItem);
             return data;
         }
+
+        public ToolboxItem DeserializeToolboxItem(object serializedObject)
+        {
+            System.Windows.Forms.IDataObject data = serializedObject as System.Windows.Forms.IDataObject;
+            return data != null ? data.GetData(typeof(ToolboxItem)) as ToolboxItem : null;
+        }
+
+        public ToolboxItem DeserializeToolboxItem(object serializedObject, IDesignerHost host) { return DeserializeToolboxItem(serializedObject); }
+        public bool IsToolboxItem(object serializedObject) { return DeserializeToolboxItem(serializedObject) != null; }
+        public bool IsToolboxItem(object serializedObject, IDesignerHost host) { return IsToolboxItem(serializedObject); }
+        public bool IsSupported(object serializedObject, IDesignerHost host) { return IsToolboxItem(serializedObject); }
+        public bool IsSupported(object serializedObject, System.Collections.ICollection filterAttributes) { return IsToolboxItem(serializedObject); }
+        public ToolboxItem GetSelectedToolboxItem() { return null; }
+        public ToolboxItem GetSelectedToolboxItem(IDesignerHost host) { return null; }
+        public void SetSelectedToolboxItem(ToolboxItem toolboxItem) { }
+        public void SelectedToolboxItemUsed() { }
+        public bool SetCursor() { return false; }
+        public void Refresh() { }
+        public CategoryNameCollection CategoryNames { get { return new CategoryNameCollection(new string[0]); } }
+        public string SelectedCategory { get { return null; } set { } }
+        public ToolboxItemCollection GetToolboxItems() { return new ToolboxItemCollection(new ToolboxItem[0]); }
+        public ToolboxItemCollection GetToolboxItems(IDesignerHost host) { return GetToolboxItems(); }
+        public ToolboxItemCollection GetToolboxItems(string category) { return GetToolboxItems(); }
+        public ToolboxItemCollection GetToolboxItems(string category, IDesignerHost host) { return GetToolboxItems(); }
+        public void AddToolboxItem(ToolboxItem toolboxItem) { throw new NotSupportedException(); }
+        public void AddToolboxItem(ToolboxItem toolboxItem, string category) { throw new NotSupportedException(); }
+        public void AddLinkedToolboxItem(ToolboxItem toolboxItem, IDesignerHost host) { throw new NotSupportedException(); }
+        public void AddLinkedToolboxItem(ToolboxItem toolboxItem, string category, IDesignerHost host) { throw new NotSupportedException(); }
+        public void RemoveToolboxItem(ToolboxItem toolboxItem) { throw new NotSupportedException(); }
+        public void RemoveToolboxItem(ToolboxItem toolboxItem, string category) { throw new NotSupportedException(); }
+        public void AddCreator(ToolboxItemCreatorCallback creator, string format) { throw new NotSupportedException(); }
+        public void AddCreator(ToolboxItemCreatorCallback creator, string format, IDesignerHost host) { throw new NotSupportedException(); }
+        public void RemoveCreator(string format) { throw new NotSupportedException(); }
+        public void RemoveCreator(string format, IDesignerHost host) { throw new NotSupportedException(); }
     }
 
     /// <summary>What a workflow hears of the host's commands (see AutoCADCommandService).</summary>
