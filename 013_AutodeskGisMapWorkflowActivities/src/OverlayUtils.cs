@@ -45,17 +45,27 @@ namespace Autodesk.Gis.Map.Workflow.Activities.GeoProcessingActivities
             areaUnit = feet ? AreaUnitType.square_feet : AreaUnitType.square_meters;
         }
 
+        /// <summary>The value in square units of `to`; `to` being the feature source's area unit means the source's own units.</summary>
         public static double UnitConversion(double value, AreaUnitType from, AreaUnitType to, string featureSource)
         {
+            LengthUnitType sourceLength;
+            AreaUnitType sourceArea;
+            double metersPerUnit;
+            GetSourceUnitTypeFromFeatureSource(featureSource, out sourceLength, out sourceArea, out metersPerUnit);
             double fromFactor = from == AreaUnitType.square_feet ? MetersPerFoot * MetersPerFoot : 1;
-            double toFactor = to == AreaUnitType.square_feet ? MetersPerFoot * MetersPerFoot : 1;
+            double toFactor = to == sourceArea ? metersPerUnit * metersPerUnit : to == AreaUnitType.square_feet ? MetersPerFoot * MetersPerFoot : 1;
             return value * fromFactor / toFactor;
         }
 
+        /// <summary>The value in units of `to`; `to` being the feature source's length unit means the source's own units (degrees for a geographic one).</summary>
         public static double UnitConversion(double value, LengthUnitType from, LengthUnitType to, string featureSource)
         {
+            LengthUnitType sourceLength;
+            AreaUnitType sourceArea;
+            double metersPerUnit;
+            GetSourceUnitTypeFromFeatureSource(featureSource, out sourceLength, out sourceArea, out metersPerUnit);
             double fromFactor = from == LengthUnitType.feet ? MetersPerFoot : 1;
-            double toFactor = to == LengthUnitType.feet ? MetersPerFoot : 1;
+            double toFactor = to == sourceLength ? metersPerUnit : to == LengthUnitType.feet ? MetersPerFoot : 1;
             return value * fromFactor / toFactor;
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the host's task dialogs (Autodesk.Windows.TaskDialog). The dialog definitions live
 // in XAML files that are not available here, so a dialog shows as a plain WinForms message box
 // naming the dialog and its parameters; a dialog whose buttons a caller reads shows them (by the
-// table below) and hands the pressed button's id to the caller's callback. A dialog built in code
+// table below), hands the pressed button's id to the caller's callback and gives it. A dialog built in code
 // (title, instruction, content, common buttons, icon) shows as a message box with those buttons;
 // Show gives the pressed button's id (1 OK, 2 Cancel, 4 Retry, 6 Yes, 7 No).
 using System;
@@ -81,10 +81,15 @@ namespace Autodesk.Windows
             return new TaskDialog(id, parameters);
         }
 
+        // The read-only workflow file dialogs: clear the flag, save under another name, or cancel.
+        private static readonly KeyValuePair<int, string>[] readOnlyFile = { new KeyValuePair<int, string>(1001, "Overwrite"), new KeyValuePair<int, string>(1002, "Save As"), new KeyValuePair<int, string>(2, "Cancel") };
+
         // The buttons (id, text) of the dialogs whose callers read the pressed button's id.
         private static readonly Dictionary<string, KeyValuePair<int, string>[]> buttons = new Dictionary<string, KeyValuePair<int, string>[]>
         {
             { "DataExtensionUI.ConfirmDelete", new[] { new KeyValuePair<int, string>(1001, "Delete"), new KeyValuePair<int, string>(1002, "Cancel") } },
+            { "Workflow.OverWriteReadOnlyFileSave", readOnlyFile },
+            { "Workflow.OverWriteReadOnlyFileRun", readOnlyFile },
         };
 
         public string ExpandedText { get; set; }
@@ -93,7 +98,8 @@ namespace Autodesk.Windows
 
         /// <summary>
         /// Shows the dialog; for a dialog with known buttons, the pressed button's id goes to the
-        /// callback, which keeps the dialog open by returning true.
+        /// callback, if any, which keeps the dialog open by returning true, and Show gives it
+        /// (2 when the dialog is closed otherwise).
         /// </summary>
         public int Show()
         {
@@ -106,8 +112,9 @@ namespace Autodesk.Windows
             if (!string.IsNullOrEmpty(ExpandedText))
                 text += Environment.NewLine + Environment.NewLine + ExpandedText;
             KeyValuePair<int, string>[] known;
-            if (Callback == null || !buttons.TryGetValue(id, out known))
+            if (!buttons.TryGetValue(id, out known))
                 return (int)MessageBox.Show(text, id);
+            int pressed = 2;
             using (Form form = new Form { Text = id, Width = 420, Height = 240, FormBorderStyle = FormBorderStyle.FixedDialog })
             {
                 FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 36, FlowDirection = FlowDirection.RightToLeft };
@@ -117,15 +124,17 @@ namespace Autodesk.Windows
                     int buttonId = button.Key;
                     control.Click += delegate
                     {
-                        if (!Callback(new ActiveTaskDialog(), new TaskDialogCallbackArgs { ButtonId = buttonId }, CallbackData))
+                        pressed = buttonId;
+                        if (Callback == null || !Callback(new ActiveTaskDialog(), new TaskDialogCallbackArgs { ButtonId = buttonId }, CallbackData))
                             form.Close();
                     };
                     panel.Controls.Add(control);
                 }
                 form.Controls.Add(new Label { Text = text, Dock = DockStyle.Fill });
                 form.Controls.Add(panel);
-                return (int)form.ShowDialog();
+                form.ShowDialog();
             }
+            return pressed;
         }
 
         /// <summary>The dialog's own buttons; closing it otherwise gives 2 (Cancel).</summary>

@@ -1,5 +1,5 @@
 // Stand-in for an FDO provider's connection. Whatever the provider, the data store is one plain
-// XML file named by the connection property "File":
+// XML file named by the connection property "File" (or, as SHP names it, "DefaultFileLocation"):
 //   <DataStore Username="..." Password="...">   (both attributes optional)
 // with its schemas (see DescribeSchema). Open() succeeds when the file exists and, if the store
 // names a user, the connection properties "Username" and "Password" match it; otherwise it throws
@@ -96,6 +96,13 @@ namespace OSGeo.FDO.Connections
             properties[name] = value;
         }
 
+        /// <summary>The store file: the property "File", else "DefaultFileLocation" (SHP's name for it).</summary>
+        private string FileName()
+        {
+            string file = GetProperty("File");
+            return file.Length > 0 ? file : GetProperty("DefaultFileLocation");
+        }
+
         private string GetProperty(string name)
         {
             string value;
@@ -142,7 +149,7 @@ namespace OSGeo.FDO.Connections
             XElement store = Store();
             string user = (string)store.Attribute("Username");
             if (user != null && (user != GetProperty("Username") || ((string)store.Attribute("Password") ?? "") != GetProperty("Password")))
-                throw new OSGeo.FDO.Common.Exception("The user name or password is not valid for '" + GetProperty("File") + "'.");
+                throw new OSGeo.FDO.Common.Exception("The user name or password is not valid for '" + FileName() + "'.");
             return ConnectionState.ConnectionState_Open;
         }
 
@@ -186,7 +193,7 @@ namespace OSGeo.FDO.Connections
         {
             if (transactionStore != null)
                 return transactionStore;
-            string file = GetProperty("File");
+            string file = FileName();
             if (file.Length == 0 || !File.Exists(file))
                 throw new OSGeo.FDO.Common.Exception("The data store '" + file + "' does not exist.");
             XElement store;
@@ -204,7 +211,7 @@ namespace OSGeo.FDO.Connections
         internal void Save(XElement store)
         {
             if (store != transactionStore)
-                store.Save(GetProperty("File"));
+                store.Save(FileName());
         }
 
         public void Close()

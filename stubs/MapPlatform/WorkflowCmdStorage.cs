@@ -1,7 +1,8 @@
 // Stand-in for the host ribbon wrapper's workflow settings (AcMapRibbonWrapper.WorkflowCmdStorage),
 // kept in the host's user profile (section "Workflow"): the recently used workflows, the current
 // one, the folders last used, the count of new workflows; setting the current workflow tells the
-// listeners (the designer host, the ribbon's workflow list) unless that is suppressed.
+// listeners (the designer host, the ribbon's workflow list) unless that is suppressed, the
+// designer's changes in the form the list reads.
 using System;
 using System.Collections;
 using Autodesk.AutoCAD.ApplicationServices;
@@ -98,10 +99,19 @@ namespace AcMapRibbonWrapper
             set { Write("CountOfNewWorkflows", value); }
         }
 
-        /// <summary>Makes a workflow the current one and tells the listeners why, unless that is suppressed.</summary>
+        /// <summary>
+        /// Makes a workflow the current one and tells the listeners why, unless that is suppressed.
+        /// The designer's changes reach the workflow list in the form it reads: the workflow the
+        /// designer shows (ToBeExecuted) becomes the list's current item (CloseWorkflow), one saved
+        /// before another is loaded (Edited) joins the list (OpenWorkflow).
+        /// </summary>
         public static void UpdateCurrent(object sender, string workflow, WorkflowChangedType changedType)
         {
             CurrentWorkflow = workflow;
+            if (changedType == WorkflowChangedType.ToBeExecuted)
+                changedType = WorkflowChangedType.CloseWorkflow;
+            else if (changedType == WorkflowChangedType.Edited)
+                changedType = WorkflowChangedType.OpenWorkflow;
             if (!SuppressedCurrentWorkflowChanged && CurrentWorkflowChanged != null)
                 CurrentWorkflowChanged(sender, new WorkflowChangedEventArgs(workflow, changedType));
         }

@@ -65,6 +65,16 @@ namespace ScientificComputing.Tests.WorkflowActivities
         }
 
         [Fact]
+        public void AnShpConnectionNamesItsStoreByDefaultFileLocation()
+        {
+            string store = Path.Combine(folder, "feet.xml");
+            MgResourceIdentifier id = new MgResourceIdentifier("Library://Roads.FeatureSource");
+            byte[] bytes = Util.StringToBytes(Util.CreateFeatureSourceDefinition("OSGeo.SHP", new[] { "DefaultFileLocation", store }));
+            Util.ResourceService.SetResource(id, new MgByteSource(bytes, bytes.Length).GetReader(), null);
+            Assert.True(((AcMapFeatureService)AcMapServiceFactory.GetService(AcMapServiceType.FeatureService)).TestConnection(id));
+        }
+
+        [Fact]
         public void OverlayUnitsComeFromTheSourcesCoordinateSystemAndConvert()
         {
             string store = Path.Combine(folder, "feet.xml");
@@ -81,9 +91,10 @@ namespace ScientificComputing.Tests.WorkflowActivities
             Assert.Equal(new object[] { LengthUnitType.meters, AreaUnitType.square_meters }, new object[] { length, area });
             Assert.Equal(111319.490793, metersPerUnit, 6);
 
-            Assert.Equal(3.048, OverlayUtils.UnitConversion(10, LengthUnitType.feet, LengthUnitType.meters, "Degrees"), 9);
+            // Into the source's unit: degrees for a geographic source.
+            Assert.Equal(3.048 / 111319.490793, OverlayUtils.UnitConversion(10, LengthUnitType.feet, LengthUnitType.meters, "Degrees"), 12);
             Assert.Equal(100 / 0.09290304, OverlayUtils.UnitConversion(100, AreaUnitType.square_meters, AreaUnitType.square_feet, "Degrees"), 9);
-            Assert.Equal(5, OverlayUtils.UnitConversion(5, LengthUnitType.meters, LengthUnitType.meters, "Degrees"));
+            Assert.Equal(5 / 111319.490793 / 111319.490793, OverlayUtils.UnitConversion(5, AreaUnitType.square_meters, AreaUnitType.square_meters, "Degrees"), 15);
         }
 
         [Fact]
