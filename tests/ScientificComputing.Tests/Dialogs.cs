@@ -44,7 +44,16 @@ namespace ScientificComputing.Tests
                     }
                     if (dialog == null)
                         return;
-                    dialog.Invoke((Action)(() => step.Item2(dialog)));
+                    try
+                    {
+                        dialog.Invoke((Action)(() => step.Item2(dialog)));
+                    }
+                    catch (Exception)
+                    {
+                        // A dialog the user cannot answer as expected is closed, so that the test fails instead of waiting.
+                        dialog.Invoke((Action)dialog.Close);
+                        return;
+                    }
                     Thread.Sleep(50);
                 }
             });
