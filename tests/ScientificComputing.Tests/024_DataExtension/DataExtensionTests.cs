@@ -41,7 +41,7 @@ namespace ScientificComputing.Tests.DataExtension
                 + "<RelateType>LeftOuter</RelateType><ForceOneToOne>true</ForceOneToOne><RelateProperty><FeatureClassProperty>OWNER_ID</FeatureClassProperty><AttributeClassProperty>OID</AttributeClassProperty></RelateProperty></AttributeRelate>"
                 + "</Extension><Extension><Name>Calc</Name><FeatureClass>Cadastre:Parcels</FeatureClass></Extension></FeatureSource>"
                 + "<FeatureSource Name='Owners' Provider='OSGeo.SDF' Connection='File=" + Path.Combine(folder, "owners.xml") + "'/>"
-                + "<FeatureSource Name='Offline' Provider='OSGeo.SDF' Connection='File=" + Path.Combine(folder, "missing.xml") + "'/>"
+                + "<FeatureSource Name='Offline' Provider='OSGeo.SDF' Connection='File=" + Path.Combine(folder, "missing.xml") + "'><Extension><Name>Ext</Name><FeatureClass>X:Y</FeatureClass></Extension></FeatureSource>"
                 + "<Layer Name='Parcels' Handle='2F' FeatureSource='Parcels' FeatureClass='Cadastre:Parcels'/>"
                 + "<Layer Name='LotsLayer' Handle='30' FeatureSource='Parcels' FeatureClass='Lots'/>"
                 + "<Layer Name='Gone' Handle='31' FeatureSource='Offline' FeatureClass='X:Y'/>"
@@ -87,9 +87,15 @@ namespace ScientificComputing.Tests.DataExtension
             timer.Tick += delegate
             {
                 Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !seen.Contains(f));
-                if (form == null || queue.Count == 0)
+                if (form == null)
                     return;
                 seen.Add(form);
+                if (queue.Count == 0)
+                {
+                    // A window the user did not expect is closed, so that the test fails instead of waiting.
+                    form.Close();
+                    return;
+                }
                 queue.Dequeue()(form);
             };
             timer.Start();
@@ -155,15 +161,18 @@ namespace ScientificComputing.Tests.DataExtension
         [Fact]
         public void CommandsStopWithAnErrorLineOnAnOfflineSourceOrUnknownInput()
         {
-            HostStart.Input = new StringReader("Offline\nX\nY\n31\nParcels\nCadastre\nParcels\n99\nParcels\nNope\n2F\nOffline\nX\n");
-            HostStart.RunCommand("MAPDEFINEJOIN");
-            HostStart.RunCommand("MAPDEFINECALCULATION");
-            HostStart.RunCommand("MAPMANAGECALCULATION");
-            HostStart.RunCommand("MAPAPPENDJOIN");
+            HostStart.Input = new StringReader("Offline\nX\nY\n31\nParcels\nCadastre\nParcels\n99\nParcels\nNope\n2F\nOffline\nExt\nParcels\nNoSuchExt\nNope\nLots\nOwners\n");
+            Run(() =>
+            {
+                foreach (string command in new[] { "MAPDEFINEJOIN", "MAPDEFINECALCULATION", "MAPMANAGECALCULATION", "MAPAPPENDJOIN", "MAPAPPENDJOIN", "MAPEDITJOIN" })
+                    HostStart.RunCommand(command);
+            });
             Assert.Equal("Feature source name: Schema name: Feature class name: Handle of the layer to join to: The data source is offline.\n"
                 + "Feature source name: Schema name: Feature class name: Handle of the layer to calculate for: The input data is not valid.\n"
                 + "Feature source name: Extension name: Handle of the layer whose calculations to manage: The input data is not valid.\n"
-                + "Feature source name: Extension name: The data source is offline.\n", output.ToString().Replace("\r", ""));
+                + "Feature source name: Extension name: The data source is offline.\n"
+                + "Feature source name: Extension name: The input data is not valid.\n"
+                + "Feature source name: Extension name: Join name: The input data is not valid.\n", output.ToString().Replace("\r", ""));
         }
 
         [Fact]

@@ -27,14 +27,14 @@ namespace Autodesk.Gis.Map.UI.DataExtension
             return layer != null && AcMapMap.GetCurrentMap().GetExtension(layer.FeatureSource, layer.FeatureClass) != null ? layer.FeatureClass : string.Empty;
         }
 
-        /// <summary>The source of the extension that no layer shows, as GetLayerIdHandle last found it.</summary>
+        /// <summary>The source of the existing extension that no layer shows, as GetLayerIdHandle last found it.</summary>
         private static string unshownExtensionSource;
 
         /// <summary>The handle of the first layer showing the extension, else "".</summary>
         public static string GetLayerIdHandle(string featureSourceName, string extensionName)
         {
             DrawingLayer layer = HostApplicationServices.WorkingDatabase.Layers.FirstOrDefault(l => l.FeatureSource == featureSourceName && l.FeatureClass == extensionName);
-            unshownExtensionSource = layer == null ? featureSourceName : null;
+            unshownExtensionSource = layer == null && IsExtensionValid(featureSourceName, extensionName) ? featureSourceName : null;
             return layer != null ? layer.Handle : string.Empty;
         }
 
