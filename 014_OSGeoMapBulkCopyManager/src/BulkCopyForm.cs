@@ -1651,9 +1651,10 @@ namespace OSGeo.Map.BulkCopyManager
 
             #region For connection
 
-            // The reader is cleared first so a reader from an earlier layer run is not reused when
-            // the source is now a connection.
+            // The reader and the connection are cleared first so an earlier run's source is not
+            // reused when this run's source is of the other kind.
             bulkCopy.SourceFeatureReader = null;
+            bulkCopy.SourceConnection = null;
 
             MgFeatureService featuresvc = AcMapServiceFactory.GetService(MgServiceType.FeatureService) as MgFeatureService;
             if (sourceType == BulkCopyForm.SelectedSource.Connection)

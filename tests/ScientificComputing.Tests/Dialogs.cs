@@ -43,7 +43,14 @@ namespace ScientificComputing.Tests
                             dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.IsHandleCreated && f.Visible && step.Item1(f));
                     }
                     if (dialog == null)
+                    {
+                        // A dialog the user did not expect is closed, so that the test fails instead of waiting.
+                        lock (Application.OpenForms)
+                            dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.IsHandleCreated && f.Visible && f.Modal);
+                        if (dialog != null)
+                            dialog.Invoke((Action)dialog.Close);
                         return;
+                    }
                     try
                     {
                         dialog.Invoke((Action)(() => step.Item2(dialog)));

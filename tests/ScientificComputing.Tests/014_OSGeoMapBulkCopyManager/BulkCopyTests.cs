@@ -244,6 +244,22 @@ namespace ScientificComputing.Tests.BulkCopyManager
         }
 
         [Fact]
+        public void ALayerCopyAfterAConnectionCopyReadsFromTheLayersStore()
+        {
+            using (BulkCopyForm form = Open())
+            {
+                PickSource(form, "Data Connections", "Land");
+                Choose(form, "targetConnectionName", "Target");
+                Tick(form, true, "Land", "Parcels");
+                Assert.Equal("200 features were copied.", StartCopy(form));
+                PickSource(form, "Layers", "Points");
+                Choose(form, "targetConnectionName", "Land");
+                Tick(form, true, "Survey");
+                Assert.Equal("3 features were copied.", StartCopy(form));
+            }
+        }
+
+        [Fact]
         public void SurveyPointsCopyOnlyTheChosenGroup()
         {
             using (BulkCopyForm form = Open())
