@@ -3,7 +3,8 @@
 // marked, a generalization its base class), each attribute a data property by its type's name
 // (Int32, String, ...) or, typed as a geometry (Geometry, Point, Curve, Surface ...), a geometric
 // property that makes its class a feature class. Each element converted or skipped is logged; a
-// document that cannot be read throws an FDO exception with the cause.
+// document that cannot be read, or a package, class or attribute without a name, throws an FDO
+// exception that names the cause.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,7 +53,7 @@ namespace Autodesk.Fdo.Fdo.Utilities.Schema
             FeatureSchemaCollection schemas = new FeatureSchemaCollection(null);
             foreach (XElement package in Named(document.Root, "Package"))
             {
-                FeatureSchema schema = new FeatureSchema((string)package.Attribute("name"), "");
+                FeatureSchema schema = new FeatureSchema(Name(package), "");
                 log.WriteLine("Package " + schema.Name + ": schema " + schema.Name);
                 foreach (XElement umlClass in Named(package, "Class").Where(c => c.Parent != null && c.Parent.Parent == package))
                 {
@@ -83,6 +84,17 @@ namespace Autodesk.Fdo.Fdo.Utilities.Schema
             return root.Descendants().Where(e => e.Name.LocalName == name && e.Attribute("xmi.idref") == null);
         }
 
+        /// <summary>The element's name; an element without one cannot be converted.</summary>
+        private static string Name(XElement element)
+        {
+            string name = (string)element.Attribute("name");
+            if (name == null)
+            {
+                throw new OSGeo.FDO.Common.Exception("The XMI " + element.Name.LocalName + " '" + (string)element.Attribute("xmi.id") + "' has no name and cannot be converted.");
+            }
+            return name;
+        }
+
         /// <summary>The element an attribute or a child (UML:X.end/UML:Class xmi.idref) refers to.</summary>
         private static XElement Reference(XElement element, string end, Dictionary<string, XElement> ids)
         {
@@ -94,7 +106,7 @@ namespace Autodesk.Fdo.Fdo.Utilities.Schema
 
         private static ClassDefinition Convert(XElement umlClass, Dictionary<string, XElement> ids, IoTextWriter log)
         {
-            string name = (string)umlClass.Attribute("name");
+            string name = Name(umlClass);
             List<PropertyDefinition> properties = new List<PropertyDefinition>();
             foreach (XElement attribute in umlClass.Descendants().Where(e => e.Name.LocalName == "Attribute"))
             {
@@ -104,11 +116,11 @@ namespace Autodesk.Fdo.Fdo.Utilities.Schema
                 DataType dataType;
                 if (typeName != null && geometries.TryGetValue(typeName, out geometry))
                 {
-                    properties.Add(new GeometricPropertyDefinition((string)attribute.Attribute("name"), "") { GeometryTypes = (int)geometry });
+                    properties.Add(new GeometricPropertyDefinition(Name(attribute), "") { GeometryTypes = (int)geometry });
                 }
                 else if (typeName != null && types.TryGetValue(typeName, out dataType))
                 {
-                    properties.Add(new DataPropertyDefinition((string)attribute.Attribute("name"), "") { DataType = dataType });
+                    properties.Add(new DataPropertyDefinition(Name(attribute), "") { DataType = dataType });
                 }
                 else
                 {

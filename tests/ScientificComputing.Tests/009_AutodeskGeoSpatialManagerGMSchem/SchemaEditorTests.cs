@@ -159,9 +159,12 @@ namespace ScientificComputing.Tests.SchemaEditor
         public void AnXmiFileThatCannotBeReadIsAnErrorWithItsCause()
         {
             File.WriteAllText("truncated.xmi", "<XMI><XMI.content>");
+            File.WriteAllText("noname.xmi", "<XMI xmlns:UML='org.omg.xmi.namespace.UML'><XMI.content><UML:Package name='Roads'><UML:Namespace.ownedElement><UML:Class xmi.id='c'/></UML:Namespace.ownedElement></UML:Package></XMI.content></XMI>");
             DataStore store = Store();
             Assert.StartsWith("The file 'missing.xmi' cannot be read:", Assert.Throws<ErrorException>(() => new ImportXMICommand(store).Execute(true, "missing.xmi")).Message);
             Assert.StartsWith("The XMI document cannot be read:", Assert.Throws<ErrorException>(() => new ImportXMICommand(store).Execute(true, "truncated.xmi")).Message);
+            Assert.Equal("The XMI Class 'c' has no name and cannot be converted.", Assert.Throws<ErrorException>(() => new ImportXMICommand(store).Execute(true, "noname.xmi")).Message);
+            Assert.Empty(store.Schemas);
         }
 
         private sealed class Recorder : IActionVisitor
