@@ -138,7 +138,7 @@ namespace Autodesk.Gis.Map.Shared
             // the Left boundary of the Usable space, then 
             // set the position so that it appears in the 
             // left corner of the Usable space.
-            if (bounds.X < usableSpace.Left)
+            if (newX < usableSpace.Left)
                 newX = usableSpace.Left;
 
             // Check if the position of the bottom-right 
@@ -151,7 +151,7 @@ namespace Autodesk.Gis.Map.Shared
             // the top boundary of the Usable space, then 
             // set the position so that it appears in the 
             // left-upper corner of the Usable space.
-            if (bounds.Y < usableSpace.Top)
+            if (newY < usableSpace.Top)
                 newY = usableSpace.Top;
             // The location is set before the size, using the saved size unchanged.
             form.Location = new Point(newX, newY);
