@@ -6,6 +6,8 @@ namespace Autodesk.Gis.Map.Shared.AsciiImport
 	{
 		private object[] row;
 		private int[] descriptor;
+		private static long lastNameTicks;
+		private static readonly object nameLock = new object();
 
 		/// <summary>
 		/// The descriptor maps each PropertyIdType to a column index in the row, or to -1.
@@ -57,8 +59,14 @@ namespace Autodesk.Gis.Map.Shared.AsciiImport
 				{
 					return row[descriptor[3]].ToString();
 				}
-				//Autogenerate a unique name
-				return "GP" + DateTime.Now.ToString("yyMMddHHmmssffff");
+				//Autogenerate a unique name: a name asked for within the same ten-thousandth of a second
+				//as the one before takes the next ten-thousandth, so the name keeps its format
+				lock (nameLock)
+				{
+					long ticks = DateTime.Now.Ticks;
+					lastNameTicks = Math.Max(ticks - ticks % 1000, lastNameTicks + 1000);
+					return "GP" + new DateTime(lastNameTicks).ToString("yyMMddHHmmssffff");
+				}
 			}
 		}
 

@@ -101,6 +101,8 @@ namespace ScientificComputing.Tests.Shared
             AsciiPoint point = new AsciiPoint(new object[] { 1.0, 2.0 }, new[] { 0, 1, -1, -1, -1 });
             Assert.False(point.NameSpecified);
             Assert.Matches("^GP[0-9]{16}$", point.Name);
+            // Each name is generated when read, and names read in a quick loop still differ.
+            Assert.Equal(100, Enumerable.Range(0, 100).Select(i => point.Name).Distinct().Count());
         }
     }
 }
