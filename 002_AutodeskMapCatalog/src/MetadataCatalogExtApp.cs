@@ -166,7 +166,7 @@ namespace Autodesk.Map.Catalog
                 // name and every later one stay null and still go to SelectData. For example,
                 // cancelling at the table prompt leaves the table and layer names null.
                 PromptResult result = ed.GetString(ResourceMgr.Instance.
-                    GetString("MetadataCatalogExtApp.EnterFeatureNamePrompt "));
+                    GetString("MetadataCatalogExtApp.EnterFeatureNamePrompt"));
                 if (PromptStatus.OK == result.Status)
                 {
                     featureName = result.StringResult;
