@@ -563,14 +563,14 @@ internal unsafe partial class Module1
       string predicateText = predicateUri.ToString();
       objectNode = statement.Object;
       // The object kind is read before the nodes are disposed, because only the saved text and
-      // this flag are used to rebuild the object afterwards.
+      // this flag are used to rebuild the object afterwards; a blank object node is kept and reused.
       isLiteral = (objectNode.Type == Redland.NodeType.Literal);
       if (isLiteral) {
        objectText = objectNode.Literal;
       }
       else {
        objectUri = objectNode.Uri;
-       objectText = objectUri.ToString();
+       objectText = (objectUri != null) ? objectUri.ToString() : null;
        if (objectUri != null) {
         ((IDisposable)objectUri).Dispose();
        }
@@ -581,7 +581,7 @@ internal unsafe partial class Module1
       if (predicateUri != null) {
        ((IDisposable)predicateUri).Dispose();
       }
-      if (objectNode != null) {
+      if (objectNode != null && (isLiteral || objectText != null)) {
        ((IDisposable)objectNode).Dispose();
       }
       ((IDisposable)statement).Dispose();
@@ -593,6 +593,9 @@ internal unsafe partial class Module1
        // A literal object is rebuilt with the language tag "en" and the true flag, whatever tag or
        // flags the stored literal had.
        newObject = new Redland.Node(objectText, "en", true);
+      }
+      else if (objectText == null) {
+       newObject = objectNode;
       }
       else {
        newObjectUri = new Redland.Uri(objectText);
