@@ -1751,9 +1751,9 @@ internal unsafe partial class Module1
     // Описание: increment iterator
     internal static std.TreeMap.iterator* IncrementIterator(std.TreeMap.iterator* h)
     {
-        // This steps a mutable iterator with ayj, which is the same call the decrement helper
-        // uses.
-        ayj((std.TreeMap.const_iterator*)h);
+        // This steps a mutable iterator with ayk, which is the same call the const increment
+        // helper uses.
+        ayk((std.TreeMap.const_iterator*)h);
         return h;
     }
 
