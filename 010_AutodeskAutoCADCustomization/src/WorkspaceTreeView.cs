@@ -156,6 +156,7 @@ namespace Autodesk.AutoCAD.Customization
             }
             else
             {
+                this.popOrDonebutton.Enabled = true;
                 if (showDone)
                 {
                     popOrDonebutton.Text = LocalResources.GetString("DLG_Button_Done");
