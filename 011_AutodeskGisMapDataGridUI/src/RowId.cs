@@ -39,7 +39,7 @@ namespace Autodesk.Gis.Map.DataGrid.UI
             // id through Module1, and any other id is copied as a raw value.
             if (this != idSource)
             {
-                if (m_bIsGWSId)
+                if (idSource.m_bIsGWSId)
                 {
                     global::Module1.CopyFeatureId((int)m_pFeatureId, (int)idSource.m_pFeatureId);
                 }
@@ -47,6 +47,7 @@ namespace Autodesk.Gis.Map.DataGrid.UI
                 {
                     m_pFeatureId = idSource.m_pFeatureId;
                 }
+                m_bIsGWSId = idSource.m_bIsGWSId;
             }
             return this;
         }
