@@ -131,22 +131,22 @@ namespace Autodesk.Gis.Map.Workflow.Activities
         }
 
         /// <summary>
-        /// Throws when FileName is null or empty. The match is on the ending only and is
-        /// case-sensitive: "roads.sdf" selects SDF, "ROADS.SDF" or any other ending leaves the
+        /// Throws when FileName is null or empty. The match is on the ending only and ignores
+        /// case: "roads.sdf" or "ROADS.SDF" selects SDF, any other ending leaves the
         /// current provider unchanged.
         /// </summary>
         private void _FixProviderWithFileName()
         {
             if (String.IsNullOrEmpty(this.FileName))
                 throw new ApplicationException(Res.GetString("SourceEmpty"));
-            if (FileName.EndsWith("sdf"))
+            if (FileName.EndsWith("sdf", StringComparison.OrdinalIgnoreCase))
             {
                 if (ProviderName != "OSGeo.SDF.3.4")
                 {
                     ProviderName = "OSGeo.SDF.3.4";
                 }
             }
-            else if (FileName.EndsWith("shp"))
+            else if (FileName.EndsWith("shp", StringComparison.OrdinalIgnoreCase))
             {
                 if (ProviderName != "OSGeo.SHP.3.4")
                 {
