@@ -9,6 +9,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
     /// <summary>
     /// Toolbox entry that shows the localized activity name instead of the type name.
     /// </summary>
+    [Serializable]
     public class ConnectToFDODataStoreToolboxItem : ActivityToolboxItem
     {
         public ConnectToFDODataStoreToolboxItem(Type type) : base(type)
