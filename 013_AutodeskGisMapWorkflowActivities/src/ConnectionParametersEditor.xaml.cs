@@ -74,13 +74,18 @@ namespace Autodesk.Gis.Map.Workflow.Activities
             Window parentWindow = sender as Window;
             if (parentWindow.DialogResult == null || !parentWindow.DialogResult.Value)
                 return;
-            this.activity.ConnectionParameters.Clear();
             // attachedPlugin is null when no provider selection ever produced a plugin.
-            if (null != this.attachedPlugin.ConnectionParameters)
+            List<DictionaryEntry> entries = new List<DictionaryEntry>();
+            if (null != this.attachedPlugin && null != this.attachedPlugin.ConnectionParameters)
                 foreach (DictionaryEntry element in this.attachedPlugin.ConnectionParameters)
                 {
-                    this.activity.ConnectionParameters.Add(element.Key, element.Value);
+                    entries.Add(element);
                 }
+            this.activity.ConnectionParameters.Clear();
+            foreach (DictionaryEntry element in entries)
+            {
+                this.activity.ConnectionParameters.Add(element.Key, element.Value);
+            }
         }
         
         void ConnectionParametersEditor_Loaded(object sender, RoutedEventArgs e)
