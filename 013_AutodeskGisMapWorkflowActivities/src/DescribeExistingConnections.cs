@@ -64,7 +64,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
         }
 
         /// <summary>
-        /// Both maps are rebuilt together in Evaluate, so each key in one is a value in the other.
+        /// Both maps are rebuilt together in Evaluate; a short name shared by several ids maps to the last one.
         /// </summary>
         Dictionary<string, string> dispNameToPropValue = new Dictionary<string, string>();
         Dictionary<string, string> propValueToDispName = new Dictionary<string, string>();
@@ -186,9 +186,9 @@ namespace Autodesk.Gis.Map.Workflow.Activities
                 {
                     Connections.Add(resId);
                     MgResourceIdentifier mgResId = new MgResourceIdentifier(resId);
-                    // Add throws if two feature sources in different folders share the same short
-                    // name, and the whole evaluation stops.
-                    dispNameToPropValue.Add(mgResId.Name, resId);
+                    // Two feature sources in different folders may share the same short name; the
+                    // later one then takes that name in the lookup.
+                    dispNameToPropValue[mgResId.Name] = resId;
                     propValueToDispName.Add(resId, mgResId.Name);
                 }
             }
