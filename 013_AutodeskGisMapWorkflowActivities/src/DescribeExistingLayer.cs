@@ -221,10 +221,11 @@ namespace Autodesk.Gis.Map.Workflow.Activities
 
             MgLayerBase layer = layerCollect.GetItem(this.Layer);
             FeatureClass = layer.FeatureClassName;
-            // A layer outside any group leaves Group as it was, which may be a value from an
-            // earlier run, not null.
+            // A layer outside any group sets Group to null.
             if (layer.Group != null)
                 Group = layer.Group.Name;
+            else
+                Group = null;
             Visible = layer.Visible;
             Selectable = layer.Selectable;
 
