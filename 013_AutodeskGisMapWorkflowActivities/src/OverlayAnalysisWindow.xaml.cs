@@ -201,6 +201,8 @@ namespace Autodesk.Gis.Map.Workflow.Activities
 
                         SourceLayerLabel.Text = LocalizedStrings.GetString("Source") + LocalizedStrings.GetString("WorkflowTitleDelimiter") + " " + m_overlay.SourceFeatureClass;
                         OverlayLayerLabel.Text = LocalizedStrings.GetString("Overlay") + LocalizedStrings.GetString("WorkflowTitleDelimiter") + " " + m_overlay.OverlayFeatureClass;
+
+                        SetCurrentUnitAndTolerance(m_sourceQualifiedDataName.FeatureSource);
                         break;
 
                     case QualifiedDataName.Type.Layer:
@@ -218,9 +220,9 @@ namespace Autodesk.Gis.Map.Workflow.Activities
                         SourceLayerLabel.Text = LocalizedStrings.GetString("Source") + LocalizedStrings.GetString("WorkflowTitleDelimiter") + " " + m_overlay.SourceLayer;
                         OverlayLayerLabel.Text = LocalizedStrings.GetString("Overlay") + LocalizedStrings.GetString("WorkflowTitleDelimiter") + " " + m_overlay.OverlayLayer;
 
-                        // Only the layer branch reads units from the feature source here. The
-                        // stored tolerances applied further down overwrite the length and unit
-                        // values this sets.
+                        // Units are read from the feature source here, as in the feature class
+                        // branch. The stored tolerances applied further down overwrite the length
+                        // and unit values this sets.
                         SetCurrentUnitAndTolerance(m_sourceQualifiedDataName.FeatureSource);
                         break;
                     default:
