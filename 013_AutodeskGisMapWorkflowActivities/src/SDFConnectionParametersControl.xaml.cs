@@ -106,8 +106,8 @@ namespace Autodesk.Gis.Map.Workflow.Activities
         }
 
         /// <summary>
-        /// Empty text records a null FileName. A path that does not exist records null after the
-        /// previous name is restored.
+        /// Empty text records a null FileName. A path that does not exist records the restored
+        /// previous name, or null when the box is left empty.
         /// </summary>
         private void OnFileNameTextBoxLostFocus(object sender, RoutedEventArgs e)
         {
@@ -121,6 +121,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
                         System.Windows.Forms.MessageBox.Show(String.Format(Res.GetString("FileDoesntExistText"), 
                             sdfFileNameTextBox.Text), Res.GetString("FileDoesntExistCaption"));
                         restorePreviousFileName();
+                        value = String.IsNullOrEmpty(sdfFileNameTextBox.Text) ? null : sdfFileNameTextBox.Text;
                     }
                     else
                         value = sdfFileNameTextBox.Text;
