@@ -206,7 +206,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
                 {
                     FileInfo fInfo = new FileInfo(shpFileNameTextBox.Text);
                     // Check if this is a directory...
-                    if (fInfo.Attributes == FileAttributes.Directory)
+                    if ((int)fInfo.Attributes != -1 && (fInfo.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
                     {
                         // If this is the directory then we verify that the path exists.
                         if (!Directory.Exists(shpFileNameTextBox.Text))
@@ -233,9 +233,8 @@ namespace Autodesk.Gis.Map.Workflow.Activities
                     }
                 }
 
-                // The host is told even when validation failed, and it then gets null instead of
-                // the restored text.
-                if (parentWindow != null)
+                // The host is told of a valid name, or of null when the text box is left empty.
+                if (parentWindow != null && (file_name != null || string.IsNullOrEmpty(shpFileNameTextBox.Text)))
                 {
                     PropertyInfo propInfo = ActivityHelper.GetPropertyInfo(plugin.ConnectActivity.GetType().GetProperties(), "FileName");
                     parentWindow.RecordPropertyValueChange(new PropertyEventArgs(propInfo, file_name));
