@@ -920,7 +920,7 @@ namespace Autodesk.Gis.Map.Workflow.HostService
         /// <summary>
         /// Saves to fileName after clearing any read-only flag. When the user picked Save As in the
         /// read-only prompt, that save has already run, so its result is returned without writing
-        /// fileName again. IsActivityChanged is reset even when the write fails.
+        /// fileName again. IsActivityChanged is reset only when the write succeeds.
         /// </summary>
         bool _SaveWorkflowDefinition(string fileName)
         {
@@ -947,13 +947,13 @@ namespace Autodesk.Gis.Map.Workflow.HostService
                 if (null != OnWorkflowSaved)
                     OnWorkflowSaved(this,
                                         new WorkflowDesignEventArgs(fileName, GetWorkflowTitle()));
+                workflowDesigner.IsActivityChanged = false;
             }
             else
             {
                 MessageBox.Show(LocalizedStrings.GetString("UnableSaveMarkupFile"),
                                     LocalizedStrings.GetString("ErrorSaveMarkup"));
             }
-            workflowDesigner.IsActivityChanged = false;
             return saved;
         }
 
