@@ -931,6 +931,9 @@ namespace Autodesk.Gis.Map.Survey.UI.Controls
           //NOTE: 68096: Add formats elements to ComboBox of dialog.
           if (enableFormatOption)
           {
+            infoCboFormat.SelectedIndexChanged -= new System.EventHandler(this.infoCboFormat_SelectedIndexChanged);
+            infoCboFormat.Items.Clear();
+            infoCboFormat.SelectedIndexChanged += new System.EventHandler(this.infoCboFormat_SelectedIndexChanged);
             if (formats != null && formats.Length > 0)
             {
               foreach (string format in formats)
