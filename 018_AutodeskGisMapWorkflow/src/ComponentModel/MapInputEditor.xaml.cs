@@ -143,7 +143,7 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
             this.Closed += new EventHandler(MapInputEditor_Closed);
 
             // Save all the original property values for restore
-            PropertyInfo[] parentActivityPropertyInfos = parentActivity.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public);
+            PropertyInfo[] parentActivityPropertyInfos = parentActivity != null ? parentActivity.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public) : new PropertyInfo[0];
             foreach (PropertyInfo propertyInfo in parentActivityPropertyInfos)
             {
                 // The snapshot is taken before any field exists, so it holds the values as they
@@ -236,12 +236,15 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
             {
                 IInputEditor inputEditor = parentActivity.GetInputEditor();
 
-                inputEditor.GetInputControl().UpdateLayout();
-
-                // If the custom control reports no usable width, it takes the window's width.
-                if (double.IsNaN(inputEditor.GetInputControl().ActualWidth))
+                if (inputEditor.GetInputControl() != null)
                 {
-                    inputEditor.GetInputControl().Width = this.ActualWidth;
+                    inputEditor.GetInputControl().UpdateLayout();
+
+                    // If the custom control reports no usable width, it takes the window's width.
+                    if (double.IsNaN(inputEditor.GetInputControl().ActualWidth))
+                    {
+                        inputEditor.GetInputControl().Width = this.ActualWidth;
+                    }
                 }
 
                 AddActivityInputEditor(inputEditor);
@@ -1335,6 +1338,7 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
                 // Any exception closes the dialog without setting DialogResult to true, so the
                 // Closed handler commits nothing.
                 OKState = CommitPropertyChanges();
+                ClearPropertyValues();
 
                 if (OKState)
                 {
