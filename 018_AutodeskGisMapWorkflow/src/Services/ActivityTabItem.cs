@@ -56,10 +56,10 @@ namespace Autodesk.Gis.Map.Workflow.Services
             if (e.Key == Key.Return)
             {
                 // Return moves focus into the tab's Windows Forms list and selects the first
-                // entry. SetListBox must have been called, and the list must have at least one
-                // item.
+                // entry. SetListBox must have been called; an empty list only receives focus.
                 m_listBox.Focus();
-                m_listBox.SetSelected(0, true);
+                if (m_listBox.Items.Count > 0)
+                    m_listBox.SetSelected(0, true);
                 e.Handled = true;
             }
         }
