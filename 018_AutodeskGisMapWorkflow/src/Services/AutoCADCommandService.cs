@@ -92,13 +92,6 @@ namespace Autodesk.Gis.Map.Workflow.Services
             #endregion
         }
 
-        /// <summary>
-        /// Shared by all monitors and overwritten on each Monitor call. An event raised later
-        /// carries the instance id from the most recent call, not necessarily the one that
-        /// registered it.
-        /// </summary>
-        private Guid instanceId;
-
         public event EventHandler<AutoCADCommandEventArgs> AutoCADCommandEnded;
         public event EventHandler<AutoCADCommandEventArgs> AutoCADCommandCancelled;
         public event EventHandler<AutoCADCommandEventArgs> AutoCADCommandFailed;
@@ -129,7 +122,7 @@ namespace Autodesk.Gis.Map.Workflow.Services
         /// </summary>
         public void MonitorAutoCADCommandEnded(string command, string commandToken)
         {
-            instanceId = WorkflowEnvironment.WorkflowInstanceId;
+            Guid workflowInstanceId = WorkflowEnvironment.WorkflowInstanceId;
             Document doc = Application.DocumentManager.MdiActiveDocument;
             CommandEventHandler method = (sender, e) => {
                 if (e.GlobalCommandName.ToUpper() == command.ToUpper())
@@ -144,7 +137,7 @@ namespace Autodesk.Gis.Map.Workflow.Services
                             // swallowed.
                             UnhookAnonymousDelegate(command, commandToken);
                             if (AutoCADCommandEnded != null)
-                                AutoCADCommandEnded(null, new AutoCADCommandEventArgs(instanceId, command, commandToken));
+                                AutoCADCommandEnded(null, new AutoCADCommandEventArgs(workflowInstanceId, command, commandToken));
                         }
                         catch (Exception)
                         {
@@ -160,7 +153,7 @@ namespace Autodesk.Gis.Map.Workflow.Services
         }
         public void MonitorAutoCADCommandCancelled(string command, string commandToken)
         {
-            instanceId = WorkflowEnvironment.WorkflowInstanceId;
+            Guid workflowInstanceId = WorkflowEnvironment.WorkflowInstanceId;
             Document doc = Application.DocumentManager.MdiActiveDocument;
             CommandEventHandler method = (sender, e) => {
                 if (e.GlobalCommandName.ToUpper() == command.ToUpper())
@@ -171,7 +164,7 @@ namespace Autodesk.Gis.Map.Workflow.Services
                         {
                             UnhookAnonymousDelegate(command, commandToken);
                             if (AutoCADCommandCancelled != null)
-                                AutoCADCommandCancelled(null, new AutoCADCommandEventArgs(instanceId, command, commandToken));
+                                AutoCADCommandCancelled(null, new AutoCADCommandEventArgs(workflowInstanceId, command, commandToken));
                         }
                         catch(Exception)
                         {
@@ -185,7 +178,7 @@ namespace Autodesk.Gis.Map.Workflow.Services
         }
         public void MonitorAutoCADCommandFailed(string command, string commandToken)
         {
-            instanceId = WorkflowEnvironment.WorkflowInstanceId;
+            Guid workflowInstanceId = WorkflowEnvironment.WorkflowInstanceId;
 
             Document doc = Application.DocumentManager.MdiActiveDocument;
             CommandEventHandler method = (sender, e) =>{
@@ -197,7 +190,7 @@ namespace Autodesk.Gis.Map.Workflow.Services
                         {
                             UnhookAnonymousDelegate(command, commandToken);
                             if (AutoCADCommandFailed != null)
-                                AutoCADCommandFailed(null, new AutoCADCommandEventArgs(instanceId, command, commandToken));
+                                AutoCADCommandFailed(null, new AutoCADCommandEventArgs(workflowInstanceId, command, commandToken));
                         }
                         catch(Exception)
                         {
