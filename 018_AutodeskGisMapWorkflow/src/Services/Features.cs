@@ -11,8 +11,8 @@ namespace Autodesk.Gis.Map.Workflow.Services
     public class PropUtil
     {
         /// <summary>
-        /// Maps a MapGuide property type code to a CLR type name for a DataColumn. Unlisted codes,
-        /// DateTime among them, fall back to System.Int32.
+        /// Maps a MapGuide property type code to a CLR type name for a DataColumn. DateTime maps to
+        /// System.Object; other unlisted codes fall back to System.Int32.
         /// </summary>
         public static string GetSystemType(int type)
         {
@@ -24,6 +24,8 @@ namespace Autodesk.Gis.Map.Workflow.Services
                     rVal = "System.Boolean"; break;
                 case (int)OSGeo.MapGuide.MgPropertyType.Byte:
                     rVal = "System.Byte"; break;
+                case (int)OSGeo.MapGuide.MgPropertyType.DateTime:
+                    rVal = "System.Object"; break;
                 case (int)OSGeo.MapGuide.MgPropertyType.Single:
                     rVal = "System.Single"; break;
                 case (int)OSGeo.MapGuide.MgPropertyType.Double:
@@ -134,9 +136,9 @@ namespace Autodesk.Gis.Map.Workflow.Services
                         DataColumn col = new DataColumn();
                         col.DataType = System.Type.GetType(PropUtil.GetSystemType(colDef.GetDataType()));
                         col.ColumnName = propDef.Name;
-                        // Identity columns are also marked unique, so a duplicate key value on
+                        // A sole identity column is also marked unique, so a duplicate key value on
                         // Rows.Add throws and ends the load.
-                        col.Unique = PropertyDefExists(keyProps, propDef);
+                        col.Unique = keyProps.Count == 1 && PropertyDefExists(keyProps, propDef);
                         this.Columns.Add(col);
                     }
                 }
@@ -185,9 +187,8 @@ namespace Autodesk.Gis.Map.Workflow.Services
                                     case (int)OSGeo.MapGuide.MgPropertyType.Byte:
                                         val = (p as OSGeo.MapGuide.MgByteProperty).GetValue();
                                         break;
-                                    // DateTime values are assigned here although their column was
-                                    // typed Int32 by GetSystemType, so the assignment may throw
-                                    // and end the whole load.
+                                    // DateTime values are stored as returned, in a column typed
+                                    // System.Object by GetSystemType.
                                     case (int)OSGeo.MapGuide.MgPropertyType.DateTime:
                                         val = (p as OSGeo.MapGuide.MgDateTimeProperty).GetValue();
                                         break;
