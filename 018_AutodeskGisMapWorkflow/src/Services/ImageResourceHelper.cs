@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
@@ -80,11 +81,14 @@ namespace Autodesk.Gis.Map.Workflow.Services
 			if (bitmap != null)
 			{
 				// Converts through a GDI bitmap handle. Int32Rect.Empty takes the whole bitmap.
+				IntPtr hBitmap = bitmap.GetHbitmap();
 				BitmapSource bs = Imaging.CreateBitmapSourceFromHBitmap(
-							bitmap.GetHbitmap(),
+							hBitmap,
 							IntPtr.Zero,
 							Int32Rect.Empty,
 							System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+				DeleteObject(hBitmap);
+				bitmap.Dispose();
 				image.Source = bs;
 			}
 
@@ -107,11 +111,13 @@ namespace Autodesk.Gis.Map.Workflow.Services
 				Bitmap bitmap = new Bitmap(resStream);
 				if (bitmap != null)
 				{
+					IntPtr hBitmap = bitmap.GetHbitmap();
 					BitmapSource bs = Imaging.CreateBitmapSourceFromHBitmap(
-					bitmap.GetHbitmap(),
+					hBitmap,
 					IntPtr.Zero,
 					Int32Rect.Empty,
 					System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+					DeleteObject(hBitmap);
 					image.Source = bs;
                 }
 			}
@@ -153,11 +159,13 @@ namespace Autodesk.Gis.Map.Workflow.Services
 
             if (bitmap != null)
             {
+                IntPtr hBitmap = bitmap.GetHbitmap();
                 BitmapSource bs = Imaging.CreateBitmapSourceFromHBitmap(
-                            bitmap.GetHbitmap(),
+                            hBitmap,
                             IntPtr.Zero,
                             Int32Rect.Empty,
                             System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                DeleteObject(hBitmap);
                 image = new System.Windows.Controls.Image();
                 image.Source = bs;
                 // Shown at a fixed 24x24. The left margin of -4 shifts it 4 units left and keeps
@@ -172,6 +180,10 @@ namespace Autodesk.Gis.Map.Workflow.Services
         }
 
 		#endregion Get Imaging.BitmapSource Functions
+
+		[DllImport("gdi32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		private static extern bool DeleteObject(IntPtr hObject);
 
     }
 }
