@@ -140,6 +140,7 @@ namespace Autodesk.Gis.Map.Workflow.Services
                     if (wrapper == null)
                     {
                         wrapper = new MapFilteredPropertyGridObjectWrapper(value);
+                        this.RefreshProperties();
                     }
                     if (wrapper.InternalObject != value)
                     {
