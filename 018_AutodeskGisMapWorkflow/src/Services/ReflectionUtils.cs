@@ -59,8 +59,8 @@ namespace Autodesk.Gis.Map.Workflow.Services
             }
 
             // The value is read only when propertyInfo is one of the public instance properties of
-            // the activity's runtime type. Otherwise the result is null.
-            PropertyInfo[] props = activity.GetType().GetProperties(
+            // the target object's runtime type. Otherwise the result is null.
+            PropertyInfo[] props = targetObject.GetType().GetProperties(
                 BindingFlags.Instance | BindingFlags.Public);
             foreach (PropertyInfo prop in props)
             {
