@@ -383,10 +383,16 @@ namespace Autodesk.Gis.Map.Workflow.Services.Runtime
 
         void Runtime_WorkflowCompleted(object sender, WorkflowCompletedEventArgs e)
         {
-            Runtime.WorkflowCompleted -= new EventHandler<WorkflowCompletedEventArgs>(Runtime_WorkflowCompleted);
             // Assumes the finishing instance is the one on top of the stack, which holds while
             // runs are nested and synchronous.
             string file = runningWorkflows.Peek();
+            // Handlers queued by enclosing runs also receive this event; only one of them handles
+            // it, leaving the others for the enclosing runs' own completions.
+            if (endingStatus[file])
+            {
+                return;
+            }
+            Runtime.WorkflowCompleted -= new EventHandler<WorkflowCompletedEventArgs>(Runtime_WorkflowCompleted);
             endingStatus[file] = true;
         }
         private void Runtime_WorkflowAborted(object sender, WorkflowEventArgs e)
