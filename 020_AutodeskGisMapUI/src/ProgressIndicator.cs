@@ -110,14 +110,14 @@ namespace Autodesk.Gis.Map.UI
 
             int halfHeight, halfWidth;
 
-            // Both lines here and below convert the parent's Location, which is already in parent
-            // coordinates, so the resulting screen point is offset by the parent's position twice
-            // when the parent is a top-level form.
+            // The parent's Location is in the coordinates of its own parent, or in screen
+            // coordinates when the parent is a top-level form, so it is converted through the
+            // containing control only when there is one.
             Point desktopPoint = parent.Location;
-            Point screenPoint = parent.PointToScreen(desktopPoint);
+            Point screenPoint = (null != parent.Parent) ? parent.Parent.PointToScreen(desktopPoint) : desktopPoint;
 
             Point parentLocation = parent.Location;
-            Point parentPoint = parent.PointToScreen(parentLocation);
+            Point parentPoint = (null != parent.Parent) ? parent.Parent.PointToScreen(parentLocation) : parentLocation;
 
             // Integer halves, so an odd size rounds down; a 301 by 201 parent gives 150 and 100.
             halfHeight = parent.Height / 2;
