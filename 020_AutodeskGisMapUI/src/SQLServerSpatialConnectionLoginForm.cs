@@ -324,8 +324,7 @@ namespace Autodesk.Gis.Map.UI
             set
             {
                 _bRememberPasswordEnabled = value;
-                // EnableControls does not read this flag, so changing it has no visible effect on
-                // the checkbox.
+                // EnableControls reads this flag to set the enabled state of the checkbox.
                 EnableControls();
             }
         }
@@ -416,7 +415,7 @@ namespace Autodesk.Gis.Map.UI
             textBoxUserName.Enabled = radioButtonSQLServerLogin.Checked;
 
             // Only enable Remember Password feature when required.
-            checkBoxRememberPassword.Enabled = radioButtonSQLServerLogin.Checked;
+            checkBoxRememberPassword.Enabled = radioButtonSQLServerLogin.Checked && _bRememberPasswordEnabled;
 
             return;
         }
