@@ -65,7 +65,7 @@ namespace Autodesk.Map.Ribbon
 		{
 			// When Current was set to match WSCURRENT, no command is sent, so that change does not
 			// loop back.
-			if (((RibbonItem)args.NewValue).Name != Application.GetSystemVariable("WSCURRENT").ToString())
+			if (args.NewValue != null && ((RibbonItem)args.NewValue).Name != Application.GetSystemVariable("WSCURRENT").ToString())
 			{
 				// The trailing newline submits the command.
 				string strCmd = "wscurrent " + ((RibbonItem)args.NewValue).Name + "\n";
