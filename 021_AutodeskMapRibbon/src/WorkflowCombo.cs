@@ -260,6 +260,8 @@ namespace Autodesk.Map.Ribbon
         /// </summary>
         public void Initialize()
         {
+            AcMapRibbonWrapper.WorkflowCmdStorage.CurrentWorkflowChanged -= new AcMapRibbonWrapper.OnCurrentWorkflowChanged(WorkflowCmdStorage_CurrentWorkflowChanged);
+            AcMapRibbonWrapper.WorkflowCmdStorage.CurrentWorkflowChanged += new AcMapRibbonWrapper.OnCurrentWorkflowChanged(WorkflowCmdStorage_CurrentWorkflowChanged);
             ArrayList list = WorkflowCmdStorage.MRUList;
             // Walked from the end because AddItem inserts at index 0. MRU [a, b, c] is added as c,
             // b, a and ends as [a, b, c]. Missing files are skipped.
@@ -284,6 +286,7 @@ namespace Autodesk.Map.Ribbon
         /// </summary>
         public void Uninitialize()
         {
+            AcMapRibbonWrapper.WorkflowCmdStorage.CurrentWorkflowChanged -= new AcMapRibbonWrapper.OnCurrentWorkflowChanged(WorkflowCmdStorage_CurrentWorkflowChanged);
             this.FlushToRegistry();
         }
 
