@@ -57,8 +57,8 @@ namespace Autodesk.Map.MapDebugger.Common
         }
 
         /// <summary>
-        /// Checking sets every descendant; unchecking only descends through nodes that are still
-        /// checked, because an unchecked node's subtree was already cleared.
+        /// Checking sets every descendant; unchecking descends through nodes that are still
+        /// checked or have children, because an unchecked node may still hold checked descendants.
         /// </summary>
         private void UpdataCheckedStatusChild(TreeNode node, bool bChecked)
         {
@@ -74,7 +74,7 @@ namespace Autodesk.Map.MapDebugger.Common
             {
                 foreach (TreeNode n in node.Nodes)
                 {
-                    if (n.Checked)
+                    if (n.Checked || n.Nodes.Count > 0)
                     {
                         UpdataCheckedStatusChild(n, false);
                     }
