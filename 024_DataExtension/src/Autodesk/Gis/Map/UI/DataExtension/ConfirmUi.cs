@@ -18,14 +18,14 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		/// </summary>
 		public unsafe static bool DeleteExtension(string sFeatureSourceName, string sExtensionName)
 		{
-			// Returns false with no dialog when the extension is missing, which callers read the
-			// same way as the user answering No.
+			// Returns true with no dialog when the extension is missing, so that it can be
+			// removed without confirmation.
 			if (Module1.bix(sFeatureSourceName, sExtensionName) == null)
 			{
 				// The extension does not exist in the MDF.  This check is needed because
 				// the extension will not exist if the user has defined it but has not added
 				// it to the MDF.
-				return false;
+				return true;
 			}
 
 			// Generate title and message for message box
