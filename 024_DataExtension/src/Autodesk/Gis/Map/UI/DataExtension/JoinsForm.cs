@@ -852,7 +852,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 
                 // Runs whether or not the attach and commit succeeded.
                 PostProcessNewExtension(schemaName);
-                DialogResult = DialogResult.OK;
+                DialogResult = (bSucceeded ? DialogResult.OK : DialogResult.None);
             }
             else 
             {
@@ -922,7 +922,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
                         }
                     }
 
-                    DialogResult = DialogResult.OK;
+                    DialogResult = (bSucceeded ? DialogResult.OK : DialogResult.None);
                 }
                 else
                 {
