@@ -19,10 +19,10 @@ namespace Autodesk.Gis.Map.Platform.Utils
             OvTable newTableMapping = new OvTable(oldClassDef.Name);
             OvPropertyDefinitionCollection newMappingCollection = newClassMapping.Properties;
 
-            PropertyDefinitionCollection props = oldClassDef.Properties;
-            DataPropertyDefinitionCollection idProps = oldClassDef.IdentityProperties;
+            ReadOnlyPropertyDefinitionCollection props = GetAllProperties(oldClassDef);
+            ReadOnlyDataPropertyDefinitionCollection idProps = GetAllIdentityProperties(oldClassDef);
 
-            // Only the class's own properties are copied, so base-class properties are dropped.
+            // Base-class properties are copied along with the class's own ones.
             // Association and object properties are skipped, leaving a class with only data
             // properties and the point geometry.
             for (int i = 0; i < props.Count; i++)
@@ -61,8 +61,7 @@ namespace Autodesk.Gis.Map.Platform.Utils
                         newPropertyCollection.Add(newClassProp);
 
                         // A copied property becomes an identity property only when the source
-                        // class lists it among its own identity properties; identity inherited
-                        // from a base class is not carried over.
+                        // class lists it among its own or inherited identity properties.
                         for (int j = 0; j < idProps.Count; j++)
                         {
                             DataPropertyDefinition idProp = idProps.get_RealTypeItem(j);
@@ -114,12 +113,17 @@ namespace Autodesk.Gis.Map.Platform.Utils
             newClassMapping.Table = newTableMapping;
 
             OvClassCollection classes = null;
+            string mappingSchemaName = schemaName;
+            if (String.IsNullOrEmpty(mappingSchemaName))
+            {
+                mappingSchemaName = (Schemas.Count > 0) ? Schemas.get_RealTypeItem(0).Name : defaultSchemaNameField;
+            }
             // No break, so if several mappings share the schema name, the last one wins. A mapping
             // is created only when none matches.
             for (int i = 0; i < SchemaMappings.Count; i++)
             {
                 OvPhysicalSchemaMapping schemaMapping = (OvPhysicalSchemaMapping)SchemaMappings.get_RealTypeItem(i);
-                if (schemaName.Equals(schemaMapping.Name))
+                if (mappingSchemaName.Equals(schemaMapping.Name))
                 {
                     classes = schemaMapping.Classes;
                 }
@@ -127,7 +131,7 @@ namespace Autodesk.Gis.Map.Platform.Utils
             if (classes == null)
             {
                 OvPhysicalSchemaMapping newSchemaMapping = new OvPhysicalSchemaMapping();
-                newSchemaMapping.Name = schemaName;
+                newSchemaMapping.Name = mappingSchemaName;
                 SchemaMappings.Add(newSchemaMapping);
                 classes = newSchemaMapping.Classes;
             }
@@ -135,8 +139,8 @@ namespace Autodesk.Gis.Map.Platform.Utils
 
             FeatureSchema schema = null;
             // An empty or null schema name puts the class into the first existing schema, or into
-            // a new schema with the default name. The class mapping above is still filed under the
-            // empty name.
+            // a new schema with the default name. The class mapping above is filed under that
+            // schema's name.
             if (String.IsNullOrEmpty(schemaName))
             {
                 if (Schemas.Count > 0)
