@@ -13,6 +13,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
     /// Toolbox entry whose only change from the base item is a localized display name, so the
     /// designer toolbox shows a translated label.
     /// </summary>
+    [Serializable]
     public class AddGisLayerToolboxItem : ActivityToolboxItem
     {
         public AddGisLayerToolboxItem(Type type) : base(type)

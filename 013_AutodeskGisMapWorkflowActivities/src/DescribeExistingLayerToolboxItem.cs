@@ -13,6 +13,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
     /// Toolbox entry for the existing-layer step; it only adds a localized display name on top of
     /// ActivityToolboxItem.
     /// </summary>
+    [Serializable]
     public class DescribeExistingLayerToolboxItem : ActivityToolboxItem
     {
         public DescribeExistingLayerToolboxItem(Type type)

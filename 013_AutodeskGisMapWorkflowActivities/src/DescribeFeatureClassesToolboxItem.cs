@@ -13,6 +13,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
     /// Toolbox entry that gives the feature-class step a localized display name; everything else is
     /// inherited from ActivityToolboxItem.
     /// </summary>
+    [Serializable]
     public class DescribeFeatureClassesToolboxItem : ActivityToolboxItem
     {
         public DescribeFeatureClassesToolboxItem(Type type)

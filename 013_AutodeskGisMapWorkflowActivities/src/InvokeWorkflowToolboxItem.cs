@@ -13,6 +13,7 @@ namespace Autodesk.Gis.Map.Workflow.Activities
     /// Toolbox entry for InvokeWorkflow; uses the same resource key as the activity's own display
     /// name, so both labels stay the same.
     /// </summary>
+    [Serializable]
     public class InvokeWorkflowToolboxItem : ActivityToolboxItem
     {
         public InvokeWorkflowToolboxItem(Type type) : base(type)
