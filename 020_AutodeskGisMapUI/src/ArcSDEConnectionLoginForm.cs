@@ -477,7 +477,7 @@ namespace Autodesk.Gis.Map.UI
 			this.buttonOK.Enabled = bEnabled;
 			this.textBoxPassword.Enabled = this.radioButtonArcSDELogin.Checked;
 			this.textBoxUserName.Enabled = this.radioButtonArcSDELogin.Checked;
-			this.checkBoxRememberPassword.Enabled = this.radioButtonArcSDELogin.Checked;
+			this.checkBoxRememberPassword.Enabled = this.radioButtonArcSDELogin.Checked && this._bRememberPasswordEnabled;
 		}
 		/// <summary>
 		/// Sets DialogResult.OK to close the dialog, or None (the OK button carries no
