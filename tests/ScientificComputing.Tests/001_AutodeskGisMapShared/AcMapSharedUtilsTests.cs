@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Windows.Forms;
 using Autodesk.Gis.Map.Shared;
 using Xunit;
 
@@ -14,6 +15,17 @@ namespace ScientificComputing.Tests.Shared
             Assert.Equal("{10,-5,300,200}", text);
             Assert.Equal(bounds, AcMapSharedUtils.FormBoundsFromText(text));
             Assert.Equal("", AcMapSharedUtils.FormBoundsToText(Rectangle.Empty));
+        }
+
+        [Fact]
+        public void RestoredBoundsLargerThanTheScreenKeepTheTopLeftCornerOnIt()
+        {
+            Rectangle screen = Screen.PrimaryScreen.Bounds;
+            using (Form form = new Form())
+            {
+                AcMapSharedUtils.RestoreBounds(form, new Rectangle(screen.X, screen.Y, screen.Width + 200, screen.Height + 100));
+                Assert.Equal(screen.Location, form.Location);
+            }
         }
 
         [Theory]

@@ -107,5 +107,29 @@ namespace ScientificComputing.Tests.Workflow
             Assert.Equal(new[] { "ID" }, table.PrimaryKey.Select(c => c.ColumnName));
             Assert.Equal(new object[] { 2L, "Lot 2", DBNull.Value }, table.Rows[1].ItemArray);
         }
+
+        [Fact]
+        public void FeaturesTableLoadsDatesAndRowsSharingAPartOfAKey()
+        {
+            MgClassDefinition definition = new MgClassDefinition();
+            foreach (string name in new[] { "BLOCK", "LOT" })
+            {
+                MgDataPropertyDefinition key = new MgDataPropertyDefinition(name, MgPropertyType.Int32);
+                definition.GetProperties().Add(key);
+                definition.GetIdentityProperties().Add(key);
+            }
+            definition.GetProperties().Add(new MgDataPropertyDefinition("SURVEYED", MgPropertyType.DateTime));
+            MgBatchPropertyCollection features = new MgBatchPropertyCollection();
+            foreach (int lot in new[] { 1, 2 })
+            {
+                MgPropertyCollection feature = new MgPropertyCollection();
+                feature.Add(new MgInt32Property("BLOCK", 7));
+                feature.Add(new MgInt32Property("LOT", lot));
+                feature.Add(new MgDateTimeProperty("SURVEYED", new DateTime(2020, 5, lot)));
+                features.Add(feature);
+            }
+            Features table = new Features(definition, features, null);
+            Assert.Equal(new object[] { 7, 2, new DateTime(2020, 5, 2) }, table.Rows[1].ItemArray);
+        }
     }
 }

@@ -210,6 +210,21 @@ namespace ScientificComputing.Tests.MapUI
         }
 
         [Fact]
+        public void TurningRememberPasswordOffDisablesItsBoxInTheDatabaseLogins()
+        {
+            using (SQLServerSpatialConnectionLoginForm sql = new SQLServerSpatialConnectionLoginForm("sql", "admin", "", false, false))
+            using (ArcSDEConnectionLoginForm sde = new ArcSDEConnectionLoginForm("sde", "admin", "", false, false, true))
+            {
+                foreach (Form form in new Form[] { sql, sde })
+                {
+                    form.GetType().GetProperty("RememberPasswordEnabled").SetValue(form, false);
+                    CheckBox remember = (CheckBox)form.GetType().GetField("checkBoxRememberPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    Assert.False(remember.Enabled);
+                }
+            }
+        }
+
+        [Fact]
         public void SqlServerLoginValidatesDatabaseAndWindowsCredentials()
         {
             using (RecordingSqlValidator validator = new RecordingSqlValidator(Properties(store)))

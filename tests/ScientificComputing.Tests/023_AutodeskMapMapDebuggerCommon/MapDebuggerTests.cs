@@ -118,6 +118,21 @@ namespace ScientificComputing.Tests.MapDebugger
         }
 
         [Fact]
+        public void UncheckingANodeReachesCheckedNodesBelowAnUncheckedChild()
+        {
+            DebuggerTree tree = new DebuggerTree();
+            DebuggerTreeNode leaf = Node("leaf"), parent = Node("parent", Node("a"), Node("c", leaf));
+            tree.Root = Node("root", parent, Node("other"));
+            tree.Tree.CheckBoxes = true;
+            UserChecks(tree.Tree, tree.Root, true);
+            UserChecks(tree.Tree, parent, false);
+            UserChecks(tree.Tree, leaf, true);
+            Assert.True(tree.Root.Checked && !parent.Checked);
+            UserChecks(tree.Tree, tree.Root, false);
+            Assert.False(leaf.Checked);
+        }
+
+        [Fact]
         public void EventLogListsNewestFirstClearsAndExports()
         {
             EventLogger logger = EventLogger.GetLogger();

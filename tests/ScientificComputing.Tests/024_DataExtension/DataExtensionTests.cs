@@ -288,6 +288,12 @@ namespace ScientificComputing.Tests.DataExtension
         }
 
         [Fact]
+        public void AnExtensionNotYetInTheDrawingIsRemovedWithoutAsking()
+        {
+            Assert.True(ConfirmUi.DeleteExtension("Parcels", "Nope"));
+        }
+
+        [Fact]
         public void HumanReadableEnumerationJoinsTwoAndMoreItemsDifferently()
         {
             Assert.Equal("", ConfirmUi.HumanReadableEnumeration(new string[0]));

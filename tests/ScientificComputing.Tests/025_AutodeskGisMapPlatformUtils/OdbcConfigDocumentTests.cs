@@ -61,16 +61,25 @@ namespace ScientificComputing.Tests.PlatformUtils
             OvClassDefinition b = ((OvPhysicalSchemaMapping)document.SchemaMappings.get_RealTypeItem(0)).Classes.get_RealTypeItem(1);
             Assert.Null(b.Properties.OfType<OvGeometricPropertyDefinition>().Single().ZColumnName);
             Assert.False(((FeatureClass)document.Schemas.get_RealTypeItem(0).Classes.get_RealTypeItem(1)).GeometryProperty.HasElevation);
+
+            // A class given no schema goes into the first schema, and its mapping beside the others.
+            document.AddOverrideInfo(null, Table("C", "X", "Y"), "LL84", "X", "Y", null);
+            Assert.Equal(3, document.Schemas.get_RealTypeItem(0).Classes.Count);
+            Assert.Equal(1, document.SchemaMappings.Count);
+            Assert.Equal(3, ((OvPhysicalSchemaMapping)document.SchemaMappings.get_RealTypeItem(0)).Classes.Count);
         }
 
         [Fact]
         public void ColumnsInheritedFromTheBaseClassAreAccepted()
         {
             Class table = Table("Child", "NAME");
-            table.BaseClass = Table("Parent", "X", "Y");
+            table.BaseClass = Table("Parent", "ID", "X", "Y");
             OdbcConfigDocument document = new OdbcConfigDocument();
             document.AddOverrideInfo("S", table, "LL84", "X", "Y", null);
             Assert.Equal(1, document.Schemas.get_RealTypeItem(0).Classes.Count);
+            FeatureClass child = (FeatureClass)document.Schemas.get_RealTypeItem(0).Classes.get_RealTypeItem(0);
+            Assert.Equal(new[] { "ID", "NAME", "Geometry" }, child.Properties.Select(p => p.Name));
+            Assert.Equal(new[] { "ID" }, child.IdentityProperties.Select(p => p.Name));
         }
 
         [Fact]
