@@ -19,13 +19,13 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>The extension of that name on the feature source, or null.</summary>
-    internal static Extension* bix(string featureSource, string extension)
+    internal static Extension* FindExtension(string featureSource, string extension)
     {
         return (Extension*)MdfModel.ToNative(AcMapMap.GetCurrentMap().GetExtension(featureSource, extension));
     }
 
     /// <summary>Deletes the extension from the feature source.</summary>
-    internal static bool biy(string featureSource, string extension)
+    internal static bool DeleteExtension(string featureSource, string extension)
     {
         XElement element = AcMapMap.GetCurrentMap().GetExtension(featureSource, extension);
         if (element == null)
@@ -37,7 +37,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Deletes a join of the extension.</summary>
-    internal static bool biz(Extension* extension, string join)
+    internal static bool DeleteJoin(Extension* extension, string join)
     {
         XElement relate = Element(extension).Elements("AttributeRelate").FirstOrDefault(r => (string)r.Element("Name") == join);
         if (relate == null)
@@ -47,7 +47,7 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Renames an extension; false when it does not exist or the new name is taken.</summary>
-    internal static bool bje(string featureSource, string oldName, string newName)
+    internal static bool RenameExtension(string featureSource, string oldName, string newName)
     {
         XElement element = AcMapMap.GetCurrentMap().GetExtension(featureSource, oldName);
         if (element == null || AcMapMap.GetCurrentMap().GetExtension(featureSource, newName) != null)
@@ -59,60 +59,60 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Tells the feature source's users that its calculations changed.</summary>
-    internal static void bjl(string featureSource)
+    internal static void NotifyCalculationsChanged(string featureSource)
     {
         AcMapMap.GetCurrentMap().SchemaModified(featureSource);
     }
 
     /// <summary>Removes a calculated property of the extension.</summary>
-    internal static void bkl(Extension* extension, string name)
+    internal static void RemoveCalculatedProperty(Extension* extension, string name)
     {
         MdfModel.AcMapExtensionClassDeleteProperty(extension, name);
     }
 
-    internal static char* brp(Extension* extension)
+    internal static char* GetExtensionName(Extension* extension)
     {
         return Chars((string)Element(extension).Element("Name"));
     }
 
-    internal static char* bsm(char* text)
+    internal static char* GetStringChars(char* text)
     {
         return text;
     }
 
-    internal static CalculatedPropertyCollection* bsh(Extension* extension)
+    internal static CalculatedPropertyCollection* GetCalculatedProperties(Extension* extension)
     {
         return MdfModel.AcMapExtensionClassGetCalculatedProperties(extension);
     }
 
-    internal static int brb(CalculatedPropertyCollection* properties)
+    internal static int GetCalculatedPropertyCount(CalculatedPropertyCollection* properties)
     {
         return MdfModel.AcMapCalculatedPropertiesGetCount(properties);
     }
 
-    internal static CalculatedProperty* brc(CalculatedPropertyCollection* properties, int index)
+    internal static CalculatedProperty* GetCalculatedProperty(CalculatedPropertyCollection* properties, int index)
     {
         return MdfModel.AcMapCalculatedPropertiesGetItem(properties, index);
     }
 
     /// <summary>The calculated property's name.</summary>
-    internal static char* bsf(CalculatedProperty* property)
+    internal static char* GetCalculatedPropertyName(CalculatedProperty* property)
     {
         return Chars((string)Element(property).Element("Name"));
     }
 
     /// <summary>The calculated property's expression.</summary>
-    internal static char* bsg(CalculatedProperty* property)
+    internal static char* GetCalculatedPropertyExpression(CalculatedProperty* property)
     {
         return Chars((string)Element(property).Element("Expression"));
     }
 
-    internal static AttributeRelateCollection* bro(Extension* extension)
+    internal static AttributeRelateCollection* GetJoins(Extension* extension)
     {
         return (AttributeRelateCollection*)extension;
     }
 
-    internal static int bra(AttributeRelateCollection* joins)
+    internal static int GetJoinCount(AttributeRelateCollection* joins)
     {
         return Element(joins).Elements("AttributeRelate").Count();
     }

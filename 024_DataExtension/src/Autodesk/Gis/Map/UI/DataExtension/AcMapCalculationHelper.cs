@@ -14,7 +14,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		/// </summary>
 		public unsafe static bool GetCalculatedPropertiesAsCollection( string featureSourceName, string extensionName, global::FdoIdentifierCollection** pCalcProps )
 		{
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			bool ret = false;
 			
 			if (extension != null)
@@ -32,13 +32,13 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 
 			// The lookup result goes on without a null check here; the pointer overload receives
 			// whatever was found.
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			ret = AddCalculatedProperty( featureSourceName, extension );
 			// The calculation update is fired only after a successful add, so a cancelled or
 			// failed add leaves the feature source untouched.
 			if (ret)
 			{
-				Module1.bjl(featureSourceName);
+				Module1.NotifyCalculationsChanged(featureSourceName);
 			}
 
 			return ret;
@@ -51,7 +51,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		public unsafe static bool RemoveExtensionIfIsTheCase( string featureSourceName, string extensionName )
 		{
 			bool	ret = false;
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			if (extension != null)
 			{
 				ret = RemoveExtensionIfIsTheCase( featureSourceName, extension );
@@ -68,16 +68,16 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 			int		i;
 			string	value;
 			string	propName;
-			string	extName = new string(Module1.bsm(Module1.brp(extension)));
+			string	extName = new string(Module1.GetStringChars(Module1.GetExtensionName(extension)));
 
-			MdfModel.CalculatedPropertyCollection* pCalcColl = Module1.bsh(extension);
+			MdfModel.CalculatedPropertyCollection* pCalcColl = Module1.GetCalculatedProperties(extension);
 
 			// loop while the next property is not a calculared on an actual property
-			for( i=0; i< Module1.brb(pCalcColl); i++)
+			for( i=0; i< Module1.GetCalculatedPropertyCount(pCalcColl); i++)
 			{
-				MdfModel.CalculatedProperty* pCalcProperty = Module1.brc(pCalcColl, i);
-				propName = new string(Module1.bsm(Module1.bsf(pCalcProperty)));
-				value = new string(Module1.bsm(Module1.bsg(pCalcProperty)));		
+				MdfModel.CalculatedProperty* pCalcProperty = Module1.GetCalculatedProperty(pCalcColl, i);
+				propName = new string(Module1.GetStringChars(Module1.GetCalculatedPropertyName(pCalcProperty)));
+				value = new string(Module1.GetStringChars(Module1.GetCalculatedPropertyExpression(pCalcProperty)));		
 
 				// An entry whose expression is empty or equal to its own name counts as a plain
 				// property, not a calculation, so only an entry with a different, non-empty
@@ -89,7 +89,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 			}
 
 			// The extension has no join and no (Calculated)properties
-			if (Module1.bra(Module1.bro(extension)) != 0)
+			if (Module1.GetJoinCount(Module1.GetJoins(extension)) != 0)
 			{
 				return false;
 			}
@@ -107,11 +107,11 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		{
 			bool			ret;
 
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			ret = AddCalculatedSurveyProperties( featureSourceName, extension );
 			if (ret)
 			{
-				Module1.bjl(featureSourceName);
+				Module1.NotifyCalculationsChanged(featureSourceName);
 			}
 
 			return ret;
@@ -124,7 +124,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 			Hashtable otherCalcProperties;
 			Hashtable originalProperties;
 
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 
 			if (extension != null)
 			{
@@ -170,7 +170,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 					}
 
 					string title	= Resource.String("ConfirmUi.DeleteCalculation.Title");
-					string origName = new string(Module1.bsm(Module1.brp(extension)));
+					string origName = new string(Module1.GetStringChars(Module1.GetExtensionName(extension)));
 
 					// Button2 is the default, so pressing Enter answers No and leaves the
 					// properties in place.
@@ -187,14 +187,14 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 				while (myEnumerator.MoveNext() )
 				{
 					string nameOrig = (string)myEnumerator.Current;
-					Module1.bkl(extension, nameOrig);
+					Module1.RemoveCalculatedProperty(extension, nameOrig);
 				}
 				// When the extension itself was deleted no update is fired, because there is
 				// nothing left to recalculate.
 				if (!RemoveExtensionIfIsTheCase(featureSourceName, extension))
 				{
 					// if the extension wasn't deleted must fire a calculation update
-					Module1.bjl(featureSourceName);
+					Module1.NotifyCalculationsChanged(featureSourceName);
 				}
 				ret = true;
 			}
@@ -205,7 +205,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		{
 			bool			ret = false;
 
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 
 			if (extension != null)
 			{
@@ -213,7 +213,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 
 				if (ret)
 				{
-					Module1.bjl(featureSourceName);
+					Module1.NotifyCalculationsChanged(featureSourceName);
 				}
 			}
 			return ret;
@@ -226,17 +226,17 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 			string value;
 			string origValue;
 
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			if (extension != null )
 			{
-				MdfModel.CalculatedPropertyCollection* pCalcColl = Module1.bsh(extension);
+				MdfModel.CalculatedPropertyCollection* pCalcColl = Module1.GetCalculatedProperties(extension);
 
-				for (i=0;i<Module1.brb(pCalcColl);i++) 
+				for (i=0;i<Module1.GetCalculatedPropertyCount(pCalcColl);i++) 
 				{
 					// loop while the next property is not a calculared on an actual property
-					MdfModel.CalculatedProperty* calcProperty = Module1.brc(pCalcColl, i);
-					origValue = new string(Module1.bsm(Module1.bsf(calcProperty)));
-					value = new string(Module1.bsm(Module1.bsg(calcProperty)));		
+					MdfModel.CalculatedProperty* calcProperty = Module1.GetCalculatedProperty(pCalcColl, i);
+					origValue = new string(Module1.GetStringChars(Module1.GetCalculatedPropertyName(calcProperty)));
+					value = new string(Module1.GetStringChars(Module1.GetCalculatedPropertyExpression(calcProperty)));		
 				
 					// Same rule as in RemoveExtensionIfIsTheCase: a plain property that shares the
 					// name is not reported as calculated.
@@ -257,9 +257,9 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		{
 			bool			ret = false;
 
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			if ((extension != null) 
-				&& (Module1.bra(Module1.bro(extension)) != 0))
+				&& (Module1.GetJoinCount(Module1.GetJoins(extension)) != 0))
 			{
 				ret = true;
 			} 
@@ -270,10 +270,10 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		{
 			bool			ret = false;
 
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			// Unlike IsCalculatedProperty, this counts every entry, including plain ones whose
 			// expression is empty or equal to their own name.
-			if ((extension != null) && Module1.brb(Module1.bsh(extension)) != 0)
+			if ((extension != null) && Module1.GetCalculatedPropertyCount(Module1.GetCalculatedProperties(extension)) != 0)
 			{
 					ret = true;
 			}
@@ -288,20 +288,20 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 			string origValue;
 			ArrayList			propsToDelete;
 
-			Extension* extension = Module1.bix(featureSourceName, extensionName);
+			Extension* extension = Module1.FindExtension(featureSourceName, extensionName);
 			if (extension != null) 
 			{
 				propsToDelete = new ArrayList();
-				MdfModel.CalculatedPropertyCollection* calcPropColl = Module1.bsh(extension);
+				MdfModel.CalculatedPropertyCollection* calcPropColl = Module1.GetCalculatedProperties(extension);
 
 				// Names are gathered first and removed after the loop, so removing entries cannot
 				// shift the indexes that are still being read.
-				for(i=0; i< Module1.brb(calcPropColl); i++)
+				for(i=0; i< Module1.GetCalculatedPropertyCount(calcPropColl); i++)
 				{
 					// loop while the next property is not a calculared on an actual property
-					MdfModel.CalculatedProperty* calcProperty = Module1.brc(calcPropColl, i);
-					origValue = new string(Module1.bsm(Module1.bsf(calcProperty)));
-					value = new string(Module1.bsm(Module1.bsg(calcProperty)));		
+					MdfModel.CalculatedProperty* calcProperty = Module1.GetCalculatedProperty(calcPropColl, i);
+					origValue = new string(Module1.GetStringChars(Module1.GetCalculatedPropertyName(calcProperty)));
+					value = new string(Module1.GetStringChars(Module1.GetCalculatedPropertyExpression(calcProperty)));		
 				
 					if( value != null && value.Length > 0 && value != origValue )
 					{
@@ -319,7 +319,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 					while( myEnum.MoveNext() )
 					{
 						string propName = (string)myEnum.Current;
-						Module1.bkl(extension, propName);
+						Module1.RemoveCalculatedProperty(extension, propName);
 					}
 				}
 			}

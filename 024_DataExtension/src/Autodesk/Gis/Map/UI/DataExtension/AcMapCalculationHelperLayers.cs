@@ -57,7 +57,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 
         public static unsafe bool IsExtensionValid(string featureSourceName, string extensionName)
         {
-            return Module1.bix(featureSourceName, extensionName) != null;
+            return Module1.FindExtension(featureSourceName, extensionName) != null;
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
                 return false;
             }
             Layer(layerHandle).FeatureClass = extensionName;
-            Module1.bjl(featureSourceName);
+            Module1.NotifyCalculationsChanged(featureSourceName);
             return true;
         }
 

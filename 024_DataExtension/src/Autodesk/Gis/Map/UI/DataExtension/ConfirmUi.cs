@@ -20,7 +20,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 		{
 			// Returns true with no dialog when the extension is missing, so that it can be
 			// removed without confirmation.
-			if (Module1.bix(sFeatureSourceName, sExtensionName) == null)
+			if (Module1.FindExtension(sFeatureSourceName, sExtensionName) == null)
 			{
 				// The extension does not exist in the MDF.  This check is needed because
 				// the extension will not exist if the user has defined it but has not added

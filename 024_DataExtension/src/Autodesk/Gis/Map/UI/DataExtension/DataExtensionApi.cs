@@ -31,7 +31,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 				throw new ArgumentException("DataExtensionApi::GetExtension - Null or Empty", "sExtensionName");
 			}
 
-			return Module1.bix(sFeatureSourceName, sExtensionName);
+			return Module1.FindExtension(sFeatureSourceName, sExtensionName);
 		}
 
 		/// <summary>
@@ -63,7 +63,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 				{
 					// A false result from the native delete becomes an exception, so this method
 					// never fails silently.
-					if (!Module1.biy(sFeatSrcName.op_Implicit(), sExtName.op_Implicit()))
+					if (!Module1.DeleteExtension(sFeatSrcName.op_Implicit(), sExtName.op_Implicit()))
 					{
 						throw new InvalidOperationException("DataExtensionApi::DeleteExtension - Internal Operation failed.");
 					}
@@ -91,7 +91,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 				throw new ArgumentException("DataExtensionApi::DeleteExtensionJoin - Null or Empty", "sJoinName");
 			}
 
-			if (!Module1.biz(pExtension, sJoinName))
+			if (!Module1.DeleteJoin(pExtension, sJoinName))
 			{
 				throw new InvalidOperationException("DataExtensionApi::DeleteExtensionJoin - Internal Operation failed.");
 			}
@@ -127,7 +127,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 					throw new ArgumentException("DataExtensionApi::DeleteExtensionJoins - Null or Empty", "saJoinName[i]");
 				}
 
-				if (!Module1.biz(pExtension, sJoinName))
+				if (!Module1.DeleteJoin(pExtension, sJoinName))
 				{
 					throw new InvalidOperationException("DataExtensionApi::DeleteExtensionJoins - Internal Operation failed.");
 				}
@@ -171,7 +171,7 @@ namespace Autodesk.Gis.Map.UI.DataExtension
 					{
 						// The rename fails, and throws, when the new name is already used by
 						// another extension.
-						if (!Module1.bje(l_sFSName.op_Implicit(), l_sOldName.op_Implicit(), l_sNewName.op_Implicit()))
+						if (!Module1.RenameExtension(l_sFSName.op_Implicit(), l_sOldName.op_Implicit(), l_sNewName.op_Implicit()))
 						{
 							throw new InvalidOperationException("DataExtensionApi::RenameExtension - Internal Operation failed.");
 						}
