@@ -45,19 +45,19 @@ internal unsafe partial class Module1
     internal static extern int InvalidateRect(HWND__* hwnd, void* rect, int erase);
 
     /// <summary>Whether the coordinate system is empty.</summary>
-    internal static bool cgx(GWSCoordinateSystem* coordinateSystem)
+    internal static bool IsCoordinateSystemEmpty(GWSCoordinateSystem* coordinateSystem)
     {
         return coordinateSystem->IsEmpty();
     }
 
     /// <summary>The coordinate system's text.</summary>
-    internal static char* cgw(GWSCoordinateSystem* coordinateSystem)
+    internal static char* GetCoordinateSystemText(GWSCoordinateSystem* coordinateSystem)
     {
         return (char*)Marshal.StringToHGlobalUni(coordinateSystem->Text());
     }
 
     /// <summary>The qualified name's feature source.</summary>
-    internal static char* che(GWSQualifiedName* name)
+    internal static char* GetFeatureSourceName(GWSQualifiedName* name)
     {
         return (char*)Marshal.StringToHGlobalUni(name->FeatureSource());
     }
@@ -73,18 +73,18 @@ internal unsafe partial class Module1
     }
 
     /// <summary>Constructs an empty name vector in place.</summary>
-    internal static std.NameVector* axz(std.NameVector* vector)
+    internal static std.NameVector* ConstructNameVector(std.NameVector* vector)
     {
         vector->handle = GCHandle.ToIntPtr(GCHandle.Alloc(new List<IntPtr>()));
         return vector;
     }
 
-    internal static void ayf(std.NameVector* vector)
+    internal static void ClearNameVector(std.NameVector* vector)
     {
         vector->Names.Clear();
     }
 
-    internal static void aye(std.NameVector* vector, GWSCoordinateSystem* name)
+    internal static void AddToNameVector(std.NameVector* vector, GWSCoordinateSystem* name)
     {
         vector->Names.Add((IntPtr)name);
     }

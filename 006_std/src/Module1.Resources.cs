@@ -5,16 +5,16 @@ using System.Runtime.InteropServices;
 internal static unsafe partial class Module1
 {
     /// <summary>The resource manager of that id (0: the default one).</summary>
-    internal static ResourceManagement.ResourceManager* bad(int id)
+    internal static ResourceManagement.ResourceManager* GetResourceManager(int id)
     {
         return ResourceManagement.ResourceManager.GetInstance();
     }
 
     // The metadata type names, kept as native strings: Name, IsURL, Description, Stream.
-    internal static readonly char* agz = (char*)Marshal.StringToHGlobalUni("Name");
-    internal static readonly char* agy = (char*)Marshal.StringToHGlobalUni("IsURL");
-    internal static readonly char* agx = (char*)Marshal.StringToHGlobalUni("Description");
-    internal static readonly char* agw = (char*)Marshal.StringToHGlobalUni("Stream");
+    internal static readonly char* MetaDataName = (char*)Marshal.StringToHGlobalUni("Name");
+    internal static readonly char* MetaDataIsUrl = (char*)Marshal.StringToHGlobalUni("IsURL");
+    internal static readonly char* MetaDataDescription = (char*)Marshal.StringToHGlobalUni("Description");
+    internal static readonly char* MetaDataStream = (char*)Marshal.StringToHGlobalUni("Stream");
 }
 
 namespace std

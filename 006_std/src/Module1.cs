@@ -1336,7 +1336,7 @@ internal unsafe partial class Module1
     internal static ResourceManager* GetRM(char* wchRMFactoryId)
     {
         // The factory id is passed to bad unchanged, with no null check.
-        return bad(wchRMFactoryId);
+        return GetResourceManager(wchRMFactoryId);
     }
 
     //

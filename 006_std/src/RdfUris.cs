@@ -24,16 +24,16 @@ internal sealed class RdfUris
 		switch ((int)metaDataType - 2)
 		{
 		case 0:
-			stringBuilder.Append(new string(Module1.agz));
+			stringBuilder.Append(new string(Module1.MetaDataName));
 			break;
 		case 1:
-			stringBuilder.Append(new string(Module1.agy));
+			stringBuilder.Append(new string(Module1.MetaDataIsUrl));
 			break;
 		case 2:
-			stringBuilder.Append(new string(Module1.agx));
+			stringBuilder.Append(new string(Module1.MetaDataDescription));
 			break;
 		case 3:
-			stringBuilder.Append(new string(Module1.agw));
+			stringBuilder.Append(new string(Module1.MetaDataStream));
 			break;
 		}
 		return stringBuilder.ToString();

@@ -55,7 +55,7 @@ internal static unsafe partial class Module1
     private static IntPtr helpFile;
 
     /// <summary>The host's help file as a kept ANSI string.</summary>
-    internal static sbyte* egl()
+    internal static sbyte* GetHelpFile()
     {
         if (helpFile == IntPtr.Zero)
             helpFile = Marshal.StringToHGlobalAnsi(Autodesk.Gis.Map.AcMapUtil.GetContextHelpFile());

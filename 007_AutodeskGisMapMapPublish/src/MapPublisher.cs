@@ -523,7 +523,7 @@ namespace Autodesk.Gis.Map.MapPublish
         // get help file path
         public static unsafe string GetHelpFilePath()
         {
-            return new string( Module1.egl() );
+            return new string( Module1.GetHelpFile() );
         }
     }
     // class FolderInfoComparer

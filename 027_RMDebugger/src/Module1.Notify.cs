@@ -22,7 +22,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 24))).Checked)
 		{
-			bmp(A_0, "OnResourceAdded", A_1);
+			ReportEvent(A_0, "OnResourceAdded", A_1);
 		}
 		// The resource view is refreshed after every addition whether or not the node is checked,
 		// so the tree stays current even when reporting is switched off. The same holds for
@@ -34,7 +34,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 28))).Checked)
 		{
-			bmp(A_0, "OnLoadedResourceToBeAdded", A_1);
+			ReportEvent(A_0, "OnLoadedResourceToBeAdded", A_1);
 		}
 	}
 
@@ -42,7 +42,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 72))).Checked)
 		{
-			bmp(A_0, "OnLayerFileToBeSaved", A_1);
+			ReportEvent(A_0, "OnLayerFileToBeSaved", A_1);
 		}
 	}
 
@@ -50,7 +50,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 76))).Checked)
 		{
-			bmp(A_0, "OnLayerFileSavingCancelled", A_1);
+			ReportEvent(A_0, "OnLayerFileSavingCancelled", A_1);
 		}
 	}
 
@@ -58,7 +58,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 80))).Checked)
 		{
-			bmp(A_0, "OnLayerFileSaved", A_1);
+			ReportEvent(A_0, "OnLayerFileSaved", A_1);
 		}
 	}
 
@@ -66,7 +66,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 32))).Checked)
 		{
-			bmp(A_0, "OnResourceToBeAdded", A_1);
+			ReportEvent(A_0, "OnResourceToBeAdded", A_1);
 		}
 	}
 
@@ -74,7 +74,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 36))).Checked)
 		{
-			bmp(A_0, "OnResourceAdditionCancelled", A_1);
+			ReportEvent(A_0, "OnResourceAdditionCancelled", A_1);
 		}
 	}
 
@@ -82,7 +82,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 40))).Checked)
 		{
-			bmp(A_0, "OnResourceToBeUpdated", A_1);
+			ReportEvent(A_0, "OnResourceToBeUpdated", A_1);
 		}
 	}
 
@@ -90,7 +90,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 44))).Checked)
 		{
-			bmp(A_0, "OnResourceUpdateCancelled", A_1);
+			ReportEvent(A_0, "OnResourceUpdateCancelled", A_1);
 		}
 	}
 
@@ -98,7 +98,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 48))).Checked)
 		{
-			bmp(A_0, "OnResourceUpdated", A_1);
+			ReportEvent(A_0, "OnResourceUpdated", A_1);
 		}
 		Autodesk.Map.MapDebugger.RMDebugger.ResourceDebuggerTreeNode.RefreshResourceNode();
 	}
@@ -107,7 +107,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 52))).Checked)
 		{
-			bmp(A_0, "OnResourceToBeRemoved", A_1);
+			ReportEvent(A_0, "OnResourceToBeRemoved", A_1);
 		}
 	}
 
@@ -115,7 +115,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 56))).Checked)
 		{
-			bmp(A_0, "OnResourceRemovalCancelled", A_1);
+			ReportEvent(A_0, "OnResourceRemovalCancelled", A_1);
 		}
 	}
 
@@ -123,7 +123,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 60))).Checked)
 		{
-			bmp(A_0, "OnResourceRemoved", A_1);
+			ReportEvent(A_0, "OnResourceRemoved", A_1);
 		}
 		Autodesk.Map.MapDebugger.RMDebugger.ResourceDebuggerTreeNode.RefreshResourceNode();
 	}
@@ -132,7 +132,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 64))).Checked)
 		{
-			bmp(A_0, "OnLayerFileToBeLoaded", A_1);
+			ReportEvent(A_0, "OnLayerFileToBeLoaded", A_1);
 		}
 	}
 
@@ -140,7 +140,7 @@ internal partial class Module1
 	{
 		if (((System.Windows.Forms.TreeNode)GetEventNodeTarget((EventNodeRoot*)((nint)A_0 + 68))).Checked)
 		{
-			bmp(A_0, "OnLayerFileLoaded", A_1);
+			ReportEvent(A_0, "OnLayerFileLoaded", A_1);
 		}
 		Autodesk.Map.MapDebugger.RMDebugger.ResourceDebuggerTreeNode.RefreshResourceNode();
 	}

@@ -20,7 +20,7 @@ internal partial class Module1
     private static readonly string[] groupNames = { "Feature Sources", "Layer Sources", "Features", "Versions", "Workspace" };
 
     /// <summary>Builds the "GWS" event tree under the event log and puts the listener into its workspace's sinks.</summary>
-    internal unsafe static void bwa(GWSEventListener* self)
+    internal unsafe static void BuildEventTree(GWSEventListener* self)
     {
         AllocControlHandle(&self->control);
         Common.DebuggerTreeNode root = new Common.DebuggerTreeNode();

@@ -10,12 +10,12 @@ using Common = Autodesk.Map.MapDebugger.Common;
 internal partial class Module1
 {
 	/// <summary>
-	/// Stores the workspace pointer at +32 before bwa runs, so bwa can already reach it.
+	/// Stores the workspace pointer at +32 before BuildEventTree runs, so it can already reach it.
 	/// </summary>
 	internal unsafe static void InitializeListener(GWSEventListener* self, IGWS* pGWS)
 	{
 		*(int*)((nint)self + 32L) = (int)pGWS;
-		bwa(self);
+		BuildEventTree(self);
 	}
 
 	/// <summary>

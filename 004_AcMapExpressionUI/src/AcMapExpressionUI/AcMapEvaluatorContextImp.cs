@@ -88,9 +88,9 @@ namespace AcMapExpressionUI
             {
                 StringHolder stringHolder = new StringHolder("");
                 GWSCoordinateSystem* mDstcsname = this.mDstcsname;
-                if (mDstcsname != null && !Module1.cgx(mDstcsname))
+                if (mDstcsname != null && !Module1.IsCoordinateSystemEmpty(mDstcsname))
                 {
-                    stringHolder = new StringHolder(Module1.cgw(this.mDstcsname));
+                    stringHolder = new StringHolder(Module1.GetCoordinateSystemText(this.mDstcsname));
                 }
                 return stringHolder.NewManagedString;
             }
@@ -271,7 +271,7 @@ namespace AcMapExpressionUI
                     {
                         if (allocated != null)
                         {
-                            constructedVector = Module1.axz(allocated);
+                            constructedVector = Module1.ConstructNameVector(allocated);
                         }
                         else
                         {
@@ -291,8 +291,8 @@ namespace AcMapExpressionUI
                 this.mNeedsDeleteVector = true;
                 // The vector is cleared and then the single source system is appended. The
                 // destination pointer is kept as given.
-                Module1.ayf(mCSnames);
-                Module1.aye(mCSnames, (GWSCoordinateSystem*) csname.ToPointer());
+                Module1.ClearNameVector(mCSnames);
+                Module1.AddToNameVector(mCSnames, (GWSCoordinateSystem*) csname.ToPointer());
                 this.mDstcsname = (GWSCoordinateSystem*) dstcsname.ToPointer();
             }
         }

@@ -54,12 +54,12 @@ namespace AcMapExpressionUI
         }
 
         /// <summary>
-        /// The qualified name is first converted through Module1.che, then passed to the other
-        /// overload.
+        /// The qualified name is first converted through Module1.GetFeatureSourceName, then passed
+        /// to the other overload.
         /// </summary>
         internal unsafe static IGWSFeatureSource* GetFeatureSource(GWSQualifiedName* name)
         {
-            return GetFeatureSource(Module1.che(name));
+            return GetFeatureSource(Module1.GetFeatureSourceName(name));
         }
     }
 }

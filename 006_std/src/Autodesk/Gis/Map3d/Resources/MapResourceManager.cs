@@ -12,11 +12,11 @@ namespace Autodesk.Gis.Map3d.Resources
 		private IntPtr m_pUnmgd;
 
 		/// <summary>
-		/// Each call wraps the native instance from bad(0) in a new managed object.
+		/// Each call wraps the native instance from GetResourceManager(0) in a new managed object.
 		/// </summary>
 		public static unsafe MapResourceManager GetInstance()
 		{
-			IntPtr intPtr = new IntPtr((void*)Module1.bad(0));
+			IntPtr intPtr = new IntPtr((void*)Module1.GetResourceManager(0));
 			return new MapResourceManager(intPtr);
 		}
 

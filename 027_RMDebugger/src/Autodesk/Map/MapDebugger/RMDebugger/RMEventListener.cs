@@ -18,7 +18,7 @@ internal struct EventNodeRoot
 internal partial class Module1
 {
     /// <summary>Logs a resource manager event with the resource's URI.</summary>
-    internal unsafe static void bmp(Autodesk.Map.MapDebugger.RMDebugger.RMEventListener* listener, string eventName, RMEventArgs* args)
+    internal unsafe static void ReportEvent(Autodesk.Map.MapDebugger.RMDebugger.RMEventListener* listener, string eventName, RMEventArgs* args)
     {
         EventLogger.GetLogger().LogEvent(eventName, "RM", args->GetUri());
     }
