@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-// Moved unchanged from Module1.3.cs (which stays out of the build): the RDF statement helpers.
+// Moved unchanged from Module1.Interop.cs (which stays out of the build): the RDF statement helpers.
 internal partial class Module1
 {
  /// <summary>
