@@ -215,9 +215,10 @@ namespace ScientificComputing.Tests.MapUI
             using (SQLServerSpatialConnectionLoginForm sql = new SQLServerSpatialConnectionLoginForm("sql", "admin", "", false, false))
             using (ArcSDEConnectionLoginForm sde = new ArcSDEConnectionLoginForm("sde", "admin", "", false, false, true))
             {
+                sql.RememberPasswordEnabled = false;
+                sde.RememberPasswordEnabled = false;
                 foreach (Form form in new Form[] { sql, sde })
                 {
-                    form.GetType().GetProperty("RememberPasswordEnabled").SetValue(form, false);
                     CheckBox remember = (CheckBox)form.GetType().GetField("checkBoxRememberPassword", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                     Assert.False(remember.Enabled);
                 }
