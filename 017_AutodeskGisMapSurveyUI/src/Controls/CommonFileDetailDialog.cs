@@ -528,7 +528,7 @@ namespace Autodesk.Gis.Map.Survey.UI.Controls
       {
         // Only the flag bits in this mask are passed to the dialog; Explorer, hook and sizing are
         // added separately in ShowDialog.
-        return options & 0x100B1F;
+        return options & 0x101B1F;
       }
     }
 
