@@ -106,6 +106,12 @@ namespace Autodesk.Map.MapDebugger.Common
         /// <param name="evtDescription">Description of event</param>
         public void LogEvent(string evtName, string evtSource, string evtDescription)
         {
+            // An event raised on a worker thread is logged on the list's own thread.
+            if (_listView.InvokeRequired)
+            {
+                _listView.BeginInvoke(new MethodInvoker(delegate { LogEvent(evtName, evtSource, evtDescription); }));
+                return;
+            }
             ListViewItem item = new ListViewItem(evtName);
             // The time is the moment of logging, formatted with the current culture.
             item.SubItems.Add(System.DateTime.Now.ToString());

@@ -27,9 +27,6 @@ namespace Autodesk.Map.MapDebugger.Common
             //other settings
             View = System.Windows.Forms.View.Details;
             FullRowSelect = true;
-            // Turns off the cross-thread check for the whole process, not just this list, so
-            // loggers on worker threads can touch the controls without an exception.
-            CheckForIllegalCrossThreadCalls = false;
         }
     }
 }

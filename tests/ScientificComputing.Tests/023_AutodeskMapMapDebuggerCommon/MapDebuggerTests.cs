@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Autodesk.Map.MapDebugger.Common;
@@ -165,6 +166,36 @@ namespace ScientificComputing.Tests.MapDebugger
             }
             logger.Clear();
             Assert.Empty(list.Items);
+        }
+
+        [Fact]
+        public void AnEventLoggedOnAWorkerThreadIsAddedOnTheListsThread()
+        {
+            EventLogger logger = EventLogger.GetLogger();
+            DebuggerTreeNode events = Node("Worker events");
+            logger.RegisterEventTree(events);
+            ListView list = (ListView)events.NodeCustomControl;
+            Assert.NotEqual(IntPtr.Zero, list.Handle);
+            bool check = Control.CheckForIllegalCrossThreadCalls;
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
+            {
+                new EvnetListView().Dispose();
+                Assert.True(Control.CheckForIllegalCrossThreadCalls);
+                logger.Clear();
+                Exception error = null;
+                Thread worker = new Thread(() => { try { logger.LogEvent("worker", "GWS", "raised on a worker thread"); } catch (Exception e) { error = e; } });
+                worker.Start();
+                worker.Join();
+                Application.DoEvents();
+                Assert.Null(error);
+                Assert.Equal("worker", list.Items.Cast<ListViewItem>().Single().Text);
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = check;
+                logger.Clear();
+            }
         }
 
         [Fact]
