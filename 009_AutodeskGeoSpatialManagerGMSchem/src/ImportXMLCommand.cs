@@ -314,9 +314,11 @@ namespace Autodesk.GeoSpatialManager.GMSchemaEditor
                 // The log and temporary files are relative to the working directory, and two
                 // imports running at once would overwrite each other's files.
                 String dbgLogFileName = "log.txt";
-                IoTextWriter dbgLogWriter = new IoTextWriter(dbgLogFileName);
-                XmlReader xmiReader = new XmlReader(xmiFilePath);
-                XmlWriter xmlWriter = new XmlWriter("tmp.xml", true);
+                // The log, the XMI file and the temporary file are released when the import ends,
+                // whether it succeeds or fails.
+                using IoTextWriter dbgLogWriter = new IoTextWriter(dbgLogFileName);
+                using XmlReader xmiReader = new XmlReader(xmiFilePath);
+                using XmlWriter xmlWriter = new XmlWriter("tmp.xml", true);
 
                 XmiSchemaTransform.XmiToFdo(xmiReader, xmlWriter, dbgLogWriter);
                 // The writer is disposed before reading so that the temporary file is complete and

@@ -208,7 +208,7 @@ namespace OSGeo.FDO.Schema
 namespace OSGeo.FDO.Common.Xml
 {
     /// <summary>An XML file to read.</summary>
-    public class XmlReader
+    public class XmlReader : IDisposable
     {
         private readonly string file;
 
@@ -228,6 +228,11 @@ namespace OSGeo.FDO.Common.Xml
             {
                 throw new OSGeo.FDO.Common.Exception("The file '" + file + "' cannot be read: " + e.Message);
             }
+        }
+
+        /// <summary>Nothing to release: the file is open only while a stream from GetStream is.</summary>
+        public void Dispose()
+        {
         }
     }
 
@@ -255,7 +260,7 @@ namespace OSGeo.FDO.Common.Xml
 namespace OSGeo.FDO.Common.Io
 {
     /// <summary>A text file written line by line (each line appended at once).</summary>
-    public class IoTextWriter
+    public class IoTextWriter : IDisposable
     {
         private readonly string file;
 
@@ -268,6 +273,11 @@ namespace OSGeo.FDO.Common.Io
         public void WriteLine(string line)
         {
             File.AppendAllText(file, line + Environment.NewLine);
+        }
+
+        /// <summary>Nothing to release: each line is appended and the file closed at once.</summary>
+        public void Dispose()
+        {
         }
     }
 }
