@@ -354,7 +354,7 @@ namespace Autodesk.Gis.Map.Workflow.Manager
                                 // A warning is shown for each class whose reader returns no first
                                 // row, so an output with several empty classes raises several
                                 // dialogs in turn. The reader is opened only to test for that
-                                // first row.
+                                // first row, and closed after it.
                                 if (!reader.ReadNext())
                                 {
                                     Autodesk.Windows.TaskDialog taskDialog = new Autodesk.Windows.TaskDialog();
@@ -366,6 +366,7 @@ namespace Autodesk.Gis.Map.Workflow.Manager
                                     taskDialog.AllowDialogCancellation = true;
                                     taskDialog.Show();
                                 }
+                                reader.Close();
                             }
                         }
                     }
