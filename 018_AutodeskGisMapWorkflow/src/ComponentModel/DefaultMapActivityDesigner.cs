@@ -607,7 +607,8 @@ namespace Autodesk.Gis.Map.Workflow.ComponentModel
                 int imageX = titleTextRect.Left + (titleTextRect.Width - imageMaxWidth) / 2;
                 int imageMaxHeight = Math.Min(mapSequence.DisplayImage.Height,
                     MaxImageHeight);
-                int imageY = titleAndTextRect.Top + titleAndTextRect.Height + FrameMargin;
+                // DrawText's rectangle starts below its last parameter line.
+                int imageY = titleAndTextRect.Top + FrameMargin;
                 e.Graphics.DrawImage(mapSequence.DisplayImage,
                     imageX, imageY, imageMaxWidth, imageMaxHeight);
             }
